@@ -1,0 +1,14 @@
+namespace Quanotra
+{
+    public static class ReceiverIdExtensions
+    {
+        /// <summary>
+        /// Substitutes Unknown for a null id, so callers can format, compare or hash the result
+        /// without a null check.
+        /// </summary>
+        public static Swissdec.ReceiverId EnsureNonNull(this Swissdec.ReceiverId self)
+        {
+            return self != null ? self : Swissdec.ReceiverId.Unknown;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+
+namespace Quanotra.Swissdec
+{
+	public static class StandardExtensions
+	{
+		/// <summary>
+		/// IsVersionValid and ConsumerInfo defaults depend on these values; raising one changes the
+		/// versions Salaires registers at start.
+		/// </summary>
+		public static decimal LatestVersion(this Standard self)
+		{
+			switch (self)
+			{
+				case Standard.Elm:
+					return 5.0m;
+				case Standard.Kle:
+					return 1.0m;
+				case Standard.Sua:
+					return 1.0m;
+				default:
+					throw new NotImplementedException($"CurrentVersion not implemented for {self}");
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace Quanotra.Swissdec.Data
+{
+  /// <summary>
+  /// Reasons for an entry declaration.
+  /// </summary>
+  public enum DeclarationCategoryReasonEntry
+  {
+    EntryCompany,
+    CantonChange,
+    Others
+  }
+}

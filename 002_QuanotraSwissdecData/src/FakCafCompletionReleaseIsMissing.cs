@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+
+using System.Xml.Linq;
+
+namespace Quanotra.Swissdec.Data
+{
+	#region FakCafCompletionReleaseIsMissing Class
+	/// <summary>XJD "CompletionReleaseIsMissing" 2009-11-04:&lt;p/&gt;Contains information about the presence of an incomplete request.</summary>
+	public class FakCafCompletionReleaseIsMissing : FakCafMinimalResultStatus, ICompletionReleaseIsMissing
+	{
+		/// <param name="element">The XML representation of this instance.</param>
+		public FakCafCompletionReleaseIsMissing(XElement element)
+			: base(element) { }
+
+
+		/// <param name="element">The XML representation of this instance.</param>
+		/// <param name="version">The version of the data format to be enforced.</param>
+		public FakCafCompletionReleaseIsMissing(XElement element, ElmVersion version)
+			: base(element, version) { }
+
+
+		/// <summary>
+		/// Narrows the base status tags to the completion-release-missing tag only.
+		/// </summary>
+		protected override IEnumerable<SdcTag> AllowedSdcRootTags
+		{
+			get
+			{
+				yield return SdcTag.CompletionReleaseIsMissing;
+			}
+		}
+	}
+	#endregion
+}

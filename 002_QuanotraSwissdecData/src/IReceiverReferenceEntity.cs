@@ -1,0 +1,10 @@
+namespace Quanotra.Swissdec.Data
+{
+  public interface IReceiverReferenceEntity : IDomainEntity
+  {
+    /// <summary>
+    /// Identifies the receiver this entity refers to.
+    /// </summary>
+    ReceiverId ReferenceId { get; }
+  }
+}

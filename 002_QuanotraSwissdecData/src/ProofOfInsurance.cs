@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+namespace Quanotra.Swissdec.Data
+{
+	#region ProofOfInsurance Class
+	/// <summary>XJD "SdProofOfInsurance" 2008-01-21:&lt;p/&gt;Contains the text of a proof of insurance.</summary>
+	public class ProofOfInsurance : SwissdecData
+	{
+		/// <param name="element">The XML representation of this instance.</param>
+		public ProofOfInsurance(XElement element)
+			: base(element) { }
+
+
+		/// <param name="element">The XML representation of this instance.</param>
+		/// <param name="version">The version of the data format to be enforced.</param>
+		public ProofOfInsurance(XElement element, ElmVersion version)
+			: base(element, version) { }
+
+
+		/// <summary>
+		/// Each optional part returns null when its element is absent, so a proof of insurance may
+		/// carry any subset of them.
+		/// </summary>
+		public LinkRows Link
+		{
+			get
+			{
+				XElement e = Element(SdTag.ApplicationLink);
+				return e == null ? null : new LinkRows(e, Version);
+			}
+		}
+
+
+		public AddressRows CompensationOffice
+		{
+			get
+			{
+				XElement e = Element(SdTag.InstitutionCompensationOffice);
+				return e == null ? null : new AddressRows(e, Version);
+			}
+		}
+
+
+		public AddressRows Company
+		{
+			get
+			{
+				XElement e = Element(SdTag.InstitutionCompany);
+				return e == null ? null : new AddressRows(e, Version);
+			}
+		}
+
+
+		/// <summary>
+		/// Kept as raw text; a string cast on a missing element gives null and never throws.
+		/// </summary>
+		public string Date
+		{
+			get
+			{
+				return (string)Element(SdTag.InstitutionProofOfInsuranceDate);
+			}
+		}
+
+
+		public string Subject
+		{
+			get
+			{
+				return (string)Element(SdTag.InstitutionSubject);
+			}
+		}
+
+
+		public string StartingSalutation
+		{
+			get
+			{
+				return (string)Element(SdTag.ApplicationStartingSalutation);
+			}
+		}
+
+
+		public TextRows Text
+		{
+			get
+			{
+				XElement e = Element(SdTag.ApplicationText);
+				return e == null ? null : new TextRows(e, Version);
+			}
+		}
+
+
+		public EndingSalutationRows EndingSalutation
+		{
+			get
+			{
+				XElement e = Element(SdTag.ApplicationEndingSalutation1);
+				return e == null ? null : new EndingSalutationRows(e, Version);
+			}
+		}
+
+
+		/// <summary>
+		/// Accepts only the proof-of-insurance tag as the root element.
+		/// </summary>
+		protected override IEnumerable<SdTag> AllowedSdRootTags
+		{
+			get
+			{
+				yield return SdTag.InstitutionProofOfInsurance;
+			}
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+namespace Quanotra.Swissdec.Data
+{
+	/// <summary>
+	/// Marker type; it adds only the narrowed root tag.
+	/// </summary>
+	public class TaxAtSourceCompletionReleaseIsMissing : TaxAtSourceMinimalResultStatus, ICompletionReleaseIsMissing
+	{
+		public TaxAtSourceCompletionReleaseIsMissing(XElement element) : base(element)
+		{
+		}
+
+		public TaxAtSourceCompletionReleaseIsMissing(XElement element, ElmVersion version) : base(element, version)
+		{
+		}
+
+		protected override IEnumerable<SdcTag> AllowedSdcRootTags { get { yield return SdcTag.CompletionReleaseIsMissing; } }
+	}
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+namespace Quanotra.Swissdec.Data
+{
+	public class TaxAtSourceConsumer : TaxAtSourceInfo, IInstitutionConsumer
+	{
+		/// <summary>
+		/// Copies the given info under the given tag so it can be embedded as the sender.
+		/// </summary>
+		public TaxAtSourceConsumer(SdTag tag, TaxAtSourceInfo info)
+			: base(tag, info)
+		{
+		}
+
+		public TaxAtSourceConsumer(XElement element, ElmVersion version)
+			: base(element, version)
+		{ }
+
+		protected override IEnumerable<SdTag> AllowedSdRootTags
+		{
+			get
+			{
+				// Read only from a sender element.
+				yield return SdTag.Sender;
+			}
+		}
+	}
+}

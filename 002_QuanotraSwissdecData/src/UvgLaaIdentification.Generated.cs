@@ -1,0 +1,66 @@
+using Quanotra.Swissdec.Resources;
+using System;
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+namespace Quanotra.Swissdec.Data
+{
+	/// <summary>
+	/// UVG/LAA receiver: credentials plus a UvgLaa consumer element.
+	/// </summary>
+	public class UvgLaaIdentification : InstitutionIdentification, IInsuranceIdentification, IInstitutionIdentification
+	{
+		public UvgLaaIdentification(Credentials credentials, IInstitutionInstance institutionInstance)
+			: base(institutionInstance.Version, SdcTag.UvgLaa, credentials)
+		{
+			// The instance must be a CommonInsuranceInfo, or the cast throws InvalidCastException.
+			SetElement(SdTag.InstitutionConsumer, new UvgLaaConsumer(SdTag.InstitutionConsumer, (CommonInsuranceInfo) institutionInstance));
+		}
+
+		public UvgLaaIdentification(XElement element, ElmVersion version)
+			: base(element, version)
+		{
+		}
+
+
+		public override Quanotra.Swissdec.DomainId DomainId
+		{
+			get
+			{
+				return DomainId.UvgLaa;
+			}
+		}
+
+		public override ReceiverId InstanceId
+		{
+			get
+			{
+				// Throws NullReferenceException when the consumer element is missing, because
+				// Institution is then null.
+				return Institution.InstanceId;
+			}
+		}
+
+
+		public override IReceiverConsumer Institution
+		{
+			get
+			{
+				var element = Element(SdTag.InstitutionConsumer);
+				if (element == null)
+				{
+					return null;
+				}
+				return new UvgLaaConsumer(element, Version);
+			}
+		}
+
+		protected override IEnumerable<SdcTag> AllowedSdcRootTags
+		{
+			get
+			{
+				yield return SdcTag.UvgLaa;
+			}
+		}
+	}
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Reactive.Linq;
+using System.Xml.Serialization;
+
+namespace Quanotra.Swissdec.Transmitter
+{
+	/// <summary>
+	/// Raised once the engine has no cabinets left and is about to stop.
+	/// </summary>
+	[Serializable]
+	public class ApplicationExitingEvent : CommandEvent, IApplicationExitingEvent
+	{
+		public ApplicationExitingEvent(ICommand command)
+			: base (command)
+		{
+		}
+
+		public override string							Message
+		{
+			get
+			{
+				return "Server stopped.";
+			}
+		}
+
+		public override EventMessageKind				MessageKind
+		{
+			get
+			{
+				return EventMessageKind.Information;
+			}
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Reactive.Linq;
+
+namespace Quanotra.Swissdec.Transmitter
+{
+	/// <summary>
+	/// Base event tied to a command by entity id, so listeners can filter for one command.
+	/// </summary>
+	[Serializable]
+	public class CommandEvent : SerializableEvent, ICommandEvent
+	{
+		public CommandEvent(ICommand command)
+			: base (command.Name, command.Context)
+		{
+			this.CommandEntityId = command.EntityId;
+		}
+
+		public CommandEvent(CommandException e)
+			: base (e.CommandName, e.CommandContext)
+		{
+			this.CommandEntityId = e.CommandGuid;
+		}
+
+
+		public Guid										CommandEntityId
+		{
+			get;
+			private set;
+		}
+	}
+}

@@ -1,0 +1,38 @@
+using Alririo;
+
+using NDesk.Options;
+
+using System.Collections.Generic;
+
+namespace Quanotra.Swissdec.Transmitter
+{
+    /// <summary>
+    /// Options for the "delete" verb; the positional argument names the case by its GUID.
+    /// </summary>
+    public class CabinetDeleteCaseOptions : CabinetCommandOptions, ICabinetDeleteCaseOptions
+    {
+        internal const string Verb = "delete";
+
+        public CabinetDeleteCaseOptions(object context, string cwd, IEnumerable<string> args)
+            : base(context, cwd, args)
+        {
+            AddCabinetReferenceIdOption(null);
+            AddStatusOptions();
+            AddWaitOption(null);
+
+            Arguments = Parse(args);
+        }
+
+        public override string CommandVerb => Verb;
+
+        public override ICommand CreateCommand()
+        {
+            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
+            return new CabinetDeleteCaseCommand(this, Context, cabinet.EntityId);
+        }
+
+        protected override IEnumerable<string> ArgumentPrototypes { get { yield return "CASE-GUID"; } }
+
+        private readonly List<string> receiverSpecs = new List<string>();
+    }
+}

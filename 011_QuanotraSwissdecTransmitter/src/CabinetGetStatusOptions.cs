@@ -1,0 +1,48 @@
+using Alririo;
+
+using NDesk.Options;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Quanotra.Swissdec.Transmitter
+{
+    /// <summary>
+    /// Options for the "status" verb, taking at most one positional output path.
+    /// </summary>
+    public class CabinetGetStatusOptions : CabinetCommandOptions, ICabinetGetStatusOptions
+    {
+        internal const string Verb = "status";
+
+        public CabinetGetStatusOptions(object context, string cwd, IEnumerable<string> args)
+            : base(context, cwd, args)
+        {
+            AddCabinetReferenceIdOption(null);
+            AddStatusCountOption();
+            AddFullStatusOption();
+
+            Arguments = Parse(args);
+
+            // Only one output file is accepted; extra positional arguments are rejected before
+            // StatusPath is set.
+            if (Arguments.Count() > 1)
+            {
+                throw new CommandLineException(this, "Too many arguments");
+            }
+
+            // No argument gives an empty StatusPath rather than null.
+            StatusPath = Arguments.SingleOrDefault() ?? string.Empty;
+        }
+
+        public override string CommandVerb => Verb;
+
+        public override ICommand CreateCommand()
+        {
+            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
+            return new CabinetGetStatusCommand(this, Context, cabinet.EntityId);
+        }
+
+        protected override IEnumerable<string> ArgumentPrototypes { get { yield return "[OUT-STATUS-FILE]"; } }
+    }
+}
