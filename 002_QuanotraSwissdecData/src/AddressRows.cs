@@ -17,8 +17,8 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.RefAddress;
-				yield return SdTag.IdeAddress;
+				yield return SdTag.CompensationOffice;
+				yield return SdTag.Company;
 				yield break;
 			}
 		}

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Identifiers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,29 +27,29 @@ namespace Quanotra.Swissdec.Data
     /// Each access re-queries the child elements and wraps them anew, so repeated enumeration
     /// yields fresh wrapper objects sharing the given version.
     /// </summary>
-    public IEnumerable<AhvAvsReference> AhvAvs => from e in Elements(SdcTag.AhvAvsAnmeldungResponse)
+    public IEnumerable<AhvAvsReference> AhvAvs => from e in Elements(SdcTag.AhvAvs)
                                                   select new AhvAvsReference(e, this.Version);
 
-    public IEnumerable<UvgLaaReference> UvgLaa => from e in Elements(SdcTag.UvgLaaMeldungResponse)
+    public IEnumerable<UvgLaaReference> UvgLaa => from e in Elements(SdcTag.UvgLaa)
                                                   select new UvgLaaReference(e, this.Version);
 
-    public IEnumerable<UvgzLaacReference> UvgzLaac => from e in Elements(SdcTag.UvgzLaacMeldungResponse)
+    public IEnumerable<UvgzLaacReference> UvgzLaac => from e in Elements(SdcTag.UvgzLaac)
                                                       select new UvgzLaacReference(e, this.Version);
 
-    public IEnumerable<KtgAmcReference> KtgAmc => from e in Elements(SdcTag.KtgAmcMeldungResponse)
+    public IEnumerable<KtgAmcReference> KtgAmc => from e in Elements(SdcTag.KtgAmc)
                                                   select new KtgAmcReference(e, this.Version);
 
-    public IEnumerable<BvgLppReference> BvgLpp => from e in Elements(SdcTag.BvgLppMeldungResponse)
+    public IEnumerable<BvgLppReference> BvgLpp => from e in Elements(SdcTag.BvgLpp)
                                                   select new BvgLppReference(e, this.Version);
 
-    public IEnumerable<FakCafReference> FakCaf => from e in Elements(SdcTag.FakAssFakResponse)
+    public IEnumerable<FakCafReference> FakCaf => from e in Elements(SdcTag.FakCaf)
                                                   select new FakCafReference(e, this.Version);
 
     /// <summary>
     /// Present for every version, but only joined into Institutions and enumeration when the
     /// version is V4 or later.
     /// </summary>
-    public IEnumerable<TaxAtSourceReference> TaxAtSource => from e in Elements(SdcTag.QstQstMeldungResponse)
+    public IEnumerable<TaxAtSourceReference> TaxAtSource => from e in Elements(SdcTag.TaxAtSource)
                                                             select new TaxAtSourceReference(e, this.Version);
 
     /// <summary>
@@ -61,7 +60,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        XElement e = Element(SdcTag.StsStsValueResponse);
+        XElement e = Element(SdcTag.Tax);
         if (e != null)
         {
           return new TaxReference(e, this.Version);
@@ -80,7 +79,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        XElement e = Element(SdcTag.ArsAssAssMeldungResponse);
+        XElement e = Element(SdcTag.Statistic);
         if (e != null)
         {
           return new StatisticReference(e, this.Version);
@@ -156,7 +155,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        yield return SdcTag.Adresses;
+        yield return SdcTag.Addressees;
       }
     }
 

@@ -17,7 +17,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.ResultCompletionReleaseIsMissing;
+				yield return SdcTag.CompletionReleaseIsMissing;
 				yield break;
 			}
 		}

@@ -10,11 +10,11 @@ namespace Quanotra.Swissdec.Data
 	public sealed class AhvAvsIdentification : InstitutionIdentification, IInsuranceIdentification
 	{
 		public AhvAvsIdentification(Credentials credentials, IInstitutionInstance institutionInstance)
-			: base(institutionInstance.Version, SdcTag.InsuranceIdentification, credentials)
+			: base(institutionInstance.Version, SdcTag.AhvAvsIdentification, credentials)
 		{
 			// The instance must be an AhvAvsInfo or the cast throws; it is copied into a new
 			// sender element.
-			SetElement(SdTag.Sender, new AhvAvsConsumer(SdTag.Sender, (AhvAvsInfo) institutionInstance));
+			SetElement(SdTag.Institution, new AhvAvsConsumer(SdTag.Institution, (AhvAvsInfo) institutionInstance));
 		}
 
 		public AhvAvsIdentification(XElement element, ElmVersion version)
@@ -37,7 +37,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement element = Element(SdTag.Sender);
+				XElement element = Element(SdTag.Institution);
 				// Null when the sender element is absent; a new wrapper is built on every access.
 				return element != null ? new AhvAvsConsumer(element, Version) : null;
 			}
@@ -47,7 +47,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.InsuranceIdentification;
+				yield return SdcTag.AhvAvsIdentification;
 			}
 		}
 	}

@@ -19,7 +19,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.ExchangeAhvAvs;
+				yield return SdTag.AhvAvs;
 				yield break;
 			}
 		}
@@ -33,7 +33,7 @@ namespace Quanotra.Swissdec.Data
 		}
 		private string InstitutionId
 		{
-			get { return (string) this.Attribute (SdAttribute.PartitionId); }
+			get { return (string) this.Attribute (SdAttribute.InstitutionId); }
 		}
 	}
 }

@@ -30,10 +30,10 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.ResultNotSupported;
-				yield return SdcTag.ResultCompletionReleaseIsMissing;
-				yield return SdcTag.ResultProcessing;
-				yield return SdcTag.ResultDeclarationCategoryMissing;
+				yield return SdcTag.NotSupported;
+				yield return SdcTag.CompletionReleaseIsMissing;
+				yield return SdcTag.Processing;
+				yield return SdcTag.Success;
 				yield break;
 			}
 		}

@@ -17,7 +17,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.ResultNotSupported;
+				yield return SdcTag.NotSupported;
 				yield break;
 			}
 		}

@@ -19,7 +19,7 @@ namespace Quanotra.Swissdec.Data
 			get
 			{
 				{
-					System.Xml.Linq.XElement instance = this.Element (SdTag.QsId);
+					System.Xml.Linq.XElement instance = this.Element (SdTag.SocialInsuranceIdentification);
 					if (instance != null)
 						return new SocialInsuranceIdentification (instance, this.Version);
 				}
@@ -28,7 +28,7 @@ namespace Quanotra.Swissdec.Data
 		}
 		public AhvAvsProcessState Process
 		{
-			get { return (AhvAvsProcessState) Enum.Parse (typeof (AhvAvsProcessState), (string) this.Element (SdTag.Processing), true); }
+			get { return (AhvAvsProcessState) Enum.Parse (typeof (AhvAvsProcessState), (string) this.Element (SdTag.Process), true); }
 		}
 		public string EmployeeNumber
 		{
@@ -76,7 +76,7 @@ namespace Quanotra.Swissdec.Data
 			get
 			{
 				{
-					System.Xml.Linq.XElement instance = this.Element (SdTag.NotificationInsuranceProof);
+					System.Xml.Linq.XElement instance = this.Element (SdTag.ProofOfInsurance);
 					if (instance != null)
 						return new ProofOfInsurance (instance, this.Version);
 				}
@@ -87,7 +87,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.NotificationEmployee;
+				yield return SdTag.Person;
 				yield break;
 			}
 		}

@@ -32,7 +32,7 @@ namespace Quanotra.Swissdec.Data
 		}
 		private System.Collections.Generic.IEnumerable<AhvAvsPerson> Person
 		{
-			get { return this.Elements (SdTag.NotificationEmployee).Select (e => new AhvAvsPerson (e, this.Version)); }
+			get { return this.Elements (SdTag.Person).Select (e => new AhvAvsPerson (e, this.Version)); }
 		}
 	}
 }

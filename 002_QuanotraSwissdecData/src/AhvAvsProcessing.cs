@@ -16,13 +16,13 @@ namespace Quanotra.Swissdec.Data
 		}
 		public System.DateTime? ExpectedAvailability
 		{
-			get { return (System.DateTime?) this.Element (SdcTag.ExpectedAvailabilityDate); }
+			get { return (System.DateTime?) this.Element (SdcTag.ExpectedAvailability); }
 		}
 		protected override System.Collections.Generic.IEnumerable<SdcTag> AllowedSdcRootTags
 		{
 			get
 			{
-				yield return SdcTag.ResultProcessing;
+				yield return SdcTag.Processing;
 				yield break;
 			}
 		}

@@ -21,7 +21,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.InstitutionAhvAvs;
+				yield return SdcTag.AhvAvs;
 				yield break;
 			}
 		}

@@ -30,7 +30,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdTag.SalaryAhvAvs;
+                yield return SdTag.AhvAvsSalary;
             }
         }
     }

@@ -85,7 +85,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.AhvAvsSalaryResult;
+				yield return SdcTag.AhvAvs;
 			}
 		}
 	}

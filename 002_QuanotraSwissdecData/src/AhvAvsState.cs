@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Identifiers;
 using System.Collections.Generic;
 using System.Xml.Linq;
 
@@ -40,7 +39,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        yield return SdcTag.AhvAvsAnmeldungResponse;
+        yield return SdcTag.AhvAvs;
       }
     }
 

@@ -24,7 +24,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement e = Element(SdcTag.AhvAvsTotalsConsumer);
+				XElement e = Element(SdcTag.AhvAvsQuittanceWithoutCompletion);
 				return e == null ? null : new AhvAvsTotalsConsumer(e, Version);
 			}
 		}
@@ -125,7 +125,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (DateTime)this.Element(SdcTag.SdChangesConsideredUpTo);
+				return (DateTime)this.Element(SdcTag.ChangesConsideredUpTo);
 			}
 		}
 

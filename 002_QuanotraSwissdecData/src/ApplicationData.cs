@@ -23,7 +23,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.ApplicationEndingSalutation1;
+				yield return SdTag.EndingSalutation;
 			}
 		}
 	}
@@ -50,7 +50,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.ApplicationLink;
+				yield return SdTag.Link;
 			}
 		}
 	}

@@ -56,7 +56,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdTag.CorrectionAwaitCorrectionFromCompany;
+                yield return SdTag.AwaitCorrectionFromCompany;
             }
         }
     }

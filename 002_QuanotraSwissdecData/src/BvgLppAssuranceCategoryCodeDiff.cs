@@ -26,7 +26,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (string)this.Attribute(SdAttribute.BvgLppCodeMappedFrom);
+				return (string)this.Attribute(SdAttribute.MappingFrom);
 			}
 		}
 
@@ -35,7 +35,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (string)this.Attribute(SdAttribute.BvgLppCodeManualMutationRequiredFrom);
+				return (string)this.Attribute(SdAttribute.ManualMutationRequiredFrom);
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (string)this.Attribute(SdAttribute.BvgLppCodeAutomaticMutationPossibleFrom);
+				return (string)this.Attribute(SdAttribute.AutomaticMutationPossibleFrom);
 			}
 		}
 
@@ -53,7 +53,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (string)this.Attribute(SdAttribute.BvgLppCodeAutomaticMutationProcessedFrom);
+				return (string)this.Attribute(SdAttribute.AutomaticMutationProcessedFrom);
 			}
 		}
 

@@ -46,7 +46,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.BvgLppCodeDescription;
+				yield return SdTag.CodeDescription;
 			}
 		}
 	}

@@ -27,7 +27,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.BvgLppCodesDescriptions;
+				yield return SdcTag.CodeDescriptions;
 			}
 		}
 
@@ -40,7 +40,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return this.Elements(SdTag.BvgLppCodeDescription).Select(e => new BvgLppCodeDescription(e, this.Version));
+				return this.Elements(SdTag.CodeDescription).Select(e => new BvgLppCodeDescription(e, this.Version));
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace Quanotra.Swissdec.Data
 			get
 			{
 				// Read only from a sender element, which exists only in the Elm4 identification.
-				yield return SdTag.Sender;
+				yield return SdTag.Institution;
 			}
 		}
 	}

@@ -49,11 +49,11 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (string) Element(SdTag.InsuranceIdentity);
+				return (string) Element(SdTag.InsuranceId);
 			}
 			private set
 			{
-				SetValue(SdTag.InsuranceIdentity, value);
+				SetValue(SdTag.InsuranceId, value);
 			}
 		}
 
@@ -91,7 +91,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (string) Element(SdTag.Comments);
+				return (string) Element(SdTag.Comment);
 			}
 		}
 
@@ -117,7 +117,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.Identification;
+				yield return SdcTag.BvgLppIdentification;
 			}
 		}
 
@@ -128,9 +128,9 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.UserId;
+				yield return SdTag.Key;
 				yield return SdTag.Password;
-				yield return SdTag.InsuranceIdentity;
+				yield return SdTag.InsuranceId;
 				yield return SdTag.ContractIdentity;
 			}
 		}

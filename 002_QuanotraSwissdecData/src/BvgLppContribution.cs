@@ -83,7 +83,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.BvgLppContribution;
+				yield return SdTag.Contribution;
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return this.Element(SdTag.BvgLppContributionEmployee) != null;
+				return this.Element(SdTag.EmployeeContribution) != null;
 			}
 		}
 
@@ -105,7 +105,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (DateTime?)this.Element(SdTag.BvgLppContributionValidAsOf);
+				return (DateTime?)this.Element(SdTag.ValidAsOf);
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace Quanotra.Swissdec.Data
 			{
 				// The cast cannot fail for lack of the element, because it is only reached after
 				// IsValid has confirmed it exists.
-				return (decimal)this.Element(SdTag.BvgLppContributionEmployee);
+				return (decimal)this.Element(SdTag.EmployeeContribution);
 			}
 		}
 
@@ -125,7 +125,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (decimal?)this.Element(SdTag.BvgLppContributionEmployer);
+				return (decimal?)this.Element(SdTag.EmployerContribution);
 			}
 		}
 
@@ -134,7 +134,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (decimal?)this.Element(SdTag.BvgLppContributionThirdParty);
+				return (decimal?)this.Element(SdTag.ThirdPartyContribution);
 			}
 		}
 
@@ -171,7 +171,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return this.Element(SdTag.BvgLppContributionInvalidNoContributionsAvailable) != null;
+				return this.Element(SdTag.NoContributionsAvailable) != null;
 			}
 		}
 

@@ -24,7 +24,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.BvgLppContributions;
+				yield return SdTag.Contributions;
 			}
 		}
 
@@ -35,7 +35,7 @@ namespace Quanotra.Swissdec.Data
 			{
 				// Elements with no children are skipped, so an empty contribution element never
 				// produces an object whose Kind would be null.
-				return this.Elements(SdTag.BvgLppContribution).Where(e => e.HasElements).Select(e => new BvgLppContribution(e, this.Version));
+				return this.Elements(SdTag.Contribution).Where(e => e.HasElements).Select(e => new BvgLppContribution(e, this.Version));
 			}
 		}
 

@@ -15,7 +15,7 @@ namespace Quanotra.Swissdec.Data
 			var info = (CommonInsuranceInfo) institutionInstance;
 			// The stored version chooses the layout: Elm4 and later nest a sender, older ones put
 			// identities directly in the identification.
-			if (info.Version >= ElmVersion.Elm4)
+			if (info.Version >= ElmVersion.V4)
 			{
 				return new V4(credentials, info);
 			}
@@ -27,7 +27,7 @@ namespace Quanotra.Swissdec.Data
 
 		public static IBvgLppIdentification Create(XElement element, ElmVersion version)
 		{
-			if (version >= ElmVersion.Elm4)
+			if (version >= ElmVersion.V4)
 			{
 				return new V4(element, version);
 			}
@@ -42,7 +42,7 @@ namespace Quanotra.Swissdec.Data
 			private readonly IBvgLppConsumer institution;
 
 			public V3(Credentials credentials, CommonInsuranceInfo info)
-				: base(info.Version, SdcTag.Identification, credentials)
+				: base(info.Version, SdcTag.BvgLppIdentification, credentials)
 			{
 				// Wraps this identification's own root, so the identities are written beside the
 				// credentials, not in a child.
@@ -81,7 +81,7 @@ namespace Quanotra.Swissdec.Data
 			{
 				get
 				{
-					yield return SdcTag.Identification;
+					yield return SdcTag.BvgLppIdentification;
 				}
 			}
 		}
@@ -89,10 +89,10 @@ namespace Quanotra.Swissdec.Data
 		private class V4 : InstitutionIdentification, IBvgLppIdentification
 		{
 			public V4(Credentials credentials, CommonInsuranceInfo info)
-				: base(info.Version, SdcTag.Identification, credentials)
+				: base(info.Version, SdcTag.BvgLppIdentification, credentials)
 			{
 				// From Elm4 on the institution data lives in a nested sender element.
-				SetElement(SdTag.Sender, new BvgLppConsumer(SdTag.Sender, info));
+				SetElement(SdTag.Institution, new BvgLppConsumer(SdTag.Institution, info));
 			}
 
 			public V4(XElement element, ElmVersion version)
@@ -118,7 +118,7 @@ namespace Quanotra.Swissdec.Data
 			{
 				get
 				{
-					XElement element = Element(SdTag.Sender);
+					XElement element = Element(SdTag.Institution);
 					// Null when the sender element is absent; a new wrapper is built on every
 					// access.
 					return element != null ? new BvgLppConsumer(element, Version) : null;
@@ -129,7 +129,7 @@ namespace Quanotra.Swissdec.Data
 			{
 				get
 				{
-					yield return SdcTag.Identification;
+					yield return SdcTag.BvgLppIdentification;
 				}
 			}
 		}

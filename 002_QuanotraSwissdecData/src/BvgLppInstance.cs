@@ -21,13 +21,13 @@ namespace Quanotra.Swissdec.Data
 		}
 		public string PayrollUnit
 		{
-			get { return (string) this.Element (SdTag.QesPersonnelRegister); }
+			get { return (string) this.Element (SdTag.PayrollUnit); }
 		}
 		protected override System.Collections.Generic.IEnumerable<SdTag> AllowedSdRootTags
 		{
 			get
 			{
-				yield return SdTag.ExchangeBvgLpp;
+				yield return SdTag.BvgLpp;
 				yield break;
 			}
 		}

@@ -34,7 +34,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdTag.SalaryBvgLppPeriod;
+                yield return SdTag.BvgLppPeriodSalary;
             }
         }
     }

@@ -21,7 +21,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.InsuranceBvgLpp;
+				yield return SdcTag.BvgLpp;
 				yield break;
 			}
 		}

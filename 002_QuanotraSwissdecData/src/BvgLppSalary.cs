@@ -43,7 +43,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SalaryBvgLpp;
+				yield return SdTag.BvgLppSalary;
 			}
 		}
 	}

@@ -41,7 +41,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.BvgLppXSalary;
+				yield return SdTag.BvgLppSalary;
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace Quanotra.Swissdec.Data
 				yield return SdTag.BvgLppSalary;
 				// The period salary element exists only from Elm4 on, so older versions order and
 				// read just the plain salary entries.
-				if (Version >= ElmVersion.Elm4)
+				if (Version >= ElmVersion.V4)
 				{
 					yield return SdTag.BvgLppPeriodSalary;
 				}
@@ -66,7 +66,7 @@ namespace Quanotra.Swissdec.Data
 				// Plain salary entries come first, then period entries, matching the element order
 				// declared above.
 				var salaries = BvgLppSalary.AsEnumerable<ISalary>();
-				if (Version >= ElmVersion.Elm4)
+				if (Version >= ElmVersion.V4)
 				{
 					return salaries.Concat(BvgLppPeriodSalary);
 				}

@@ -82,7 +82,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.BvgLppSalaryResult;
+				yield return SdcTag.BvgLpp;
 			}
 		}
 	}

@@ -23,7 +23,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement e = Element(SdcTag.BvgLppCodesDescriptions);
+				XElement e = Element(SdcTag.CodeDescriptions);
 				return e == null ? null : new BvgLppCodeDescriptions(e, Version);
 			}
 		}
@@ -34,7 +34,7 @@ namespace Quanotra.Swissdec.Data
 			get
 			{
 				// A non-nullable cast throws when the date element is missing.
-				return (DateTime)this.Element(SdcTag.SdChangesConsideredUpTo);
+				return (DateTime)this.Element(SdcTag.ChangesConsideredUpTo);
 			}
 		}
 

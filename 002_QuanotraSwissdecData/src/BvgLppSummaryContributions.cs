@@ -26,7 +26,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (int)this.Element(SdTag.BvgLppContributionTotalIdentical);
+				return (int)this.Element(SdTag.Identical);
 			}
 		}
 
@@ -35,7 +35,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (int)this.Element(SdTag.BvgLppContributionTotalManualMutationRequired);
+				return (int)this.Element(SdTag.ManualMutationRequiredFrom);
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (int)this.Element(SdTag.BvgLppContributionTotalAutomaticMutationPossible);
+				return (int)this.Element(SdTag.AutomaticMutationPossibleFrom);
 			}
 		}
 
@@ -53,7 +53,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (int)this.Element(SdTag.BvgLppContributionTotalAutomaticMutationProcessed);
+				return (int)this.Element(SdTag.AutomaticMutationProcessedFrom);
 			}
 		}
 
@@ -62,7 +62,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (int)this.Element(SdTag.BvgLppContributionTotalMapped);
+				return (int)this.Element(SdTag.MappedFrom);
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.BvgLppContributionTotals;
+				yield return SdTag.ContributionsBvgLppCode;
 			}
 		}
 	}

@@ -1,4 +1,4 @@
-using Quanotra.Alririo;
+using Alririo;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -148,10 +148,22 @@ namespace Quanotra.Swissdec.Data
 				throw new TimeMismatchException(dualTime);
 		}
 
+		/// <summary>
+		/// The exception Validate throws, or null when the clocks are close enough.
+		/// </summary>
+		public static TimeMismatchException GetException(DualTime dualTime)
+		{
+			return dualTime.Delay.Duration() > MaximumTimeGap ? new TimeMismatchException(dualTime) : null;
+		}
+
 		public TimeMismatchException(DualTime dualTime) : base(dualTime.ToString())
 		{
 			this.dualTime = dualTime;
 		}
+
+		public DateTimeOffset LocalTime => this.dualTime.Local;
+
+		public DateTimeOffset ServerTime => this.dualTime.Server;
 
 		public override int GetHashCode() => this.dualTime.GetHashCode();
 

@@ -11,7 +11,7 @@ namespace Quanotra.Swissdec.Data
     /// </summary>
     public class CheckInteropRequest : ControlRequest, ICheckInteropRequest
     {
-        public CheckInteropRequest(ElmVersion version, string umlautString, decimal firstOperand, decimal secondOperand, System.DateTime systemDateTime, string monitoringId) : base(version, SdstTag.TagSdstCheckInteropRequest)
+        public CheckInteropRequest(ElmVersion version, string umlautString, decimal firstOperand, decimal secondOperand, System.DateTime systemDateTime, string monitoringId) : base(version, SdstTag.CheckInteroperability)
         {
             UmlautString = umlautString;
             FirstOperand = firstOperand;
@@ -27,18 +27,18 @@ namespace Quanotra.Swissdec.Data
         /// </summary>
         public IUserAgent UserAgent { get { return null; } }
 
-        public string UmlautString { get { return Element<string>(SdstTag.TagSdstUmlautString); } private set { SetValue(SdstTag.TagSdstUmlautString, value); } }
+        public string UmlautString { get { return Element<string>(SdstTag.UmlautString); } private set { SetValue(SdstTag.UmlautString, value); } }
 
-        public decimal FirstOperand { get { return Element<decimal>(SdstTag.TagSdstOperandA); } private set { SetValue(SdstTag.TagSdstOperandA, value); } }
+        public decimal FirstOperand { get { return Element<decimal>(SdstTag.FirstOperand); } private set { SetValue(SdstTag.FirstOperand, value); } }
 
-        public decimal SecondOperand { get { return Element<decimal>(SdstTag.TagSdstOperandB); } private set { SetValue(SdstTag.TagSdstOperandB, value); } }
+        public decimal SecondOperand { get { return Element<decimal>(SdstTag.SecondOperand); } private set { SetValue(SdstTag.SecondOperand, value); } }
 
         /// <summary>
         /// Unlike the other values, the system date keeps a public setter so it can be restamped.
         /// </summary>
-        public System.DateTime SystemDateTime { get { return Element<System.DateTime>(SdstTag.TagSdstSystemDate); } set { SetValue(SdstTag.TagSdstSystemDate, value); } }
+        public System.DateTime SystemDateTime { get { return Element<System.DateTime>(SdstTag.SystemDateTime); } set { SetValue(SdstTag.SystemDateTime, value); } }
 
-        public string MonitoringId { get { return Element<string>(SdstTag.TagSdstMonitoringId); } private set { SetValue(SdstTag.TagSdstMonitoringId, value); } }
+        public string MonitoringId { get { return Element<string>(SdstTag.MonitoringId); } private set { SetValue(SdstTag.MonitoringId, value); } }
 
         public System.Xml.Linq.XDocument ToXDocument() { return Document; }
 
@@ -55,17 +55,17 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdstTag.TagSdstUmlautString;
-                yield return SdstTag.TagSdstOperandA;
-                yield return SdstTag.TagSdstOperandB;
-                yield return SdstTag.TagSdstSystemDate;
-                yield return SdstTag.TagSdstMonitoringId;
+                yield return SdstTag.UmlautString;
+                yield return SdstTag.FirstOperand;
+                yield return SdstTag.SecondOperand;
+                yield return SdstTag.SystemDateTime;
+                yield return SdstTag.MonitoringId;
             }
         }
 
         protected override IEnumerable<SdstTag> AllowedSdstRootTags
         {
-            get { yield return SdstTag.TagSdstCheckInteropRequest; }
+            get { yield return SdstTag.CheckInteroperability; }
         }
     }
 }

@@ -17,25 +17,25 @@ namespace Quanotra.Swissdec.Data
 
         public IUserAgent UserAgent { get { return null; } }
 
-        public bool UmlautStringIsCorrect { get { return Element<bool>(SdstTag.TagSdstUmlautStringCorrect); } }
+        public bool UmlautStringIsCorrect { get { return Element<bool>(SdstTag.UmlautStringIsCorrect); } }
 
-        public bool FirstOperandIsCorrect { get { return Element<bool>(SdstTag.TagSdstOperandACorrect); } }
+        public bool FirstOperandIsCorrect { get { return Element<bool>(SdstTag.FirstOperandIsCorrect); } }
 
-        public string UmlautString { get { return Element<string>(SdstTag.TagSdstUmlautString); } }
+        public string UmlautString { get { return Element<string>(SdstTag.UmlautString); } }
 
         /// <summary>
         /// With operands 5 and 3 the expected results are 8 for the addition and 2 for the
         /// subtraction.
         /// </summary>
-        public decimal AdditionResult { get { return Element<decimal>(SdstTag.TagSdstAdditionResult); } }
+        public decimal AdditionResult { get { return Element<decimal>(SdstTag.AdditionResult); } }
 
-        public decimal SubtractionResult { get { return Element<decimal>(SdstTag.TagSdstSubtractionResult); } }
+        public decimal SubtractionResult { get { return Element<decimal>(SdstTag.SubtractionResult); } }
 
-        public System.DateTime SystemDateTime { get { return Element<System.DateTime>(SdstTag.TagSdstSystemDate); } }
+        public System.DateTime SystemDateTime { get { return Element<System.DateTime>(SdstTag.SystemDateTime); } }
 
         protected override IEnumerable<SdstTag> AllowedSdstRootTags
         {
-            get { yield return SdstTag.TagSdstCheckInteropResponse; }
+            get { yield return SdstTag.CheckInteroperabilityResponse; }
         }
     }
 }

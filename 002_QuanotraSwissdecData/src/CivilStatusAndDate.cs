@@ -48,7 +48,7 @@ namespace Quanotra.Swissdec.Data
             // The old schema has no change date, so reading always gives null while writing
             // throws.
             get { return null; }
-            protected set { throw PropertyNotAvailableException(SdTag.ChangeSince); }
+            protected set { throw PropertyNotAvailableException(SdTag.ValidAsOf); }
         }
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
@@ -56,7 +56,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 yield return SdTag.Particulars;
-                yield return SdTag.PsCurrentLohnausweis;
+                yield return SdTag.Person;
             }
         }
 
@@ -70,10 +70,10 @@ namespace Quanotra.Swissdec.Data
             {
                 yield return SdTag.SocialInsuranceIdentification;
                 yield return SdTag.EmployeeNumber;
-                yield return SdTag.Lastname;
-                yield return SdTag.Firstname;
+                yield return SdTag.LastName;
+                yield return SdTag.FirstName;
                 yield return SdTag.Sex;
-                yield return SdTag.BirthDate;
+                yield return SdTag.DateOfBirth;
                 yield return SdTag.Nationality;
                 yield return SdTag.CivilStatus;
                 yield return SdTag.SingleParent;
@@ -99,17 +99,17 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                var value = (string)Element(SdTag.ChangeReason);
+                var value = (string)Element(SdTag.Status);
                 return (CivilStatus) Enum.Parse(typeof(CivilStatus), value, true);
             }
-            protected set { SetValue(SdTag.ChangeReason, value.ToString()); }
+            protected set { SetValue(SdTag.Status, value.ToString()); }
         }
 
         public override DateTime? ValidAsOf
         {
             // An absent ChangeSince reads as null rather than throwing.
-            get { return (DateTime?)Element(SdTag.ChangeSince); }
-            protected set { SetValue(SdTag.ChangeSince, value); }
+            get { return (DateTime?)Element(SdTag.ValidAsOf); }
+            protected set { SetValue(SdTag.ValidAsOf, value); }
         }
 
         public override void AssertValid() { }
@@ -123,8 +123,8 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdTag.ChangeReason;
-                yield return SdTag.ChangeSince;
+                yield return SdTag.Status;
+                yield return SdTag.ValidAsOf;
             }
         }
     }

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Resources;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -97,7 +96,7 @@ namespace Quanotra.Swissdec.Data
 				yield return SdTag.CustomerIdentity;
 				yield return SdTag.ContractIdentity;
 				// Comments are only ordered. The copy constructor does not carry them over.
-				yield return SdTag.Comments;
+				yield return SdTag.Comment;
 			}
 		}
 	}

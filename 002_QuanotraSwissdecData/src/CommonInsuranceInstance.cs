@@ -17,7 +17,7 @@ namespace Quanotra.Swissdec.Data
 		}
 		private string InstitutionId
 		{
-			get { return (string) this.Attribute (SdAttribute.PartitionId); }
+			get { return (string) this.Attribute (SdAttribute.InstitutionId); }
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        yield return SdTag.SdcKontaktperson;
+        yield return SdTag.ContactPerson;
       }
     }
 

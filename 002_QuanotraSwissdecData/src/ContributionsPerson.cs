@@ -23,7 +23,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement e = Element(SdTag.IdAhv);
+				XElement e = Element(SdTag.SocialInsuranceIdentification);
 				return e == null ? null : new SocialInsuranceIdentification(e, Version);
 			}
 		}
@@ -33,7 +33,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (string)Element(SdTag.PersonLastName);
+				return (string)Element(SdTag.LastName);
 			}
 		}
 
@@ -42,7 +42,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (string)Element(SdTag.PersonFirstName);
+				return (string)Element(SdTag.FirstName);
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace Quanotra.Swissdec.Data
 				}
 				else
 				{
-					XElement e = Element(SdTag.CivilStatusException);
+					XElement e = Element(SdTag.CivilStatus);
 					return e == null ? null : new CivilStatusAndDateV4(e, Version);
 				}
 			}
@@ -91,7 +91,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement e = Element(SdTag.BvgLppContributions);
+				XElement e = Element(SdTag.Contributions);
 				return e == null ? null : new BvgLppContributions(e, Version);
 			}
 		}
@@ -101,7 +101,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.MeldPersonBvgLpp;
+				yield return SdTag.Person;
 			}
 		}
 	}

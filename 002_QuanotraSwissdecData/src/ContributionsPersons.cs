@@ -38,7 +38,7 @@ namespace Quanotra.Swissdec.Data
 			get
 			{
 				// Lazy, and evaluated again on every enumeration.
-				return from e in this.Elements(SdTag.MeldPersonBvgLpp) select new ContributionsPerson(e, Version);
+				return from e in this.Elements(SdTag.Person) select new ContributionsPerson(e, Version);
 			}
 		}
 

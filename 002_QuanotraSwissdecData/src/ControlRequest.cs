@@ -14,5 +14,18 @@ namespace Quanotra.Swissdec.Data
         protected ControlRequest(ElmVersion version, SdstTag tag) : base(version, tag) { }
         protected ControlRequest(XDocument document) : base(document) { }
         protected ControlRequest(XDocument document, ElmVersion version) : base(document, version) { }
+
+        /// <summary>
+        /// The control request of a document, by its root tag; null when the tag names none.
+        /// </summary>
+        public static ControlRequest TryCreate(XDocument document, SdstTag tag)
+        {
+            switch (tag)
+            {
+                case SdstTag.Ping: return PingRequest.Create(document);
+                case SdstTag.CheckInteroperability: return new CheckInteropRequest(document);
+                default: return null;
+            }
+        }
     }
 }

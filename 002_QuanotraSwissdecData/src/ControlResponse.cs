@@ -1,5 +1,4 @@
 using System.Xml.Linq;
-using Quanotra.Swissdec.ELM;
 
 namespace Quanotra.Swissdec.Data
 {
@@ -15,5 +14,18 @@ namespace Quanotra.Swissdec.Data
         protected ControlResponse(ElmVersion version, SdstTag tag) : base(version, tag) { }
         protected ControlResponse(XDocument document) : base(document) { }
         protected ControlResponse(XDocument document, ElmVersion version) : base(document, version) { }
+
+        /// <summary>
+        /// The control response of a document, by its root tag; null when the tag names none.
+        /// </summary>
+        public static ControlResponse TryCreate(XDocument document, SdstTag tag)
+        {
+            switch (tag)
+            {
+                case SdstTag.PingResponse: return new PingResponse(document);
+                case SdstTag.CheckInteroperabilityResponse: return new CheckInteropResponse(document);
+                default: return null;
+            }
+        }
     }
 }

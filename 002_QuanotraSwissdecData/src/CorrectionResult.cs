@@ -31,7 +31,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // A new wrapper is built on every read, over the same XML element.
-                var e = this.Element (SdTag.CorrectionReversal);
+                var e = this.Element (SdTag.Reversal);
                 if (e != null)
                 {
                     return new ReversalResult (e, this.Version);
@@ -45,7 +45,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when the insurer returned a reversal instead.
-                var e = this.Element (SdTag.CorrectionAwaitCorrectionFromCompany);
+                var e = this.Element (SdTag.AwaitCorrectionFromCompany);
                 if (e != null)
                 {
                     return new AwaitCorrectionFromCompany (e, this.Version);

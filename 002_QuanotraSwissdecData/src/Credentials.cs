@@ -12,10 +12,10 @@ namespace Quanotra.Swissdec.Data
         public Credentials(XElement element, ElmVersion version) : base(element, version) { }
 
         // string := sdc10:Key?
-        public string Key => Element<string>(SdcTag.TagSdc10Key);
+        public string Key => Element<string>(SdcTag.Key);
 
         // string := sdc10:Password?
-        public string Password => Element<string>(SdcTag.TagSdc10Password);
+        public string Password => Element<string>(SdcTag.Password);
 
         /// <summary>
         /// Both values are read-only here, and either may be null when its optional child element
@@ -25,7 +25,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdcTag.TagSdc10Credentials;
+                yield return SdcTag.Credentials;
             }
         }
 

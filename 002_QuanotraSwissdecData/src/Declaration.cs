@@ -18,8 +18,8 @@ namespace Quanotra.Swissdec.Data
 		/// nested AHV/AVS block as the fallback.
 		/// </summary>
 		public string AhvAvsNumber
-			=> Version < ElmVersion.Version50
-				? (string) Element(SdTag.SdtIdNoAvsAhv) ?? this.SvAsAhvAvsNumber?.AhvAvsNumber
+			=> Version < ElmVersion.V5
+				? (string) Element(SdTag.AhvAvsNumber) ?? this.SvAsAhvAvsNumber?.AhvAvsNumber
 				: null;
 
 		/// <summary>
@@ -27,14 +27,14 @@ namespace Quanotra.Swissdec.Data
 		/// below version 5.0.
 		/// </summary>
 		public string SvAsNumber
-			=> (string) Element(SdTag.SdtIdNoAvsAhvSvk)
+			=> (string) Element(SdTag.SvAsNumber)
 			?? this.SvAsAhvAvsNumber?.SvAsNumber;
 
 		/// <summary>
 		/// Presence of the element is the only signal; its content is not read.
 		/// </summary>
 		public bool Unknown
-			=> Element(SdTag.SdtIdNoUnknown) != null;
+			=> Element(SdTag.Unknown) != null;
 
 		public override void AssertValid()
 		{
@@ -44,7 +44,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtIdNoData;
+				yield return SdTag.SocialInsuranceIdentification;
 			}
 		}
 
@@ -53,8 +53,8 @@ namespace Quanotra.Swissdec.Data
 		/// must use ?.
 		/// </summary>
 		private SvAsAhvAvsNumber SvAsAhvAvsNumber
-			=> Version < ElmVersion.Version50
-				? Element(SdTag.AhvAIdNo) is XElement ahvAvs
+			=> Version < ElmVersion.V5
+				? Element(SdTag.SvAsAhvAvsNumber) is XElement ahvAvs
 					? new SvAsAhvAvsNumber(ahvAvs, Version)
 					: null
 				: null;
@@ -72,21 +72,21 @@ namespace Quanotra.Swissdec.Data
 
 		public string SvAsNumber
 		{
-			get => (string) Element(SdTag.SdtIdNoAvsAhvSvk);
-			private set => SetValue(SdTag.SdtIdNoAvsAhvSvk, value);
+			get => (string) Element(SdTag.SvAsNumber);
+			private set => SetValue(SdTag.SvAsNumber, value);
 		}
 
 		public string AhvAvsNumber
 		{
-			get => (string) Element(SdTag.SdtIdNoAvsAhv);
-			private set => SetValue(SdTag.SdtIdNoAvsAhv, value);
+			get => (string) Element(SdTag.AhvAvsNumber);
+			private set => SetValue(SdTag.AhvAvsNumber, value);
 		}
 
 		protected override System.Collections.Generic.IEnumerable<SdTag> AllowedSdRootTags
 		{
 			get
 			{
-				yield return SdTag.AhvAIdNo;
+				yield return SdTag.SvAsAhvAvsNumber;
 			}
 		}
 
@@ -94,8 +94,8 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtIdNoAvsAhvSvk;
-				yield return SdTag.SdtIdNoAvsAhv;
+				yield return SdTag.SvAsNumber;
+				yield return SdTag.AhvAvsNumber;
 			}
 		}
 	}
@@ -112,60 +112,60 @@ namespace Quanotra.Swissdec.Data
 
 		public WorkingTime WorkingTime
 		{
-			get => Element(SdTag.SdtWorkWorkTime) is XElement e ? new WorkingTime(e, Version) : null;
-			private set => SetElement(SdTag.SdtWorkWorkTime, value);
+			get => Element(SdTag.WorkingTime) is XElement e ? new WorkingTime(e, Version) : null;
+			private set => SetElement(SdTag.WorkingTime, value);
 		}
 
 		public decimal? ActivityRate
 		{
-			get => (decimal?) Element(SdTag.SdtWorkPercent);
-			private set => SetValue(SdTag.SdtWorkPercent, value);
+			get => (decimal?) Element(SdTag.ActivityRate);
+			private set => SetValue(SdTag.ActivityRate, value);
 		}
 
 		public System.DateTime EntryDate
 		{
 			// The cast is not nullable, so a missing begin-date element throws instead of
 			// returning a default date.
-			get => (System.DateTime) Element(SdTag.SdtWorkBeginDate);
-			private set => SetValue(SdTag.SdtWorkBeginDate, value);
+			get => (System.DateTime) Element(SdTag.EntryDate);
+			private set => SetValue(SdTag.EntryDate, value);
 		}
 
 		public decimal? YearsOfService
 		{
-			get =>  (decimal?) Element(SdTag.SdtWorkSeniority);
-			private set => SetValue(SdTag.SdtWorkSeniority, value);
+			get =>  (decimal?) Element(SdTag.YearsOfService);
+			private set => SetValue(SdTag.YearsOfService, value);
 		}
 
 		public System.DateTime? WithdrawalDate
 		{
-			get => (System.DateTime?) Element(SdTag.SdtWorkEndDate);
-			private set => SetValue(SdTag.SdtWorkEndDate, value);
+			get => (System.DateTime?) Element(SdTag.WithdrawalDate);
+			private set => SetValue(SdTag.WithdrawalDate, value);
 		}
 
 		public string WorkplaceCanton
 		{
-			get => (string) Element(SdTag.SdtWorkPlaceCanton);
-			private set => SetValue(SdTag.SdtWorkPlaceCanton, value);
+			get => (string) Element(SdTag.WorkplaceCanton);
+			private set => SetValue(SdTag.WorkplaceCanton, value);
 		}
 
 		public bool AgriculturalEmployee
 		{
 			// True whenever the element exists, whatever its content. The setter adds or removes
 			// the element.
-			get => Element(SdTag.SdtWorkAgriEmployee) is { };
-			private set => ToggleElement(SdTag.SdtWorkAgriEmployee, value);
+			get => Element(SdTag.AgriculturalEmployee) is { };
+			private set => ToggleElement(SdTag.AgriculturalEmployee, value);
 		}
 
 		public bool Apprentice
 		{
-			get => Element(SdTag.SdtWorkApprentice) is { };
-			private set => ToggleElement(SdTag.SdtWorkApprentice, value);
+			get => Element(SdTag.Apprentice) is { };
+			private set => ToggleElement(SdTag.Apprentice, value);
 		}
 
 		public decimal? LeaveEntitlement
 		{
-			get => (decimal?) Element(SdTag.SdtWorkVacationRights);
-			private set => SetValue(SdTag.SdtWorkVacationRights, value);
+			get => (decimal?) Element(SdTag.LeaveEntitlement);
+			private set => SetValue(SdTag.LeaveEntitlement, value);
 		}
 
 		/// <summary>
@@ -189,7 +189,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtWorkEmploymentPath;
+				yield return SdTag.Work;
 			}
 		}
 
@@ -202,19 +202,19 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtWorkWorkTime;
-				yield return SdTag.SdtWorkPercent;
-				if (Version >= ElmVersion.Version50)
-					yield return SdTag.SdtWorkBeginDate;
-				if (Version < ElmVersion.Version50)
-					yield return SdTag.SdtWorkSeniority;
-				yield return SdTag.SdtWorkEndDate;
-				if (Version < ElmVersion.Version50)
-					yield return SdTag.SdtWorkPlaceCanton;
-				yield return SdTag.SdtWorkAgriEmployee;
-				if (Version < ElmVersion.Version50)
-					yield return SdTag.SdtWorkApprentice;
-				yield return SdTag.SdtWorkVacationRights;
+				yield return SdTag.WorkingTime;
+				yield return SdTag.ActivityRate;
+				if (Version >= ElmVersion.V5)
+					yield return SdTag.EntryDate;
+				if (Version < ElmVersion.V5)
+					yield return SdTag.YearsOfService;
+				yield return SdTag.WithdrawalDate;
+				if (Version < ElmVersion.V5)
+					yield return SdTag.WorkplaceCanton;
+				yield return SdTag.AgriculturalEmployee;
+				if (Version < ElmVersion.V5)
+					yield return SdTag.Apprentice;
+				yield return SdTag.LeaveEntitlement;
 			}
 		}
 	}
@@ -233,7 +233,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtWorkWorkTime;
+				yield return SdTag.WorkingTime;
 			}
 		}
 	}
@@ -245,7 +245,7 @@ namespace Quanotra.Swissdec.Data
 		/// the order in OrderedSdTags.
 		/// </summary>
 		public Address(ElmVersion version, string complementaryLine, string street, string postbox, string locality, string zipCode, string city, string country)
-		: base(version, SdTag.SdtCompCb)
+		: base(version, SdTag.Address)
 		{
 			this.ComplementaryLine = complementaryLine;
 			this.Street = street;
@@ -266,44 +266,44 @@ namespace Quanotra.Swissdec.Data
 
 		public string ComplementaryLine
 		{
-			get => (string) Element(SdTag.SdtCompCbComplementLine);
-			private set => SetValue(SdTag.SdtCompCbComplementLine, value);
+			get => (string) Element(SdTag.ComplementaryLine);
+			private set => SetValue(SdTag.ComplementaryLine, value);
 		}
 
 		public string Street
 		{
-			get => (string) Element(SdTag.SdtCompCbStreet);
-			private set => SetValue(SdTag.SdtCompCbStreet, value);
+			get => (string) Element(SdTag.Street);
+			private set => SetValue(SdTag.Street, value);
 		}
 
 		public string Postbox
 		{
-			get => (string) Element(SdTag.SdtCompCbPostbox);
-			private set => SetValue(SdTag.SdtCompCbPostbox, value);
+			get => (string) Element(SdTag.Postbox);
+			private set => SetValue(SdTag.Postbox, value);
 		}
 
 		public string Locality
 		{
-			get => (string) Element(SdTag.SdtCompCbLocality);
-			private set => SetValue(SdTag.SdtCompCbLocality, value);
+			get => (string) Element(SdTag.Locality);
+			private set => SetValue(SdTag.Locality, value);
 		}
 
 		public string ZipCode
 		{
-			get => (string) Element(SdTag.SdtCompCbZipcode);
-			private set => SetValue(SdTag.SdtCompCbZipcode, value);
+			get => (string) Element(SdTag.ZipCode);
+			private set => SetValue(SdTag.ZipCode, value);
 		}
 
 		public string City
 		{
-			get => (string) Element(SdTag.SdtCompCbWpName);
-			private set => SetValue(SdTag.SdtCompCbWpName, value);
+			get => (string) Element(SdTag.City);
+			private set => SetValue(SdTag.City, value);
 		}
 
 		public string Country
 		{
-			get => (string) Element(SdTag.SdtCompCbCountry);
-			private set => SetValue(SdTag.SdtCompCbCountry, value);
+			get => (string) Element(SdTag.Country);
+			private set => SetValue(SdTag.Country, value);
 		}
 
 		public override void AssertValid()
@@ -314,7 +314,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtCompCb;
+				yield return SdTag.Address;
 			}
 		}
 
@@ -322,13 +322,13 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtCompCbComplementLine;
-				yield return SdTag.SdtCompCbStreet;
-				yield return SdTag.SdtCompCbPostbox;
-				yield return SdTag.SdtCompCbLocality;
-				yield return SdTag.SdtCompCbZipcode;
-				yield return SdTag.SdtCompCbWpName;
-				yield return SdTag.SdtCompCbCountry;
+				yield return SdTag.ComplementaryLine;
+				yield return SdTag.Street;
+				yield return SdTag.Postbox;
+				yield return SdTag.Locality;
+				yield return SdTag.ZipCode;
+				yield return SdTag.City;
+				yield return SdTag.Country;
 			}
 		}
 	}
@@ -344,22 +344,22 @@ namespace Quanotra.Swissdec.Data
 		}
 
 		public CompanyDescription CompanyDescription
-			=> Element(SdTag.SdtCmpEmployer) is XElement e ? new CompanyDescription(e, Version) : null;
+			=> Element(SdTag.CompanyDescription) is XElement e ? new CompanyDescription(e, Version) : null;
 
 		public Persons Staff
-			=> Element(SdTag.SdtSalSalaryRecipientGr) is XElement e ? new Persons(e, Version) : null;
+			=> Element(SdTag.Staff) is XElement e ? new Persons(e, Version) : null;
 
 		public Institutions Institutions
-			=> Element(SdTag.SdtInsIndustCommunities) is XElement e ? new Institutions(e, Version) : null;
+			=> Element(SdTag.Institutions) is XElement e ? new Institutions(e, Version) : null;
 
 		public SalaryTotals SalaryTotals
-			=> Element(SdTag.SdtSalTotals) is XElement e ? new SalaryTotals(e, Version) : null;
+			=> Element(SdTag.SalaryTotals) is XElement e ? new SalaryTotals(e, Version) : null;
 
 		public SalaryCounters SalaryCounters
-			=> Element(SdTag.SdtSalCounters) is XElement e ? new SalaryCounters(e, Version) : null;
+			=> Element(SdTag.SalaryCounters) is XElement e ? new SalaryCounters(e, Version) : null;
 
 		public CompanyStatistic Statistic
-			=> Element(SdTag.SdtStatisticData) is XElement e ? new CompanyStatistic(e, Version) : null;
+			=> Element(SdTag.Statistic) is XElement e ? new CompanyStatistic(e, Version) : null;
 
 		public override void AssertValid()
 		{
@@ -369,7 +369,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtSalEmploymentContribution;
+				yield return SdTag.Company;
 			}
 		}
 	}
@@ -385,25 +385,25 @@ namespace Quanotra.Swissdec.Data
 		}
 
 		public CompanyName Name
-			=> Element(SdTag.SdtCmpName) is XElement e ? new CompanyName(e, Version) : null;
+			=> Element(SdTag.Name) is XElement e ? new CompanyName(e, Version) : null;
 
 		public CompanyOwner Owner
-			=> Element(SdTag.SdtCmpOwnerIndModify) is XElement e ? new CompanyOwner(e, Version) : null;
+			=> Element(SdTag.Owner) is XElement e ? new CompanyOwner(e, Version) : null;
 
 		public Address Address
-			=> Element(SdTag.SdtCompCb) is XElement e ? new Address(e, Version) : null;
+			=> Element(SdTag.Address) is XElement e ? new Address(e, Version) : null;
 
 		public string UidEhra
-			=> (string) Element(SdTag.SdtCmpIdNumber1);
+			=> (string) Element(SdTag.UidEhra);
 
 		public string UidBfs
-			=> (string) Element(SdTag.SdtCmpIdNumber2);
+			=> (string) Element(SdTag.UidBfs);
 
 		public System.Collections.Generic.IEnumerable<Workplace> Workplaces
-			=> from e in Elements(SdTag.SdtCmpWorkPlace) select new Workplace(e, Version);
+			=> from e in Elements(SdTag.Workplace) select new Workplace(e, Version);
 
 		public DelegateType Delegate
-			=> Element(SdTag.SdtCmpAppendix) is XElement e ? new DelegateType(e, Version) : null;
+			=> Element(SdTag.Delegate) is XElement e ? new DelegateType(e, Version) : null;
 
 		public override void AssertValid()
 		{
@@ -413,14 +413,14 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtCmpEmployer;
+				yield return SdTag.CompanyDescription;
 			}
 		}
 	}
 
 	public class CompanyName : SwissdecData
 	{
-		public CompanyName(ElmVersion version, string hrRcName = null, System.Collections.Generic.IEnumerable<string> complementaryLines = null) : base(version, SdcTag.StmName)
+		public CompanyName(ElmVersion version, string hrRcName = null, System.Collections.Generic.IEnumerable<string> complementaryLines = null) : base(version, SdcTag.CompanyName)
 		{
 			this.HrRcName = hrRcName;
 			this.ComplementaryLines = complementaryLines;
@@ -440,13 +440,13 @@ namespace Quanotra.Swissdec.Data
 
 		public string HrRcName
 		{
-			get => (string) Element(SdTag.SdtCmpName1);
-			set => SetValue(SdTag.SdtCmpName1, value);
+			get => (string) Element(SdTag.HrRcName);
+			set => SetValue(SdTag.HrRcName, value);
 		}
 
 		public System.Collections.Generic.IEnumerable<string> ComplementaryLines
 		{
-			get => from e in Elements(SdTag.SdtCompCbComplementLine) select (string) e;
+			get => from e in Elements(SdTag.ComplementaryLine) select (string) e;
 			// Setting null is accepted and does nothing, so the constructors can pass the default.
 			// Any non-null value throws.
 			set
@@ -464,7 +464,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtCmpName;
+				yield return SdTag.Name;
 			}
 		}
 
@@ -472,7 +472,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.StmName;
+				yield return SdcTag.CompanyName;
 			}
 		}
 
@@ -480,8 +480,8 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtCmpName1;
-				yield return SdTag.SdtCompCbComplementLine;
+				yield return SdTag.HrRcName;
+				yield return SdTag.ComplementaryLine;
 			}
 		}
 	}
@@ -497,10 +497,10 @@ namespace Quanotra.Swissdec.Data
 		}
 
 		public string Firstname
-			=> (string) Element(SdTag.SdtPrsFirstName);
+			=> (string) Element(SdTag.FirstName);
 
 		public string Lastname
-			=> (string) Element(SdTag.SdtPrsLastName);
+			=> (string) Element(SdTag.LastName);
 
 		public override void AssertValid()
 		{
@@ -510,7 +510,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtCmpOwnerIndModify;
+				yield return SdTag.Owner;
 			}
 		}
 	}
@@ -536,7 +536,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtStatisticData;
+				yield return SdTag.Statistic;
 			}
 		}
 	}
@@ -555,7 +555,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtCmpAppendix;
+				yield return SdTag.Delegate;
 			}
 		}
 	}
@@ -571,7 +571,7 @@ namespace Quanotra.Swissdec.Data
 		}
 
 		public System.Collections.Generic.IEnumerable<AhvAvsInstance> AhvAvs
-			=> from e in Elements(SdTag.SdtInsAhvAvsData) select new AhvAvsInstance(e, Version);
+			=> from e in Elements(SdTag.AhvAvs) select new AhvAvsInstance(e, Version);
 
 		/// <summary>
 		/// Yields at most one instance, because only the first SUVA element is read. From version
@@ -581,36 +581,36 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				if (Version >= ElmVersion.Version50)
+				if (Version >= ElmVersion.V5)
 					yield break;
-				if (Element(SdTag.SdtInsUvgSuvaData) is XElement e)
+				if (Element(SdTag.UvgLaaSuva) is XElement e)
 					yield return new SuvaInstance(e, Version);
 			}
 		}
 
 		public System.Collections.Generic.IEnumerable<UvgLaaInstance> UvgLaa
-			=> from e in Elements(SdTag.SdtInsUvgData) select new UvgLaaInstance(e, Version);
+			=> from e in Elements(SdTag.UvgLaa) select new UvgLaaInstance(e, Version);
 
 		public System.Collections.Generic.IEnumerable<UvgzLaacInstance> UvgzLaac
-			=> from e in Elements(SdTag.SdtInsUvgzData) select new UvgzLaacInstance(e, Version);
+			=> from e in Elements(SdTag.UvgzLaac) select new UvgzLaacInstance(e, Version);
 
 		public System.Collections.Generic.IEnumerable<KtgAmcInstance> KtgAmc
-			=> from e in Elements(SdTag.SdtInsKtgData) select new KtgAmcInstance(e, Version);
+			=> from e in Elements(SdTag.KtgAmc) select new KtgAmcInstance(e, Version);
 
 		public System.Collections.Generic.IEnumerable<BvgLppInstance> BvgLpp
-			=> from e in Elements(SdTag.SdtInsBvgData) select new BvgLppInstance(e, Version);
+			=> from e in Elements(SdTag.BvgLpp) select new BvgLppInstance(e, Version);
 
 		public System.Collections.Generic.IEnumerable<FakCafInstance> FakCaf
-			=> from e in Elements(SdTag.SdtInsFamAllowanceFundData) select new FakCafInstance(e, Version);
+			=> from e in Elements(SdTag.FakCaf) select new FakCafInstance(e, Version);
 
 		/// <summary>
 		/// Below version 5.0 this throws as soon as the property is read, not when it is
 		/// enumerated, so callers must check Version first.
 		/// </summary>
 		public System.Collections.Generic.IEnumerable<TaxAtSourceInstance> TaxAtSource
-			=> Version < ElmVersion.Version50
-				? throw PropertyNotAvailableException(SdTag.SdtInsTaxAtSourceData)
-				: from e in Elements(SdTag.SdtInsTaxAtSourceData) select new TaxAtSourceInstance(e, Version);
+			=> Version < ElmVersion.V5
+				? throw PropertyNotAvailableException(SdTag.TaxAtSource)
+				: from e in Elements(SdTag.TaxAtSource) select new TaxAtSourceInstance(e, Version);
 
 		public System.Collections.Generic.IEnumerable<IInsuranceInstance> Insurances
 			=> from xS in InsuranceSets from x in xS select x;
@@ -667,7 +667,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtInsIndustCommunities;
+				yield return SdTag.Institutions;
 			}
 		}
 
@@ -684,7 +684,7 @@ namespace Quanotra.Swissdec.Data
 					yield return x;
 				}
 
-				if (Version >= ElmVersion.Version50)
+				if (Version >= ElmVersion.V5)
 					yield return TaxAtSource;
 			}
 		}
@@ -704,7 +704,7 @@ namespace Quanotra.Swissdec.Data
 				yield return KtgAmc;
 				yield return BvgLpp;
 				yield return FakCaf;
-				if (Version < ElmVersion.Version50)
+				if (Version < ElmVersion.V5)
 					yield return UvgLaaSuva;
 			}
 		}
@@ -725,69 +725,69 @@ namespace Quanotra.Swissdec.Data
 
 		public int? NumberOfAhvAvsSalaryTags
 		{
-			get => (int?) Element(SdTag.SdtSalTotalSalAhvNo);
-			private set => SetValue(SdTag.SdtSalTotalSalAhvNo, value);
+			get => (int?) Element(SdTag.NumberOfAhvAvsSalaryTags);
+			private set => SetValue(SdTag.NumberOfAhvAvsSalaryTags, value);
 		}
 
 		public int? NumberOfUvgLaaSalaryTags
 		{
-			get => (int?) Element(SdTag.SdtSalTotalSalUvgNo);
-			private set => SetValue(SdTag.SdtSalTotalSalUvgNo, value);
+			get => (int?) Element(SdTag.NumberOfUvgLaaSalaryTags);
+			private set => SetValue(SdTag.NumberOfUvgLaaSalaryTags, value);
 		}
 
 		public int? NumberOfUvgzLaacSalaryTags
 		{
-			get => (int?) Element(SdTag.SdtSalTotalSalUvgZNo);
-			private set => SetValue(SdTag.SdtSalTotalSalUvgZNo, value);
+			get => (int?) Element(SdTag.NumberOfUvgzLaacSalaryTags);
+			private set => SetValue(SdTag.NumberOfUvgzLaacSalaryTags, value);
 		}
 
 		public int? NumberOfKtgAmcSalaryTags
 		{
-			get => (int?) Element(SdTag.SdtSalTotalSalKtgNo);
-			private set => SetValue(SdTag.SdtSalTotalSalKtgNo, value);
+			get => (int?) Element(SdTag.NumberOfKtgAmcSalaryTags);
+			private set => SetValue(SdTag.NumberOfKtgAmcSalaryTags, value);
 		}
 
 		public int? NumberOfBvgLppSalaryTags
 		{
-			get => (int?) Element(SdTag.SdtSalTotalSalBvgNo);
-			private set => SetValue(SdTag.SdtSalTotalSalBvgNo, value);
+			get => (int?) Element(SdTag.NumberOfBvgLppSalaryTags);
+			private set => SetValue(SdTag.NumberOfBvgLppSalaryTags, value);
 		}
 
 		public int? NumberOfFakCafSalaryTags
 		{
-			get => (int?) Element(SdTag.SdtSalTotalSalFakNo);
-			private set => SetValue(SdTag.SdtSalTotalSalFakNo, value);
+			get => (int?) Element(SdTag.NumberOfFakCafSalaryTags);
+			private set => SetValue(SdTag.NumberOfFakCafSalaryTags, value);
 		}
 
 		public int? NumberOfTaxAnnuityTags
 		{
-			get => (int?) Element(SdTag.SdtSalTotalSalQstMonthNo);
-			private set => SetValue(SdTag.SdtSalTotalSalQstMonthNo, value);
+			get => (int?) Element(SdTag.NumberOfTaxAnnuityTags);
+			private set => SetValue(SdTag.NumberOfTaxAnnuityTags, value);
 		}
 
 		public int? NumberOfTaxSalaryTags
 		{
-			get => (int?) Element(SdTag.SdtSalTotalSalQstNo);
-			private set => SetValue(SdTag.SdtSalTotalSalQstNo, value);
+			get => (int?) Element(SdTag.NumberOfTaxSalaryTags);
+			private set => SetValue(SdTag.NumberOfTaxSalaryTags, value);
 		}
 
 		public int? NumberOfStatisticSalaryTags
 		{
-			get => (int?) Element(SdTag.SdtSalTotalSalStatisticsNo);
-			private set => SetValue(SdTag.SdtSalTotalSalStatisticsNo, value);
+			get => (int?) Element(SdTag.NumberOfStatisticSalaryTags);
+			private set => SetValue(SdTag.NumberOfStatisticSalaryTags, value);
 		}
 
 		public int? NumberOfTaxAtSourceSalaryTags
 		{
-			get => (int?) Element(SdTag.SdtSalTotalSalTaxAtSourceNo);
-			private set => SetValue(SdTag.SdtSalTotalSalTaxAtSourceNo, value);
+			get => (int?) Element(SdTag.NumberOfTaxAtSourceSalaryTags);
+			private set => SetValue(SdTag.NumberOfTaxAtSourceSalaryTags, value);
 		}
 
 		protected override System.Collections.Generic.IEnumerable<SdTag> AllowedSdRootTags
 		{
 			get
 			{
-				yield return SdTag.SdtSalCounters;
+				yield return SdTag.SalaryCounters;
 			}
 		}
 
@@ -795,16 +795,16 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtSalTotalSalAhvNo;
-				yield return SdTag.SdtSalTotalSalUvgNo;
-				yield return SdTag.SdtSalTotalSalUvgZNo;
-				yield return SdTag.SdtSalTotalSalKtgNo;
-				yield return SdTag.SdtSalTotalSalBvgNo;
-				yield return SdTag.SdtSalTotalSalFakNo;
-				yield return SdTag.SdtSalTotalSalQstMonthNo;
-				yield return SdTag.SdtSalTotalSalQstNo;
-				yield return SdTag.SdtSalTotalSalStatisticsNo;
-				yield return SdTag.SdtSalTotalSalTaxAtSourceNo;
+				yield return SdTag.NumberOfAhvAvsSalaryTags;
+				yield return SdTag.NumberOfUvgLaaSalaryTags;
+				yield return SdTag.NumberOfUvgzLaacSalaryTags;
+				yield return SdTag.NumberOfKtgAmcSalaryTags;
+				yield return SdTag.NumberOfBvgLppSalaryTags;
+				yield return SdTag.NumberOfFakCafSalaryTags;
+				yield return SdTag.NumberOfTaxAnnuityTags;
+				yield return SdTag.NumberOfTaxSalaryTags;
+				yield return SdTag.NumberOfStatisticSalaryTags;
+				yield return SdTag.NumberOfTaxAtSourceSalaryTags;
 			}
 		}
 
@@ -824,25 +824,25 @@ namespace Quanotra.Swissdec.Data
 			= new System.Collections.Generic.Dictionary<SdTag, SdTag>
 		{
 			{
-				SdTag.SdtSalAhvContribution, SdTag.SdtSalTotalSalAhvNo
+				SdTag.AhvAvsSalary, SdTag.NumberOfAhvAvsSalaryTags
 			}, {
-				SdTag.SdtSalUvgContribution, SdTag.SdtSalTotalSalUvgNo
+				SdTag.UvgLaaSalary, SdTag.NumberOfUvgLaaSalaryTags
 			}, {
-				SdTag.SdtSalUvgzContribution, SdTag.SdtSalTotalSalUvgZNo
+				SdTag.UvgzLaacSalary, SdTag.NumberOfUvgzLaacSalaryTags
 			}, {
-				SdTag.SdtSalKtgContribution, SdTag.SdtSalTotalSalKtgNo
+				SdTag.KtgAmcSalary, SdTag.NumberOfKtgAmcSalaryTags
 			}, {
-				SdTag.SdtSalBvgContribution, SdTag.SdtSalTotalSalBvgNo
+				SdTag.BvgLppSalary, SdTag.NumberOfBvgLppSalaryTags
 			}, {
-				SdTag.SdtSalFamAllowanceContribution, SdTag.SdtSalTotalSalFakNo
+				SdTag.FakCafSalary, SdTag.NumberOfFakCafSalaryTags
 			}, {
-				SdTag.SdtSalTaxAtSourceSalary, SdTag.SdtSalTotalSalTaxAtSourceNo
+				SdTag.TaxAtSourceSalary, SdTag.NumberOfTaxAtSourceSalaryTags
 			}, {
-				SdTag.SdtSalTaxAnnuity, SdTag.SdtSalTotalSalQstMonthNo
+				SdTag.TaxAnnuity, SdTag.NumberOfTaxAnnuityTags
 			}, {
-				SdTag.SdtSalTaxCounter, SdTag.SdtSalTotalSalQstNo
+				SdTag.TaxSalary, SdTag.NumberOfTaxSalaryTags
 			}, {
-				SdTag.SdtSalStatistic, SdTag.SdtSalTotalSalStatisticsNo
+				SdTag.StatisticSalary, SdTag.NumberOfStatisticSalaryTags
 			}
 		};
 
@@ -908,7 +908,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.SdtCmpWorkPlace;
+				yield return SdTag.Workplace;
 			}
 		}
 	}

@@ -34,7 +34,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when no entry element exists.
-                var e = this.Element (SdTag.DeclarationCategoryEntry);
+                var e = this.Element (SdTag.Entry);
                 if (e != null)
                 {
                     return new DeclarationCategoryDetailEntry (e, this.Version);
@@ -49,7 +49,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Lazy: elements are wrapped on enumeration and re-read each time.
-                return this.Elements (SdTag.DeclarationCategoryMutation)
+                return this.Elements (SdTag.Mutation)
                            .Select (e => new DeclarationCategoryDetailMutation (e, this.Version));
             }
         }
@@ -60,7 +60,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when no withdrawal element exists.
-                var e = this.Element (SdTag.DeclarationCategoryWithdrawal);
+                var e = this.Element (SdTag.Withdrawal);
                 if (e != null)
                 {
                     return new DeclarationCategoryDetailWithdrawal (e, this.Version);
@@ -72,7 +72,7 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.TaxAtSourceDeclarationCategory; }
+            get { yield return SdTag.DeclarationCategory; }
         }
     }
 }

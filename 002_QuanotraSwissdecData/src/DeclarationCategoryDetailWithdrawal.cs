@@ -28,7 +28,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                var reasonElement = this.Element (SdTag.DeclarationCategoryReason);
+                var reasonElement = this.Element (SdTag.Reason);
                 // A missing reason gives null rather than an error.
                 if (reasonElement == null)
                 {
@@ -44,7 +44,7 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.DeclarationCategoryWithdrawal; }
+            get { yield return SdTag.Withdrawal; }
         }
     }
 }

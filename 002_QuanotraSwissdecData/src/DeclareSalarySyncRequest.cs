@@ -20,7 +20,7 @@ namespace Quanotra.Swissdec.Data
 		/// <summary>
 		/// Lets derived request types reuse this class with their own root tag.
 		/// </summary>
-		protected DeclareSalarySyncRequest(RequestContext requestContext, SdstTags.SdstTag tag, Func<IReceiverReference, bool> filter = null)
+		protected DeclareSalarySyncRequest(RequestContext requestContext, SdstTag tag, Func<IReceiverReference, bool> filter = null)
 			: base(requestContext, tag, filter)
 		{
 		}

@@ -14,12 +14,12 @@ namespace Quanotra.Swissdec.Data
 
         // string := sdc10eand2:EndUserInformation
         public string EndUserInformation
-            => Element<string>(SdcTag.TagSdc10EndUserInformation);
+            => Element<string>(SdcTag.EndUserInformation);
 
 
         protected override IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdc10Delayed; }
+            get { yield return SdcTag.Delayed; }
         }
     }
 }

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Resources;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -18,33 +17,33 @@ namespace Quanotra.Swissdec.Data
 			// NotImplementedException.
 			switch (customerIdentification.DomainId)
 			{
-				case DomainId.AhvAvs:
+				case DomainId d when d == DomainId.AhvAvs:
 					AhvAvsIdentification = customerIdentification as AhvAvsIdentification;
 					break;
-				case DomainId.UvgLaa:
+				case DomainId d when d == DomainId.UvgLaa:
 					UvgLaaIdentification = customerIdentification as UvgLaaIdentification;
 					break;
-				case DomainId.UvgzLaac:
+				case DomainId d when d == DomainId.UvgzLaac:
 					UvgzLaacIdentification = customerIdentification as UvgzLaacIdentification;
 					break;
-				case DomainId.KtgAmc:
+				case DomainId d when d == DomainId.KtgAmc:
 					KtgAmcIdentification = customerIdentification as KtgAmcIdentification;
 					break;
-				case DomainId.BvgLpp:
+				case DomainId d when d == DomainId.BvgLpp:
 					// BvgLpp is held through an interface, so the cast may yield any
 					// implementation, not one concrete class.
 					BvgLppIdentification = customerIdentification as IBvgLppIdentification;
 					break;
-				case DomainId.FakCaf:
+				case DomainId d when d == DomainId.FakCaf:
 					FakCafIdentification = customerIdentification as FakCafIdentification;
 					break;
-				case DomainId.TaxAtSource:
+				case DomainId d when d == DomainId.TaxAtSource:
 					TaxAtSourceIdentification = customerIdentification as TaxAtSourceIdentification;
 					break;
-				case DomainId.Tax:
+				case DomainId d when d == DomainId.Tax:
 					TaxIdentification = customerIdentification as TaxIdentification;
 					break;
-				case DomainId.Statistic:
+				case DomainId d when d == DomainId.Statistic:
 					StatisticIdentification = customerIdentification as StatisticIdentification;
 					break;
 				default:
@@ -279,7 +278,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				if (Version >= ElmVersion.Version40)
+				if (Version >= ElmVersion.V4)
 				{
 					yield return SdcTag.AhvAvs;
 					yield return SdcTag.UvgLaa;
@@ -289,7 +288,7 @@ namespace Quanotra.Swissdec.Data
 				
 				yield return SdcTag.BvgLpp;
 
-				if (Version >= ElmVersion.Version40)
+				if (Version >= ElmVersion.V4)
 				{
 					yield return SdcTag.FakCaf;
 					yield return SdcTag.Tax;
@@ -315,7 +314,7 @@ namespace Quanotra.Swissdec.Data
 				// on.
 				yield return BvgLppIdentification;
 
-				if (Version >= ElmVersion.Version40)
+				if (Version >= ElmVersion.V4)
 				{
 					yield return AhvAvsIdentification;
 					yield return UvgLaaIdentification;
@@ -337,7 +336,7 @@ namespace Quanotra.Swissdec.Data
 					yield return i;
 				}
 
-				if (Version >= ElmVersion.Version40)
+				if (Version >= ElmVersion.V4)
 				{
 					yield return TaxAtSourceIdentification;
 				}
@@ -348,7 +347,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				if (Version >= ElmVersion.Version40)
+				if (Version >= ElmVersion.V4)
 				{
 					yield return TaxIdentification;
 					yield return StatisticIdentification;

@@ -9,7 +9,7 @@ namespace Quanotra.Swissdec.Data
         /// Shared default built on a fixed configuration and the default consumer info.
         /// </summary>
         public static readonly ElmXmlTypeFactory Default =
-            new ElmXmlTypeFactory(new ConfigurationId(Configuration.PrintTipp12Actual),
+            new ElmXmlTypeFactory(new ConfigurationId(Configuration.Debug),
                                   ConsumerInfo.Default);
 
         public ElmXmlTypeFactory(ConfigurationId configurationId, ConsumerInfo consumerInfo)
@@ -36,7 +36,7 @@ namespace Quanotra.Swissdec.Data
             var normalNumber = 999000000000.00m;
             // Defaults to 1.00 and is forced to two decimals, e.g. 1.5 becomes 1.50.
             var secondOperand2 = secondOperand ?? 1.00m;
-            var monitoringId = Quanotra.Swissdec.ConsumerInfo.GetMonitoringId(Configuration);
+            var monitoringId = ConsumerInfo.GetMonitoringId(Configuration);
 
             return new CheckInteropRequest(ConfigurationId.ElmVersion, normalText, normalNumber, secondOperand2.Ensure2Decimals(), DateTime.MinValue, monitoringId);
         }

@@ -24,25 +24,25 @@ namespace Quanotra.Swissdec.Data
         /// </summary>
         public ElmXmlTypeResolver()
         {
-            Register<PingRequest>(RTag.Names(SdstTag.PingRequest, Range.Infinity));
+            Register<PingRequest>(RTag.Names(SdstTag.Ping, Range.Infinity));
             Register<PingResponse>(RTag.Names(SdstTag.PingResponse, Range.Infinity));
-            Register<CheckInteropRequest>(RTag.Names(SdstTag.CheckInteropRequest, Range.Infinity));
-            Register<CheckInteropResponse>(RTag.Names(SdstTag.CheckInteropResponse, Range.Infinity));
-            Register<DeclareSalaryRequest>(RTag.Names(SdstTag.DeclareSalaryRequest, Range.Infinity));
+            Register<CheckInteropRequest>(RTag.Names(SdstTag.CheckInteroperability, Range.Infinity));
+            Register<CheckInteropResponse>(RTag.Names(SdstTag.CheckInteroperabilityResponse, Range.Infinity));
+            Register<DeclareSalaryRequest>(RTag.Names(SdstTag.DeclareSalary, Range.Infinity));
             Register<DeclareSalaryResponse>(RTag.Names(SdstTag.DeclareSalaryResponse, Range.Infinity));
-            Register<DeclareSalarySyncRequest>(RTag.Names(SdstTag.DeclareSalarySyncRequest, Range.Infinity));
+            Register<DeclareSalarySyncRequest>(RTag.Names(SdstTag.DeclareSalarySync, Range.Infinity));
             Register<DeclareSalarySyncResponse>(RTag.Names(SdstTag.DeclareSalarySyncResponse, Range.Infinity));
-            Register<SynchronizeContractRequest>(RTag.Names(SdstTag.SynchronizeContractRequest, Range.Infinity));
+            Register<SynchronizeContractRequest>(RTag.Names(SdstTag.SynchronizeContract, Range.Infinity));
             Register<SynchronizeContractResponse>(RTag.Names(SdstTag.SynchronizeContractResponse, Range.Infinity));
-            Register<SynchronizeContractSyncRequest>(RTag.Names(SdstTag.SynchronizeContractSyncRequest, Range.Infinity));
+            Register<SynchronizeContractSyncRequest>(RTag.Names(SdstTag.SynchronizeContractSync, Range.Infinity));
             Register<SynchronizeContractSyncResponse>(RTag.Names(SdstTag.SynchronizeContractSyncResponse, Range.Infinity));
-            Register<GetStatusFromDeclareSalaryRequest>(RTag.Names(SdstTag.GetStatusFromDeclareSalaryRequest, Range.Infinity));
+            Register<GetStatusFromDeclareSalaryRequest>(RTag.Names(SdstTag.GetStatusFromDeclareSalary, Range.Infinity));
             Register<GetStatusFromDeclareSalaryResponse>(RTag.Names(SdstTag.GetStatusFromDeclareSalaryResponse, Range.Infinity));
-            Register<GetStatusFromSynchronizeContractRequest>(RTag.Names(SdstTag.GetStatusFromSynchronizeContractRequest, Range.Infinity));
+            Register<GetStatusFromSynchronizeContractRequest>(RTag.Names(SdstTag.GetStatusFromSynchronizeContract, Range.Infinity));
             Register<GetStatusFromSynchronizeContractResponse>(RTag.Names(SdstTag.GetStatusFromSynchronizeContractResponse, Range.Infinity));
-            Register<GetResultFromDeclareSalaryRequest>(RTag.Names(SdstTag.GetResultFromDeclareSalaryRequest, Range.Infinity));
+            Register<GetResultFromDeclareSalaryRequest>(RTag.Names(SdstTag.GetResultFromDeclareSalary, Range.Infinity));
             Register<GetResultFromDeclareSalaryResponse>(RTag.Names(SdstTag.GetResultFromDeclareSalaryResponse, Range.Infinity));
-            Register<GetResultFromSynchronizeContractRequest>(RTag.Names(SdstTag.GetResultFromSynchronizeContractRequest, Range.Infinity));
+            Register<GetResultFromSynchronizeContractRequest>(RTag.Names(SdstTag.GetResultFromSynchronizeContract, Range.Infinity));
             Register<GetResultFromSynchronizeContractResponse>(RTag.Names(SdstTag.GetResultFromSynchronizeContractResponse, Range.Infinity));
         }
 

@@ -24,7 +24,7 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.PsCurrentContributionAhvAvs; }
+            get { yield return SdTag.AhvAvsTotals; }
         }
 
         private string InstitutionIdRef => (string)Attribute(SdAttribute.InstitutionIdRef);
@@ -44,7 +44,7 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.PsCurrentContributionBvgLpp; }
+            get { yield return SdTag.BvgLppTotals; }
         }
 
         private string InstitutionIdRef => (string)Attribute(SdAttribute.InstitutionIdRef);
@@ -64,7 +64,7 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.PsCurrentContributionFakCaf; }
+            get { yield return SdTag.FakCafTotals; }
         }
 
         private string InstitutionIdRef => (string)Attribute(SdAttribute.InstitutionIdRef);
@@ -84,7 +84,7 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.PsCurrentContributionKtgAmc; }
+            get { yield return SdTag.KtgAmcTotals; }
         }
 
         private string InstitutionIdRef => (string)Attribute(SdAttribute.InstitutionIdRef);
@@ -105,31 +105,31 @@ namespace Quanotra.Swissdec.Data
         /// empty sequence, never null.
         /// </summary>
         public IEnumerable<AhvAvsTotals> AhvAvsTotals =>
-            Elements(SdTag.PsCurrentContributionAhvAvs)
+            Elements(SdTag.AhvAvsTotals)
                 .Select(e => new AhvAvsTotals(e, Version));
 
         public IEnumerable<UvgLaaTotals> UvgLaaTotals =>
-            Elements(SdTag.PsCurrentContributionUvgLaa)
+            Elements(SdTag.UvgLaaTotals)
                 .Select(e => new UvgLaaTotals(e, Version));
 
         public IEnumerable<UvgzLaacTotals> UvgzLaacTotals =>
-            Elements(SdTag.PsCurrentContributionUvgzLaac)
+            Elements(SdTag.UvgzLaacTotals)
                 .Select(e => new UvgzLaacTotals(e, Version));
 
         public IEnumerable<KtgAmcTotals> KtgAmcTotals =>
-            Elements(SdTag.PsCurrentContributionKtgAmc)
+            Elements(SdTag.KtgAmcTotals)
                 .Select(e => new KtgAmcTotals(e, Version));
 
         public IEnumerable<BvgLppTotals> BvgLppTotals =>
-            Elements(SdTag.PsCurrentContributionBvgLpp)
+            Elements(SdTag.BvgLppTotals)
                 .Select(e => new BvgLppTotals(e, Version));
 
         public IEnumerable<FakCafTotals> FakCafTotals =>
-            Elements(SdTag.PsCurrentContributionFakCaf)
+            Elements(SdTag.FakCafTotals)
                 .Select(e => new FakCafTotals(e, Version));
 
         public IEnumerable<TaxAtSourceTotals> TaxAtSourceTotals =>
-            Elements(SdTag.PsCurrentContributionTaxAtSource)
+            Elements(SdTag.TaxAtSourceTotals)
                 .Select(e => new TaxAtSourceTotals(e, Version));
 
         public IEnumerable<IInsuranceTotals> InsuranceTotals => InsuranceTotalsSets.SelectMany(x => x);
@@ -149,7 +149,7 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.PsCurrentContribution; }
+            get { yield return SdTag.SalaryTotals; }
         }
 
         private IEnumerable<IInstitutionTotals> All => InstitutionTotals;
@@ -205,7 +205,7 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.PsCurrentContributionTaxAtSource; }
+            get { yield return SdTag.TaxAtSourceTotals; }
         }
 
         private string InstitutionIdRef => (string)Attribute(SdAttribute.InstitutionIdRef);
@@ -225,7 +225,7 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.PsCurrentContributionUvgLaa; }
+            get { yield return SdTag.UvgLaaTotals; }
         }
 
         private string InstitutionIdRef => (string)Attribute(SdAttribute.InstitutionIdRef);
@@ -245,7 +245,7 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.PsCurrentContributionUvgzLaac; }
+            get { yield return SdTag.UvgzLaacTotals; }
         }
 
         private string InstitutionIdRef => (string)Attribute(SdAttribute.InstitutionIdRef);

@@ -16,24 +16,24 @@ namespace Quanotra.Swissdec.Data
         public Error(XElement element, ElmVersion version) : base(element, version) { }
 
         // string := sdc10eand2:EndUserInformation
-        public string EndUserInformation => Element<string>(SdcTag.TagSdc10EndUserInformation);
+        public string EndUserInformation => Element<string>(SdcTag.EndUserInformation);
 
         // string := sdc10eand2:DetailInformation
-        public string DetailInformation => Element<string>(SdcTag.TagSdc10DetailInformation);
+        public string DetailInformation => Element<string>(SdcTag.DetailInformation);
 
         // fault := sdt:Fault?
         public SalaryDeclarationFault FaultInformation
         {
             get
             {
-                var e = Element(SdcTag.TagSdtSalaryDeclarationFault);
+                var e = Element(SdcTag.FaultInformation);
                 return e == null ? null : new SalaryDeclarationFault(e, Version);
             }
         }
 
         protected override IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdc10Error; }
+            get { yield return SdcTag.Error; }
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Alririo;
 using Alririo.Linq;
-using Quanotra.Swissdec.Data.Wrappers;
 
 namespace Quanotra.Swissdec.Data
 {
@@ -50,31 +49,31 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                var element = Element(SdcTag.job);
+                var element = Element(SdcTag.Job);
                 return element == null ? null : new Job(element, Version);
             }
-            private set { SetElement(SdcTag.job, value); }
+            private set { SetElement(SdcTag.Job, value); }
         }
 
         public ISubstitution Substitution
         {
             get
             {
-                var element = Element(SdcTag.assumptions);
+                var element = Element(SdcTag.Substitution);
                 return element == null ? null : Quanotra.Swissdec.Data.Substitution.Create(element, Version);
             }
             // A null substitution passes a null root, which is then handed to ForceElement.
-            private set { ForceElement(SdcTag.assumptions, value?.Root); }
+            private set { ForceElement(SdcTag.Substitution, value?.Root); }
         }
 
         public SalaryDeclaration SalaryDeclaration
         {
             get
             {
-                var element = Element(SdcTag.salary_declaration);
+                var element = Element(SdcTag.SalaryDeclaration);
                 return element == null ? null : new SalaryDeclaration(element, Version);
             }
-            private set { SetElement(SdcTag.salary_declaration, value); }
+            private set { SetElement(SdcTag.SalaryDeclaration, value); }
         }
 
         public Persons Staff
@@ -107,12 +106,12 @@ namespace Quanotra.Swissdec.Data
         /// The comparison with true also treats a null result as false.
         /// </summary>
         public override RequestKind GetRequestKind(Configuration? configuration = null)
-        {            return configuration.IsElmEiv() == true ? RequestKind.Neutral : RequestKind.Download;
+        {            return configuration.IsElmEiv() == true ? RequestKind.Export : RequestKind.Send;
         }
 
         public override ReceiverStepKind? GetReceiverStepKind(Configuration configuration, ReceiverId referenceId, ICompletionLoginInfo loginInfo)
         {
-            return configuration.IsElmEiv() == true ? ReceiverStepKind.DownloadNeutralOrBusiness : ReceiverStepKind.Download;
+            return configuration.IsElmEiv() == true ? ReceiverStepKind.Completed : ReceiverStepKind.Ready;
         }
 
         public IReceiverReference GetReceiverReference(ReceiverId referenceId, Func<IReceiverReference, bool> wherePredicate = null, bool instantiateCantonsOfTaxation = false)
@@ -230,6 +229,13 @@ namespace Quanotra.Swissdec.Data
             }
         }
 
+        /// <summary>
+        /// Copies of this request, read back from its document.
+        /// </summary>
+        public SendRequest Clone() => Clone<SendRequest>();
+
+        public SendRequest CloneRemoveBlankLines() => CloneRemoveBlankLines<SendRequest>();
+
         public SendRequest SubstituteMutable(ISubstitution substitutionInfo)
         {
             Substitution = substitutionInfo;
@@ -330,7 +336,7 @@ namespace Quanotra.Swissdec.Data
         /// Child elements are written in this order: general description, job, assumptions, salary
         /// declaration.
         /// </summary>
-        protected override IEnumerable<SdcTag> OrderedSdcTags { get { yield return SdcTag.generalSalaryDeclarationDescription; yield return SdcTag.job; yield return SdcTag.assumptions; yield return SdcTag.salary_declaration; } }
+        protected override IEnumerable<SdcTag> OrderedSdcTags { get { yield return SdcTag.RequestContext; yield return SdcTag.Job; yield return SdcTag.Substitution; yield return SdcTag.SalaryDeclaration; } }
 
         private SendRequest Clean()
         {
@@ -464,7 +470,7 @@ namespace Quanotra.Swissdec.Data
         {
             // Salary totals are read for tax-at-source periods only from version 4.0 on. Earlier
             // versions rely on staff salaries alone.
-            if (Version >= ElmVersion.V40)
+            if (Version >= ElmVersion.V4)
             {
                 company = company ?? SalaryDeclaration.Company;
                 if (company.SalaryTotals != null)

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Resources;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -14,7 +13,7 @@ namespace Quanotra.Swissdec.Data
 			: base(institutionInstance.Version, SdcTag.FakCaf, credentials)
 		{
 			// The instance must be a FakCafInfo, or the cast throws InvalidCastException.
-			SetElement(SdTag.InstitutionConsumer, new FakCafConsumer(SdTag.InstitutionConsumer, (FakCafInfo) institutionInstance));
+			SetElement(SdTag.Institution, new FakCafConsumer(SdTag.Institution, (FakCafInfo) institutionInstance));
 		}
 
 		public FakCafIdentification(XElement element, ElmVersion version)
@@ -46,7 +45,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				var element = Element(SdTag.InstitutionConsumer);
+				var element = Element(SdTag.Institution);
 				if (element == null)
 				{
 					return null;

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Resources;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -91,7 +90,7 @@ namespace Quanotra.Swissdec.Data
 				yield return SdTag.FakCafCustomerNumber;
 				yield return SdTag.FakCafSubNumber;
 				// Comments are only ordered. Nothing here sets them.
-				yield return SdTag.Comments;
+				yield return SdTag.Comment;
 			}
 		}
 	}

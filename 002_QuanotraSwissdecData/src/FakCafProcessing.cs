@@ -24,7 +24,7 @@ namespace Quanotra.Swissdec.Data
 			get
 			{
 				// A nullable cast gives null when no expected date is supplied.
-				return (DateTime?)this.Element(SdcTag.SdExpectedAvailability);
+				return (DateTime?)this.Element(SdcTag.ExpectedAvailability);
 			}
 		}
 

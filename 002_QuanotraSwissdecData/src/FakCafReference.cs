@@ -21,7 +21,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.InsuranceFakCaf;
+				yield return SdcTag.FakCaf;
 				yield break;
 			}
 		}

@@ -12,10 +12,10 @@ namespace Quanotra.Swissdec.Data
         public FaultContext(XElement element, ElmVersion version) : base(element, version) { }
 
         public string InstitutionName // := sdc10eand2:InstitutionName?
-            => Element<string>(SdcTag.TagSdc10InstitutionName);
+            => Element<string>(SdcTag.InstitutionName);
 
         public string ResponseId // := sdc10eand2:ResponseId?
-            => Element<string>(SdcTag.TagSdc10ResponseId);
+            => Element<string>(SdcTag.ResponseId);
 
         public AccessInfo Information
         {
@@ -23,15 +23,15 @@ namespace Quanotra.Swissdec.Data
             {
                 // AccessInfo is treated as unavailable inside fault contexts from 4.0 onward, so
                 // reading it then throws.
-                if(Version >= ElmVersion.Decimal4_0) throw PropertyNotAvailableException(SdcTag.TagSdc10AccessInfo);
-                var e = Element(SdcTag.TagSdc10AccessInfo);
+                if(Version >= ElmVersion.V4) throw PropertyNotAvailableException(SdcTag.Information);
+                var e = Element(SdcTag.Information);
                 return e == null ? null : new AccessInfo(e, Version);
             }
         }
 
         protected override IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdc10FaultContext; }
+            get { yield return SdcTag.FaultContext; }
         }
     }
 }

@@ -17,13 +17,13 @@ namespace Quanotra.Swissdec.Data
         /// </summary>
         public FaultCode Code => (FaultCode)Enum.Parse(typeof(FaultCode), RawCode.Replace("_", string.Empty), true); // := sdc10eand2:FisException?
 
-        public INotifications Error => GetNotifications(SdcTag.TagSdc10Error);
+        public INotifications Error => GetNotifications(SdcTag.Error);
 
         protected override System.Collections.Generic.IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdc10State; }
+            get { yield return SdcTag.FaultState; }
         }
 
-        private string RawCode => Element<string>(SdcTag.TagSdc10FeedbackCode);
+        private string RawCode => Element<string>(SdcTag.Code);
     }
 }

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Identifiers;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -27,24 +26,24 @@ namespace Quanotra.Swissdec.Data
       {
         // Throws when the creation date element is missing or not a valid date, because the
         // conversion is to a non-nullable DateTime.
-        return (DateTime)Element(SdTag.Erzeugungsdatum);
+        return (DateTime)Element(SdTag.CreationDate);
       }
       set
       {
-        this.SetValue(SdTag.Erzeugungsdatum, value);
+        this.SetValue(SdTag.CreationDate, value);
       }
     }
 
     /// <summary>
     /// Always a yearly period; throws when the year element is missing or not an integer.
     /// </summary>
-    public AccountingPeriod AccountingPeriod => new AccountingPeriod.Year((int)Element(SdTag.Jahr));
+    public AccountingPeriod AccountingPeriod => new AccountingPeriod.Year((int)Element(SdTag.AccountingPeriod));
 
     public ContactPerson ContactPerson
     {
       get
       {
-        XElement e = Element(SdTag.SdcKontaktperson);
+        XElement e = Element(SdTag.ContactPerson);
         if (e != null)
         {
           return new ContactPerson(e, Version);
@@ -63,7 +62,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        XElement e = Element(SdTag.Bemerkungen);
+        XElement e = Element(SdTag.Comment);
         if (e != null)
         {
           return new SdNotifications(e, Version);
@@ -80,7 +79,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        yield return SdTag.SdcGlobalesLohnmeldungSpezifikationTyp;
+        yield return SdTag.GeneralSalaryDeclarationDescription;
       }
     }
 

@@ -68,7 +68,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.RequestPurpose;
+				yield return SdcTag.RequestContext;
 				yield return SdcTag.Domain;
 			}
 		}

@@ -32,17 +32,17 @@ namespace Quanotra.Swissdec.Data
 				// element.
 				switch (this.SalaryResult.ReceiverStateKind)
 				{
-					case ReceiverStateKind.Processable:
-						return RequestStateKind.Processable;
+					case ReceiverStateKind.CompletionReleaseIsMissing:
+						return RequestStateKind.CompletionReleaseIsMissing;
 
-					case ReceiverStateKind.Rejected:
-						return RequestStateKind.Rejected;
+					case ReceiverStateKind.NotSupported:
+						return RequestStateKind.NotSupported;
 
-					case ReceiverStateKind.Incorrect:
-						return RequestStateKind.Incorrect;
+					case ReceiverStateKind.Error:
+						return RequestStateKind.Error;
 
-					case ReceiverStateKind.HasResult:
-						return RequestStateKind.HasResult;
+					case ReceiverStateKind.Success:
+						return RequestStateKind.Success;
 
 					case ReceiverStateKind.Processing:
 						return RequestStateKind.Processing;					
@@ -124,24 +124,24 @@ namespace Quanotra.Swissdec.Data
 
 			switch (salaryResult.ReceiverStateKind)
 			{
-				case ReceiverStateKind.Processable:
+				case ReceiverStateKind.CompletionReleaseIsMissing:
 					// Without completion login info the completion step cannot run, so the step is
 					// cancelled.
-					return loginInfo == null ? ReceiverStepKind.Canceled : ReceiverStepKind.CompletionGetResult;
+					return loginInfo == null ? ReceiverStepKind.WaitingForManualCompletionRelease : ReceiverStepKind.WaitingForCompletionRelease;
 
-				case ReceiverStateKind.Rejected:
-					return ReceiverStepKind.Resend;
+				case ReceiverStateKind.NotSupported:
+					return ReceiverStepKind.ProcessingData;
 
-				case ReceiverStateKind.Incorrect:
-					return ReceiverStepKind.Adapt;
+				case ReceiverStateKind.Error:
+					return ReceiverStepKind.Error;
 
-				case ReceiverStateKind.HasResult:
+				case ReceiverStateKind.Success:
 					// HasResult state without a usable success payload is treated as cancelled,
 					// not completed.
-					return HasResult ? ReceiverStepKind.Completed : ReceiverStepKind.Canceled;
+					return HasResult ? ReceiverStepKind.Completed : ReceiverStepKind.WaitingForManualCompletionRelease;
 
 				case ReceiverStateKind.Processing:
-					return ReceiverStepKind.Wait;
+					return ReceiverStepKind.ProcessingData;
 
 				default:
 					throw new NotImplementedException(salaryResult.ReceiverStateKind.ToString());

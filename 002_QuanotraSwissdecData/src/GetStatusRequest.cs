@@ -27,8 +27,8 @@ namespace Quanotra.Swissdec.Data
 		public string JobKey
 		{
 			// Returns null when the element is absent.
-			get { return (string)Element(SdcTag.WispCaseIdentification); }
-			private set { SetValue(SdcTag.WispCaseIdentification, value); }
+			get { return (string)Element(SdcTag.JobKey); }
+			private set { SetValue(SdcTag.JobKey, value); }
 		}
 
 		public override RequestKind GetRequestKind(Configuration? configuration = null) => RequestKind.GetStatus;
@@ -40,8 +40,8 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.RequestPurpose;
-				yield return SdcTag.WispCaseIdentification;
+				yield return SdcTag.RequestContext;
+				yield return SdcTag.JobKey;
 			}
 		}
 	}

@@ -30,15 +30,15 @@ namespace Quanotra.Swissdec.Data
 			{
 				if (JobFinished)
 				{
-					return RequestStateKind.Terminated;
+					return RequestStateKind.JobFinished;
 				}
 				else if (!this.PlausibilityState.ValidityPlausibilityChecking)
 				{
-					return RequestStateKind.Plausible;
+					return RequestStateKind.Pending;
 				}
 				else
 				{
-					return RequestStateKind.PlausibilityChecking;
+					return RequestStateKind.ValidityPlausibilityChecking;
 				}
 			}
 		}
@@ -115,7 +115,7 @@ namespace Quanotra.Swissdec.Data
 			// This throws when the document has no plausibility state element.
 			if (plausibilityState.ValidityPlausibilityChecking)
 			{
-				return ReceiverStateKind.Plausible;
+				return ReceiverStateKind.ValidityPlausibilityChecking;
 			}
 			else
 			{
@@ -126,7 +126,7 @@ namespace Quanotra.Swissdec.Data
 				}
 				else
 				{
-					return ReceiverStateKind.Terminated;
+					return ReceiverStateKind.Error;
 				}
 			}
 		}
@@ -140,48 +140,48 @@ namespace Quanotra.Swissdec.Data
 			var plausibilityState = this.PlausibilityState;
 			if (plausibilityState.ValidityPlausibilityChecking)
 			{
-				return ReceiverStepKind.ProcessingWorkingPlausibilityChecking;
+				return ReceiverStepKind.ValidatingData;
 			}
 			else
 			{
 				var receiverState = plausibilityState.Plausible.JobState[referenceId];
 				if (receiverState == null)
 				{
-					return ReceiverStepKind.CompletionVerification;
+					return ReceiverStepKind.Error;
 				}
 				var state = receiverState.Kind;
 				switch (state)
 				{
-					case ReceiverStateKind.Complete:
-						return ReceiverStepKind.ProcessingWorkingPlausibilityChecking;
-					case ReceiverStateKind.Terminated:
-						return ReceiverStepKind.CompletionVerification;
-					case ReceiverStateKind.Discarded:
-						return ReceiverStepKind.ProcessingWorkingResults;
-					case ReceiverStateKind.ReceivedProcessingDone:
+					case ReceiverStateKind.Delayed:
+						return ReceiverStepKind.ValidatingData;
+					case ReceiverStateKind.Error:
+						return ReceiverStepKind.Error;
+					case ReceiverStateKind.Processing:
+						return ReceiverStepKind.ProcessingData;
+					case ReceiverStateKind.Ignored:
 						return ReceiverStepKind.Completed;
-					case ReceiverStateKind.SentWithoutAnswer:
+					case ReceiverStateKind.Success:
 						//	Special case for the transitional 3.2 protocol where the BVGLPP receiver
 						//	returns the status "SentWithoutAnswer", which must be verified with the
 						//	direct identification, although the access to the BVGLPP receiver is
 						//	not supposed to use the direct identification any more in version 4...
-						if (this.Version < ElmVersion.v40)
+						if (this.Version < ElmVersion.V4)
 						{
 							// Before v40 only BvgLpp fetches results on SentWithoutAnswer; from
 							// v40 every domain except Tax does.
 							if (referenceId.DomainId == DomainId.BvgLpp)
 							{
-								return ReceiverStepKind.ProcessingWorkingResults;
+								return ReceiverStepKind.ProcessingData;
 							}
 						}
 						else
 						{
 							if (referenceId.DomainId != DomainId.Tax)
 							{
-								return ReceiverStepKind.ProcessingWorkingResults;
+								return ReceiverStepKind.ProcessingData;
 							}
 						}
-						return ReceiverStepKind.CompletionVerification;
+						return ReceiverStepKind.Error;
 					default:
 						// Any state kind not listed here throws rather than guessing a step.
 						throw new NotImplementedException(receiverState.Kind.ToString());
@@ -326,7 +326,7 @@ namespace Quanotra.Swissdec.Data
 									var instanceId = referenceId.ToInstanceId(sendRequest);
 									yield return new ServiceRequestFactory(
 										associatedBundle.Request.GetRequestKind(),
-										RequestKind.LongRunning,
+										RequestKind.GetResult,
 										instanceId,
 										referenceId,
 										null
@@ -339,7 +339,7 @@ namespace Quanotra.Swissdec.Data
 									var associatedReferenceId = state.ReferenceId;
 									yield return new ServiceRequestFactory(
 										associatedBundle.Request.GetRequestKind(),
-										RequestKind.LongRunning,
+										RequestKind.GetResult,
 										associatedInstanceId,
 										associatedReferenceId,
 										() => getResultRequestFactory(sendRequest, domain)
@@ -359,7 +359,7 @@ namespace Quanotra.Swissdec.Data
 			var associatedRequest = associatedBundle.Request as GetStatusRequest;
 			return new ServiceRequestFactory(
 				associatedRequest.GetRequestKind(),
-				RequestKind.Get,
+				RequestKind.GetStatus,
 				null,
 				null,
 				() => getStatusRequestFactory(associatedRequest.RequestContext, associatedRequest.JobKey)

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Resources;
 using System.Xml.Linq;
 
 namespace Quanotra.Swissdec.Data
@@ -12,13 +11,13 @@ namespace Quanotra.Swissdec.Data
 			: base(version, tag, credentials)
 		{
 			// The consumer must derive from SwissdecData, or the cast throws InvalidCastException.
-			SetElement(SdTag.InstitutionConsumer, (SwissdecData) institutionConsumer);
+			SetElement(SdTag.Institution, (SwissdecData) institutionConsumer);
 		}
 
 		protected InstitutionIdentification(ElmVersion version, SdcTag tag, string key, string password, IInstitutionConsumer institutionConsumer)
 			: base(version, tag, key, password)
 		{
-			SetElement(SdTag.InstitutionConsumer, (SwissdecData) institutionConsumer);
+			SetElement(SdTag.Institution, (SwissdecData) institutionConsumer);
 		}
 
 		protected InstitutionIdentification(XElement element, ElmVersion version)

@@ -23,7 +23,7 @@ namespace Quanotra.Swissdec.Data
 		}
 		private string InstitutionId
 		{
-			get { return (string) this.Attribute (SdAttribute.PartitionIdRef); }
+			get { return (string) this.Attribute (SdAttribute.InstitutionIdRef); }
 		}
 	}
 }

@@ -34,6 +34,6 @@ namespace Quanotra.Swissdec.Data
         /// <summary>
         /// Null when the attribute is missing, which gives a reference id without a name.
         /// </summary>
-        private string InstitutionIdRef => (string)this.Attribute (SdAttribute.Id);
+        private string InstitutionIdRef => (string)this.Attribute (SdAttribute.InstitutionIdRef);
     }
 }

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Identifiers;
 using System.Xml.Linq;
 
 namespace Quanotra.Swissdec.Data

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Identifiers;
 using System.Collections.Generic;
 using System.Xml.Linq;
 
@@ -28,7 +27,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        XElement e = Element(SdcTag.Adresses);
+        XElement e = Element(SdcTag.Addressees);
         if (e != null)
         {
           return new Addressees(e, Version);
@@ -47,7 +46,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        XElement e = Element(SdcTag.EndbenutzerAvisierungJob);
+        XElement e = Element(SdcTag.EndUserNotification);
         if (e != null)
         {
           return new UserNotification(e, Version);

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Identifiers;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,28 +17,28 @@ namespace Quanotra.Swissdec.Data
 
     }
 
-    public IEnumerable<AhvAvsState> AhvAvsStates => from e in Elements(SdcTag.AhvAvsAnmeldungResponse)
+    public IEnumerable<AhvAvsState> AhvAvsStates => from e in Elements(SdcTag.AhvAvs)
                                                     select new AhvAvsState(e, Version);
 
-    public IEnumerable<UvgLaaState> UvgLaaStates => from e in Elements(SdcTag.UvgLaaMeldungResponse)
+    public IEnumerable<UvgLaaState> UvgLaaStates => from e in Elements(SdcTag.UvgLaa)
                                                     select new UvgLaaState(e, Version);
 
-    public IEnumerable<UvgzLaacState> UvgzLaacStates => from e in Elements(SdcTag.UvgzLaacMeldungResponse)
+    public IEnumerable<UvgzLaacState> UvgzLaacStates => from e in Elements(SdcTag.UvgzLaac)
                                                         select new UvgzLaacState(e, Version);
 
-    public IEnumerable<KtgAmcState> KtgAmcStates => from e in Elements(SdcTag.KtgAmcMeldungResponse)
+    public IEnumerable<KtgAmcState> KtgAmcStates => from e in Elements(SdcTag.KtgAmc)
                                                     select new KtgAmcState(e, Version);
 
-    public IEnumerable<BvgLppState> BvgLppStates => from e in Elements(SdcTag.BvgLppMeldungResponse)
+    public IEnumerable<BvgLppState> BvgLppStates => from e in Elements(SdcTag.BvgLpp)
                                                     select new BvgLppState(e, Version);
 
-    public IEnumerable<FakCafState> FakCafStates => from e in Elements(SdcTag.FakAssFakResponse)
+    public IEnumerable<FakCafState> FakCafStates => from e in Elements(SdcTag.FakCaf)
                                                     select new FakCafState(e, Version);
 
-    public IEnumerable<TaxAtSourceState> TaxAtSourceStates => from e in Elements(SdcTag.QstQstMeldungResponse)
+    public IEnumerable<TaxAtSourceState> TaxAtSourceStates => from e in Elements(SdcTag.TaxAtSource)
                                                               select new TaxAtSourceState(e, Version);
 
-    public IEnumerable<TaxState> TaxStates => from e in Elements(SdcTag.StsStsValueResponse)
+    public IEnumerable<TaxState> TaxStates => from e in Elements(SdcTag.Tax)
                                               select new TaxState(e, Version);
 
     /// <summary>
@@ -58,7 +57,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        XElement e = Element(SdcTag.ArsAssAssMeldungResponse);
+        XElement e = Element(SdcTag.Statistic);
         if (e != null)
         {
           return new StatisticState(e, Version);
@@ -112,7 +111,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        yield return SdcTag.JobStatus;
+        yield return SdcTag.JobState;
       }
     }
 

@@ -18,7 +18,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.ExchangeKtgAmc;
+				yield return SdTag.KtgAmc;
 				yield break;
 			}
 		}

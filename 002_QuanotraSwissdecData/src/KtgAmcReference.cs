@@ -21,7 +21,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.InsuranceKtgAmc;
+				yield return SdcTag.KtgAmc;
 				yield break;
 			}
 		}

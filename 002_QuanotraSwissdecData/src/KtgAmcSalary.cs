@@ -30,7 +30,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdTag.SalaryKtgAmc;
+                yield return SdTag.KtgAmcSalary;
             }
         }
     }

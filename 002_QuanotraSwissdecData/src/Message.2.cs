@@ -2,7 +2,6 @@ using Alririo;
 using Alririo.Xml;
 using Alririo.Xml.Security.Pdf;
 using Quanotra;
-using Quanotra.Swissdec.ELM;
 using System;
 using System.Linq;
 using System.Xml.Linq;
@@ -82,7 +81,7 @@ namespace Quanotra.Swissdec.Data
         /// these as needed.
         /// </summary>
         public virtual ReceiverStateKind GetReceiverStateKind(ReceiverId referenceId)
-            => ReceiverStateKind.Unknown;
+            => ReceiverStateKind.Undefined;
 
         public virtual ReceiverStepKind? GetReceiverStepKind(Configuration configuration, ReceiverId referenceId, ICompletionLoginInfo loginInfo)
             => null;

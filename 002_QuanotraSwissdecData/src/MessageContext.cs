@@ -19,34 +19,34 @@ namespace Quanotra.Swissdec.Data
             {
                 // The agent child is optional; a null result means the element is absent, not that
                 // it is empty.
-                var e = Element(SdcTag.TagSdc10Agent);
+                var e = Element(SdcTag.UserAgent);
                 return e == null ? null : new UserAgent(e, Version);
             }
             set
             {
-                SetElement(SdcTag.TagSdc10Agent, value);
+                SetElement(SdcTag.UserAgent, value);
             }
         }
 
         public DateTimeOffset TransmissionDate // := sdc10eand2:TransmissionDate
         {
-            get { return Element<DateTimeOffset>(SdcTag.TagSdc10TransmissionDate); }
-            set { SetValue(SdcTag.TagSdc10TransmissionDate, value); }
+            get { return Element<DateTimeOffset>(SdcTag.TransmissionDate); }
+            set { SetValue(SdcTag.TransmissionDate, value); }
         }
 
         public string RequestId
         {
-            get { return Element<string>(SdcTag.TagSdc10RequestId); }
-            set { SetValue(SdcTag.TagSdc10RequestId, value); }
+            get { return Element<string>(SdcTag.RequestId); }
+            set { SetValue(SdcTag.RequestId, value); }
         }
 
         public bool? TestCase
         {
             // The flag is expressed by the presence of the element, so the getter returns only
             // true or false and never null.
-            get { return Element(SdcTag.TagSdc10TestCase) != null; }
+            get { return Element(SdcTag.TestCase) != null; }
             // Only code inside the assembly can switch the test marker on or off.
-            internal set { ToggleElement(SdcTag.TagSdc10TestCase, value); }
+            internal set { ToggleElement(SdcTag.TestCase, value); }
         }
 
         public override void AssertValid()

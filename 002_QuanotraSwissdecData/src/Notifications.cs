@@ -48,9 +48,9 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdTag.TagSdNotifications;
-                yield return SdTag.TagSdWarnings;
-                yield return SdTag.TagSdInfos;
+                yield return SdTag.Comment;
+                yield return SdTag.Warning;
+                yield return SdTag.Info;
             }
         }
 
@@ -58,9 +58,9 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdcTag.TagSdc10Error;
-                yield return SdcTag.TagSdc10SdWarnings;
-                yield return SdcTag.TagSdc10SdInfoWarnings;
+                yield return SdcTag.Error;
+                yield return SdcTag.Warning;
+                yield return SdcTag.Info;
             }
         }
     }

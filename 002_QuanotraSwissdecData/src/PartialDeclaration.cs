@@ -22,7 +22,7 @@ namespace Quanotra.Swissdec.Data
         /// </summary>
         protected override IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdc10PartialDeclaration; }
+            get { yield return SdcTag.PartialDeclaration; }
         }
     }
 }

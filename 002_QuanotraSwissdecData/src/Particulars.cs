@@ -26,14 +26,14 @@ namespace Quanotra.Swissdec.Data
 
         public string Lastname
         {
-            get { return (string)Element(SdTag.Lastname); }
-            private set { SetValue(SdTag.Lastname, value); }
+            get { return (string)Element(SdTag.LastName); }
+            private set { SetValue(SdTag.LastName, value); }
         }
 
         public string Firstname
         {
-            get { return (string)Element(SdTag.Firstname); }
-            private set { SetValue(SdTag.Firstname, value); }
+            get { return (string)Element(SdTag.FirstName); }
+            private set { SetValue(SdTag.FirstName, value); }
         }
 
         public Sex Sex
@@ -55,8 +55,8 @@ namespace Quanotra.Swissdec.Data
         {
             // Casting a missing BirthDate element to a non-nullable DateTime throws; only present
             // elements are readable.
-            get { return (System.DateTime)Element(SdTag.BirthDate); }
-            private set { SetValue(SdTag.BirthDate, value); }
+            get { return (System.DateTime)Element(SdTag.DateOfBirth); }
+            private set { SetValue(SdTag.DateOfBirth, value); }
         }
 
         public string Nationality
@@ -157,10 +157,10 @@ namespace Quanotra.Swissdec.Data
             {
                 yield return SdTag.SocialInsuranceIdentification;
                 yield return SdTag.EmployeeNumber;
-                yield return SdTag.Lastname;
-                yield return SdTag.Firstname;
+                yield return SdTag.LastName;
+                yield return SdTag.FirstName;
                 yield return SdTag.Sex;
-                yield return SdTag.BirthDate;
+                yield return SdTag.DateOfBirth;
                 yield return SdTag.Nationality;
                 yield return SdTag.CivilStatus;
                 yield return SdTag.SingleParent;

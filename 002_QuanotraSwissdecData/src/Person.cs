@@ -36,55 +36,55 @@ namespace Quanotra.Swissdec.Data
 
         public AhvAvsSalaryGroup AhvAvsSalaryGroup
         {
-            get { var element = Element(SdTag.AhvAvsSalaryGroup);
+            get { var element = Element(SdTag.AhvAvsSalaries);
                   if(element != null) return new AhvAvsSalaryGroup(element, Version); else return null; }
         }
 
         public UvgLaaSalaryGroup UvgLaaSalaryGroup
         {
-            get { var element = Element(SdTag.UvgLaaSalaryGroup);
+            get { var element = Element(SdTag.UvgLaaSalaries);
                   if(element != null) return new UvgLaaSalaryGroup(element, Version); else return null; }
         }
 
         public UvgzLaacSalaryGroup UvgzLaacSalaryGroup
         {
-            get { var element = Element(SdTag.UvgzLaacSalaryGroup);
+            get { var element = Element(SdTag.UvgzLaacSalaries);
                   if(element != null) return new UvgzLaacSalaryGroup(element, Version); else return null; }
         }
 
         public KtgAmcSalaryGroup KtgAmcSalaryGroup
         {
-            get { var element = Element(SdTag.KtgAmcSalaryGroup);
+            get { var element = Element(SdTag.KtgAmcSalaries);
                   if(element != null) return new KtgAmcSalaryGroup(element, Version); else return null; }
         }
 
         public BvgLppSalaryGroup BvgLppSalaryGroup
         {
-            get { var element = Element(SdTag.BvgLppSalaryGroup);
+            get { var element = Element(SdTag.BvgLppSalaries);
                   if(element != null) return new BvgLppSalaryGroup(element, Version); else return null; }
         }
 
         public FakCafSalaryGroup FakCafSalaryGroup
         {
-            get { var element = Element(SdTag.FakCafSalaryGroup);
+            get { var element = Element(SdTag.FakCafSalaries);
                   if(element != null) return new FakCafSalaryGroup(element, Version); else return null; }
         }
 
         public TaxSalaryGroup TaxSalaryGroup
         {
-            get { var element = Element(SdTag.TaxSalaryGroup);
+            get { var element = Element(SdTag.TaxSalaries);
                   if(element != null) return new TaxSalaryGroup(element, Version); else return null; }
         }
 
         public StatisticSalaryGroup StatisticSalaryGroup
         {
-            get { var element = Element(SdTag.StatisticSalaryGroup);
+            get { var element = Element(SdTag.StatisticSalaries);
                   if(element != null) return new StatisticSalaryGroup(element, Version); else return null; }
         }
 
         public TaxAtSourceSalaryGroup TaxAtSourceSalaryGroup
         {
-            get { var element = Element(SdTag.TaxAtSourceSalaryGroup);
+            get { var element = Element(SdTag.TaxAtSourceSalaries);
                   if(element != null) return new TaxAtSourceSalaryGroup(element, Version); else return null; }
         }
 
@@ -147,7 +147,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdTag.PsCurrentLohnausweis;
+                yield return SdTag.Person;
             }
         }
 

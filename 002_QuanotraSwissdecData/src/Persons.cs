@@ -1,5 +1,6 @@
 #pragma warning disable 1591
 
+using Alririo.Linq;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -26,7 +27,7 @@ namespace Quanotra.Swissdec.Data
         /// <summary>
         /// Counts the person elements directly without building Person views.
         /// </summary>
-        public int Count => Elements(SdTag.PsCurrentLohnausweis).Count();
+        public int Count => Elements(SdTag.Person).Count();
 
         public override void AssertValid() { }
 
@@ -37,14 +38,14 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.PsSalaryDeclaration; }
+            get { yield return SdTag.Staff; }
         }
 
         /// <summary>
         /// Builds a new Person for each element on every enumeration, so views are never cached.
         /// </summary>
         private IEnumerable<Person> Person =>
-            Elements(SdTag.PsCurrentLohnausweis)
+            Elements(SdTag.Person)
                 .Select(e => new Person(e, Version));
     }
 }

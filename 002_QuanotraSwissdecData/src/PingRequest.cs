@@ -14,10 +14,10 @@ namespace Quanotra.Swissdec.Data
 		{
 			switch (version)
 			{
-				case ElmVersion.Eight:
+				case ElmVersion.V3:
 					return new V3(systemDateTime);
 
-				case ElmVersion.Nine:
+				case ElmVersion.V4:
 					return new V4(systemDateTime);
 
 				default:
@@ -35,10 +35,10 @@ namespace Quanotra.Swissdec.Data
 
 			switch (version)
 			{
-				case ElmVersion.Eight:
+				case ElmVersion.V3:
 					return new V3(document, version);
 
-				case ElmVersion.Nine:
+				case ElmVersion.V4:
 					return new V4(document, version);
 
 				default:
@@ -77,7 +77,7 @@ namespace Quanotra.Swissdec.Data
 		private class V3 : PingRequest
 		{
 			public V3(DateTime systemDateTime)
-				: base(ElmVersion.Eight)
+				: base(ElmVersion.V3)
 			{
 				SystemDateTime = systemDateTime;
 			}
@@ -97,7 +97,7 @@ namespace Quanotra.Swissdec.Data
 		private class V4 : PingRequest
 		{
 			public V4(DateTime systemDateTime)
-				: base(ElmVersion.Nine)
+				: base(ElmVersion.V4)
 			{
 				// Version Nine stores the time as an XML element, so it travels with the document.
 				SetValue(SdstTag.SystemDateTime, systemDateTime);

@@ -90,7 +90,7 @@ namespace Quanotra.Swissdec.Data
       // Root tags this wrapper accepts for its element.
       get
       {
-        yield return SdcTag.PlausibilityCheckState;
+        yield return SdcTag.PlausibilityState;
       }
     }
   }

@@ -1,4 +1,3 @@
-using Swissdec.Data;
 
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -57,7 +56,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        var element = this.Element(SdcTag.Notifications);
+        var element = this.Element(SdcTag.ResponseState);
         return element == null ? null : new SuccessNotifications(element, this.Version);
       }
     }
@@ -74,7 +73,7 @@ namespace Quanotra.Swissdec.Data
       {
         // Below version 4, completion lives in the addressee context; from version 4 on, only in
         // the completion-and-result block, so a bare result gives null.
-        if (this.Version < ElmVersion.Elm4)
+        if (this.Version < ElmVersion.V4)
           return this.AddresseeContext == null ? null : this.AddresseeContext.Completion;
         else
           return this.CompletionAndResult == null ? null : this.CompletionAndResult.Completion;
@@ -93,7 +92,7 @@ namespace Quanotra.Swissdec.Data
       {
         // From version 4 on, the combined block is preferred and a bare result is the fallback;
         // the cast to Result gives both sides of ?? one type.
-        if (this.Version < ElmVersion.Elm4)
+        if (this.Version < ElmVersion.V4)
           return this.AddresseeContext == null ? null : this.AddresseeContext.Credentials;
         else
           return (this.CompletionAndResult ?? (Result)this.Result) == null ? null : (this.CompletionAndResult ?? (Result)this.Result).Credentials;
@@ -162,7 +161,7 @@ namespace Quanotra.Swissdec.Data
       {
         // The standalone result element does not exist below version 4, so reading it there
         // throws.
-        if (this.Version < ElmVersion.Elm4)
+        if (this.Version < ElmVersion.V4)
           throw this.PropertyNotAvailableException(SdcTag.Result);
         var element = this.Element(SdcTag.Result);
         return element == null ? null : new Result(element, this.Version);

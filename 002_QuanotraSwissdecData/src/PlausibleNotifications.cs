@@ -16,7 +16,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Returns null when the JobState element is absent.
-                var e = Element(SdcTag.TagSdc10JobState);
+                var e = Element(SdcTag.JobState);
                 return e == null ? null : new JobState(e, Version);
             }
         }
@@ -25,15 +25,15 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdcTag.TagSdc10SdWarnings;
-                yield return SdcTag.TagSdc10SdInfoWarnings;
-                yield return SdcTag.TagSdc10JobState;
+                yield return SdcTag.Warning;
+                yield return SdcTag.Info;
+                yield return SdcTag.JobState;
             }
         }
 
         protected override System.Collections.Generic.IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdc10PlausibleNotifications; }
+            get { yield return SdcTag.Plausible; }
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement e = Element(SdTag.ApplicationLink);
+				XElement e = Element(SdTag.Link);
 				return e == null ? null : new LinkRows(e, Version);
 			}
 		}
@@ -36,7 +36,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement e = Element(SdTag.InstitutionCompensationOffice);
+				XElement e = Element(SdTag.CompensationOffice);
 				return e == null ? null : new AddressRows(e, Version);
 			}
 		}
@@ -46,7 +46,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement e = Element(SdTag.InstitutionCompany);
+				XElement e = Element(SdTag.Company);
 				return e == null ? null : new AddressRows(e, Version);
 			}
 		}
@@ -59,7 +59,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (string)Element(SdTag.InstitutionProofOfInsuranceDate);
+				return (string)Element(SdTag.Date);
 			}
 		}
 
@@ -68,7 +68,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (string)Element(SdTag.InstitutionSubject);
+				return (string)Element(SdTag.Subject);
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (string)Element(SdTag.ApplicationStartingSalutation);
+				return (string)Element(SdTag.StartingSalutation);
 			}
 		}
 
@@ -86,7 +86,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement e = Element(SdTag.ApplicationText);
+				XElement e = Element(SdTag.Text);
 				return e == null ? null : new TextRows(e, Version);
 			}
 		}
@@ -96,7 +96,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement e = Element(SdTag.ApplicationEndingSalutation1);
+				XElement e = Element(SdTag.EndingSalutation);
 				return e == null ? null : new EndingSalutationRows(e, Version);
 			}
 		}
@@ -109,7 +109,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.InstitutionProofOfInsurance;
+				yield return SdTag.ProofOfInsurance;
 			}
 		}
 	}

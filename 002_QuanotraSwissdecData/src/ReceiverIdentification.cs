@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Resources;
 using System.Collections.Generic;
 using System.Xml.Linq;
 
@@ -75,7 +74,7 @@ namespace Quanotra.Swissdec.Data
 			{
 				yield return SdTag.Key;
 				yield return SdTag.Password;
-				yield return SdTag.InstitutionConsumer;
+				yield return SdTag.Institution;
 			}
 		}
 	}

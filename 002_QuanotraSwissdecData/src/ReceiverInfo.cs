@@ -1,5 +1,4 @@
 using Alririo;
-using Quanotra.Swissdec.Resources;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -40,11 +39,11 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				if (Version < Swissdec.ElmVersion.Version40)
+				if (Version < Swissdec.ElmVersion.V4)
 				{
-					throw PropertyNotAvailableException(SdTag.Comments);
+					throw PropertyNotAvailableException(SdTag.Comment);
 				}
-				return GetNotifications(SdTag.Comments);
+				return GetNotifications(SdTag.Comment);
 			}
 		}
 
@@ -56,11 +55,11 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				if (Version >= Swissdec.ElmVersion.Version40)
+				if (Version >= Swissdec.ElmVersion.V4)
 				{
-					throw PropertyNotAvailableException(SdTag.Comments);
+					throw PropertyNotAvailableException(SdTag.Comment);
 				}
-				return (string)Element(SdTag.Comments);
+				return (string)Element(SdTag.Comment);
 			}
 		}
 

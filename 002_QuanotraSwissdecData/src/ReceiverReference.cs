@@ -28,8 +28,8 @@ namespace Quanotra.Swissdec.Data
 		}
 		public bool ProcessByDistributor
 		{
-			get { return (bool) this.Element (SdcTag.IsProcessByDistributor); }
-			set { this.SetValue (SdcTag.IsProcessByDistributor, value); }
+			get { return (bool) this.Element (SdcTag.ProcessByDistributor); }
+			set { this.SetValue (SdcTag.ProcessByDistributor, value); }
 		}
 		public override void AssertValid()
 		{
@@ -52,7 +52,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.IsProcessByDistributor;
+				yield return SdcTag.ProcessByDistributor;
 				yield break;
 			}
 		}

@@ -1,5 +1,3 @@
-using Quanotra.Swissdec.Identifiers;
-using Quanotra.Swissdec.SoftwareRequirements;
 using System.Linq;
 using System.Xml.Linq;
 

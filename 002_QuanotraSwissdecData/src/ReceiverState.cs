@@ -2,7 +2,6 @@ using DomainId = Quanotra.Swissdec.DomainId;
 
 using ReceiverId = Quanotra.Swissdec.ReceiverId;
 
-using Swissdec.Data;
 
 using System;
 using System.Collections.Generic;
@@ -161,7 +160,7 @@ namespace Quanotra.Swissdec.Data
       {
         // The delayed state does not exist from version 4 on, so reading it there throws instead
         // of returning null.
-        if (this.Version >= ElmVersion.Elm4)
+        if (this.Version >= ElmVersion.V4)
           throw this.PropertyNotAvailableException(SdcTag.Delayed);
         var element = this.Element(SdcTag.Delayed);
         return element == null ? null : new PlausibilityDelayed(element, this.Version);
@@ -278,7 +277,7 @@ namespace Quanotra.Swissdec.Data
     {
       // Identifications exist for BVG/LPP at any version and for every domain from version 4 on;
       // otherwise null is returned.
-      if (this.DomainId == DomainId.BvgLpp || this.Version >= ElmVersion.Elm4)
+      if (this.DomainId == DomainId.BvgLpp || this.Version >= ElmVersion.V4)
       {
         if (this is IInstitutionState)
         {
@@ -346,7 +345,7 @@ namespace Quanotra.Swissdec.Data
         yield return this.Ignored;
         yield return this.Error;
         // Skipped from version 4 on because the Delayed getter throws there.
-        if (this.Version < ElmVersion.Elm4)
+        if (this.Version < ElmVersion.V4)
           yield return this.Delayed;
       }
     }

@@ -10,7 +10,7 @@ namespace Quanotra.Swissdec.Data
     /// </summary>
     public class RequestContext : MessageContext<RequestContext>
     {
-        public RequestContext(ElmVersion version) : base(version, SdcTag.TagSdc10Request) { }
+        public RequestContext(ElmVersion version) : base(version, SdcTag.RequestContext) { }
         public RequestContext(XElement element) : base(element) { }
         public RequestContext(XElement element, ElmVersion version) : base(element, version) { }
 
@@ -18,25 +18,25 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                var e = Element(SdcTag.TagSdc10CompanyName);
+                var e = Element(SdcTag.CompanyName);
                 return e == null ? null : new CompanyName(e, Version);
             }
             set
             {
-                SetElement(SdcTag.TagSdc10CompanyName, value);
+                SetElement(SdcTag.CompanyName, value);
             }
         }
 
         public string LanguageCode // := sdc10eand2:LanguageCode?
         {
-            get { return Element<string>(SdcTag.TagSdc10LanguageCode); }
-            set { SetValue(SdcTag.TagSdc10LanguageCode, value); }
+            get { return Element<string>(SdcTag.LanguageCode); }
+            set { SetValue(SdcTag.LanguageCode, value); }
         }
 
         public string MonitoringId // := sdc10eand2:MonitoringID?
         {
-            get { return Element<string>(SdcTag.TagSdc10MonitoringID); }
-            set { SetValue(SdcTag.TagSdc10MonitoringID, value); }
+            get { return Element<string>(SdcTag.MonitoringId); }
+            set { SetValue(SdcTag.MonitoringId, value); }
         }
 
         public PartialDeclaration PartialDeclaration // := sdc10eand2:PartialDeclaration?
@@ -45,13 +45,13 @@ namespace Quanotra.Swissdec.Data
             {
                 // From 4.0 onward the element is not part of the schema, so reading it throws
                 // instead of returning null.
-                if(Version >= ElmVersion.Decimal4_0) throw PropertyNotAvailableException(SdcTag.TagSdc10PartialDeclaration);
-                var e = Element(SdcTag.TagSdc10PartialDeclaration);
+                if(Version >= ElmVersion.V4) throw PropertyNotAvailableException(SdcTag.PartialDeclaration);
+                var e = Element(SdcTag.PartialDeclaration);
                 return e == null ? null : new PartialDeclaration(e, Version);
             }
             set
             {
-                SetElement(SdcTag.TagSdc10PartialDeclaration, value);
+                SetElement(SdcTag.PartialDeclaration, value);
             }
         }
 
@@ -61,7 +61,7 @@ namespace Quanotra.Swissdec.Data
         /// </summary>
         public ISubstitution CreateSubstitution()
         {
-            if(Version >= ElmVersion.Decimal4_0) return new SubstitutionV4(this);
+            if(Version >= ElmVersion.V4) return new SubstitutionV4(this);
             else return new SubstitutionV3(this);
         }
 
@@ -87,20 +87,20 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdcTag.TagSdc10Agent;
-                yield return SdcTag.TagSdc10CompanyName;
-                yield return SdcTag.TagSdc10TransmissionDate;
-                yield return SdcTag.TagSdc10RequestId;
-                yield return SdcTag.TagSdc10LanguageCode;
-                yield return SdcTag.TagSdc10TestCase;
-                yield return SdcTag.TagSdc10MonitoringID;
-                yield return SdcTag.TagSdc10PartialDeclaration;
+                yield return SdcTag.UserAgent;
+                yield return SdcTag.CompanyName;
+                yield return SdcTag.TransmissionDate;
+                yield return SdcTag.RequestId;
+                yield return SdcTag.LanguageCode;
+                yield return SdcTag.TestCase;
+                yield return SdcTag.MonitoringId;
+                yield return SdcTag.PartialDeclaration;
             }
         }
 
         protected override IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdc10Request; }
+            get { yield return SdcTag.RequestContext; }
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Quanotra.Swissdec.Data
         public ResponseContext(XElement element, ElmVersion version) : base(element, version) { }
 
         // string := sdc10eand2:InstitutionName?
-        public string InstitutionName => Element<string>(SdcTag.TagSdc10InstitutionName);
+        public string InstitutionName => Element<string>(SdcTag.InstitutionName);
         
 
         /// <summary>
@@ -21,14 +21,14 @@ namespace Quanotra.Swissdec.Data
         /// </summary>
         public string DeclarationId
         {
-            get { return Element<string>(SdcTag.TagSdc10DeclarationId); }
-            internal set { SetValue(SdcTag.TagSdc10DeclarationId, value); }
+            get { return Element<string>(SdcTag.DeclarationId); }
+            internal set { SetValue(SdcTag.DeclarationId, value); }
         }
 
         public string ResponseId
         {
-            get { return Element<string>(SdcTag.TagSdc10ResponseId); }
-            internal set { SetValue(SdcTag.TagSdc10ResponseId, value); }
+            get { return Element<string>(SdcTag.ResponseId); }
+            internal set { SetValue(SdcTag.ResponseId, value); }
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                var e = Element(SdcTag.TagSdc10AccessInfo);
+                var e = Element(SdcTag.Information);
                 return e == null ? null : new AccessInfo(e, Version);
             }
         }
@@ -47,7 +47,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                var e = Element(SdcTag.TagSdc10Credentials);
+                var e = Element(SdcTag.Credentials);
                 return e == null ? null : new Credentials(e, Version);
             }
         }
@@ -57,7 +57,7 @@ namespace Quanotra.Swissdec.Data
         /// </summary>
         public ISubstitution CreateSubstitution()
         {
-            if (Version >= ElmVersion.Decimal4_0) return new SubstitutionV4(this);
+            if (Version >= ElmVersion.V4) return new SubstitutionV4(this);
             else return new SubstitutionV3(this);
         }
 
@@ -69,21 +69,21 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdcTag.TagSdc10Agent;
-                yield return SdcTag.TagSdc10InstitutionName;
-                yield return SdcTag.TagSdc10TransmissionDate;
-                yield return SdcTag.TagSdc10DeclarationId;
-                yield return SdcTag.TagSdc10ResponseId;
-                yield return SdcTag.TagSdc10RequestId;
-                yield return SdcTag.TagSdc10Credentials;
-                yield return SdcTag.TagSdc10AccessInfo;
-                yield return SdcTag.TagSdc10TestCase;
+                yield return SdcTag.UserAgent;
+                yield return SdcTag.InstitutionName;
+                yield return SdcTag.TransmissionDate;
+                yield return SdcTag.DeclarationId;
+                yield return SdcTag.ResponseId;
+                yield return SdcTag.RequestId;
+                yield return SdcTag.Credentials;
+                yield return SdcTag.Information;
+                yield return SdcTag.TestCase;
             }
         }
 
         protected override IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdc10Response; }
+            get { yield return SdcTag.ResponseContext; }
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when the old values are absent.
-                var e = this.Element (SdTag.CorrectionReversalOld);
+                var e = this.Element (SdTag.Old);
                 if (e != null)
                 {
                     return new TaxAtSourceOldNewResult (e, this.Version);
@@ -51,7 +51,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when the new values are absent.
-                var e = this.Element (SdTag.CorrectionReversalNew);
+                var e = this.Element (SdTag.New);
                 if (e != null)
                 {
                     return new TaxAtSourceOldNewResult (e, this.Version);
@@ -72,7 +72,7 @@ namespace Quanotra.Swissdec.Data
 
         protected override IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.CorrectionReversal; }
+            get { yield return SdTag.Reversal; }
         }
     }
 }

@@ -22,11 +22,11 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.InstitutionCompany;
-				yield return SdTag.InstitutionCompensationOffice;
-				yield return SdTag.ApplicationEndingSalutation1;
-				yield return SdTag.ApplicationLink;
-				yield return SdTag.ApplicationText;
+				yield return SdTag.Company;
+				yield return SdTag.CompensationOffice;
+				yield return SdTag.EndingSalutation;
+				yield return SdTag.Link;
+				yield return SdTag.Text;
 			}
 		}
 
@@ -39,7 +39,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return from e in this.Elements(SdTag.MeldRow) select (string)e;
+				return from e in this.Elements(SdTag.Row) select (string)e;
 			}
 		}
 

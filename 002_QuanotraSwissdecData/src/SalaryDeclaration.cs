@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Identifiers;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -31,7 +30,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        XElement e = Element(SdTag.FirmaLohnmeldung);
+        XElement e = Element(SdTag.Company);
         if (e != null)
         {
           return new Company(e, Version);
@@ -47,7 +46,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        XElement e = Element(SdTag.SdcGlobalesLohnmeldungSpezifikationTyp);
+        XElement e = Element(SdTag.GeneralSalaryDeclarationDescription);
         if (e != null)
         {
           return new GeneralSalaryDeclarationDescription(e, Version);
@@ -82,7 +81,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        yield return SdcTag.Lohnmeldung;
+        yield return SdcTag.SalaryDeclaration;
       }
     }
 

@@ -28,7 +28,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                var e = Element(SdcTag.TagSdc10FaultContext);
+                var e = Element(SdcTag.FaultContext);
                 return e == null ? null : new FaultContext(e, Version);
             }
         }
@@ -37,7 +37,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                var e = Element(SdcTag.TagSdc10State);
+                var e = Element(SdcTag.FaultState);
                 return e == null ? null : new FaultState(e, Version);
             }
         }
@@ -48,12 +48,12 @@ namespace Quanotra.Swissdec.Data
         /// </summary>
         protected override System.Collections.Generic.IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdtSalaryDeclarationFault; }
+            get { yield return SdcTag.FaultInformation; }
         }
 
         protected override System.Collections.Generic.IEnumerable<SdstTag> AllowedSdstRootTags
         {
-            get { yield return SdstTag.Tagsdc10Fault; }
+            get { yield return SdstTag.SalaryDeclarationFault; }
         }
     }
 }

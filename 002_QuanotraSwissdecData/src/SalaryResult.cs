@@ -1,5 +1,3 @@
-using Quanotra.Swissdec.Identifiers;
-using Quanotra.Swissdec.SoftwareRequirements;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +53,7 @@ namespace Quanotra.Swissdec.Data
 
 		public INotifications Info => Value.Info;
 
-		protected override IEnumerable<SdcTag> AllowedSdcRootTags { get { yield return SdcTag.SalaryStructureResults; } }
+		protected override IEnumerable<SdcTag> AllowedSdcRootTags { get { yield return SdcTag.SalaryResult; } }
 
 		protected override IEnumerable<SdcTag> OrderedSdcTags
 		{

@@ -15,20 +15,20 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                var s = Element<string>(SdTag.TagSdNoteLevel);
+                var s = Element<string>(SdTag.QualityLevel);
                 return (QualityLevel)Enum.Parse(typeof(QualityLevel), s);
             }
         }
 
         public override decimal DescriptionCode // := sd:noteCode
-            => Element<decimal>(SdTag.TagSdNoteCode);
+            => Element<decimal>(SdTag.DescriptionCode);
 
         public override string Description // := sd:noteText
-            => Element<string>(SdTag.TagSdNoteText);
+            => Element<string>(SdTag.Description);
 
         protected override System.Collections.Generic.IEnumerable<SdTag> AllowedSdRootTags
         {
-            get { yield return SdTag.TagSdNote; }
+            get { yield return SdTag.Notification; }
         }
     }
 }

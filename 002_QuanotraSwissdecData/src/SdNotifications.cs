@@ -15,6 +15,6 @@ namespace Quanotra.Swissdec.Data
         /// Enumerates sd note children, each wrapped with this container's version.
         /// </summary>
         public override IEnumerator<INotification> GetEnumerator()
-            => Elements(SdTag.TagSdNote).Select(e => new SdNotification(e, Version) as INotification).GetEnumerator();
+            => Elements(SdTag.Notification).Select(e => new SdNotification(e, Version) as INotification).GetEnumerator();
     }
 }

@@ -11,9 +11,9 @@ namespace Quanotra.Swissdec.Data
         public SdNotificationsGroup(XElement element, ElmVersion version) : base(element, version) { }
 
         public INotifications Warning
-            => GetNotifications(SdTag.TagSdWarnings);
+            => GetNotifications(SdTag.Warning);
 
         public INotifications Info
-            => GetNotifications(SdTag.TagSdInfos);
+            => GetNotifications(SdTag.Info);
     }
 }

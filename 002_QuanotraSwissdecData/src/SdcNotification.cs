@@ -16,20 +16,20 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                var s = Element<string>(SdcTag.TagSdc10SdNoteLevel);
+                var s = Element<string>(SdcTag.QualityLevel);
                 return (QualityLevel)Enum.Parse(typeof(QualityLevel), s);
             }
         }
 
         public override decimal DescriptionCode
-            => Element<decimal>(SdcTag.TagSdc10SdNoteCode);
+            => Element<decimal>(SdcTag.DescriptionCode);
 
         public override string Description
-            => Element<string>(SdcTag.TagSdc10SdNoteText);
+            => Element<string>(SdcTag.Description);
 
         protected override System.Collections.Generic.IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdc10SdNote; }
+            get { yield return SdcTag.Notification; }
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Quanotra.Swissdec.Data
         /// Wraps each note child lazily during enumeration; no notes yields an empty sequence, not
         /// null.
         /// </summary>
-        public override IEnumerator<INotification> GetEnumerator() => Elements(SdcTag.TagSdc10SdNote).Select(e => new SdcNotification(e, Version) as INotification).GetEnumerator();
+        public override IEnumerator<INotification> GetEnumerator() => Elements(SdcTag.Notification).Select(e => new SdcNotification(e, Version) as INotification).GetEnumerator();
 
         /// <summary>
         /// Narrows the sd roots to the notifications element, while the sdc roots come from the
@@ -25,7 +25,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdTag.TagSdNotifications;
+                yield return SdTag.Comment;
             }
         }
     }

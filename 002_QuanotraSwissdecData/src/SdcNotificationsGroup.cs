@@ -11,10 +11,10 @@ namespace Quanotra.Swissdec.Data
         public SdcNotificationsGroup(XElement element, ElmVersion version) : base(element, version) { }
 
         public INotifications Warning
-            => GetNotifications(SdcTag.TagSdc10SdWarnings);
+            => GetNotifications(SdcTag.Warning);
 
         public INotifications Info
-            => GetNotifications(SdcTag.TagSdc10SdInfoWarnings);
+            => GetNotifications(SdcTag.Info);
 
     }
 }

@@ -48,7 +48,7 @@ namespace Quanotra.Swissdec.Data
                 this.Request.Extract
                 (
                     testCase: testCase,
-                    filter: r => this.ReceiverIds.Where (srid => comparer.Equals (srid, r.ReferenceId)).Any ()
+                    extractReceiverPredicate: r => this.ReceiverIds.Where (srid => comparer.Equals (srid, r.ReferenceId)).Any ()
                 );
         }
 

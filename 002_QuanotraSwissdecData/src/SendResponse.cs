@@ -25,13 +25,13 @@ namespace Quanotra.Swissdec.Data
         {
         }
 
-        public override RequestStateKind StateKind => RequestStateKind.Wait;
+        public override RequestStateKind StateKind => RequestStateKind.JobKey;
 
         public string JobKey
         {
             // Null when the response carries no job key element.
-            get { return (string)this.Element (SdcTag.PrgJobKey); }
-            internal set { this.SetValue (SdcTag.PrgJobKey, value); }
+            get { return (string)this.Element (SdcTag.JobKey); }
+            internal set { this.SetValue (SdcTag.JobKey, value); }
         }
 
 
@@ -52,7 +52,17 @@ namespace Quanotra.Swissdec.Data
             Configuration configuration, ReceiverId referenceId, ICompletionLoginInfo loginInfo
         )
         {
-            return ReceiverStepKind.Enabled;
+            return ReceiverStepKind.ValidatingData;
+        }
+
+
+        /// <summary>
+        /// Send responses only acknowledge the job, so two of them have the same status when
+        /// their state kinds match.
+        /// </summary>
+        public override bool HasSameStatus(ServiceResponse otherServiceResponse)
+        {
+            return otherServiceResponse is SendResponse other && this.StateKind == other.StateKind;
         }
 
 
@@ -81,7 +91,7 @@ namespace Quanotra.Swissdec.Data
                 var currentStep = currentSteps.Single (step => step.ReceiverId == referenceId);
                 switch (currentStep.RequestKind)
                 {
-                    case RequestKind.None:
+                    case RequestKind.Export:
                     case RequestKind.Send:
                         // Only one status request is issued per job, however many receivers are
                         // still waiting; the job key covers them all.

@@ -60,7 +60,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // A new RequestContext is built on every read; changes to it are only kept after
                 // assigning it back.
-                var e = this.Element (SdcTag.PrgRequestContext);
+                var e = this.Element (SdcTag.RequestContext);
                 if (e != null)
                 {
                     return new RequestContext (e, this.Version);
@@ -69,7 +69,7 @@ namespace Quanotra.Swissdec.Data
             }
             set
             {
-                this.SetElement (SdcTag.PrgRequestContext, value);
+                this.SetElement (SdcTag.RequestContext, value);
             }
         }
 
@@ -84,6 +84,25 @@ namespace Quanotra.Swissdec.Data
             // equal.
             return other is ServiceRequest sr
                 && object.Equals (this.RequestContext, sr.RequestContext);
+        }
+
+        /// <summary>
+        /// The service request of a document, by its root tag; null when the tag names none.
+        /// </summary>
+        public static ServiceRequest TryCreate(XDocument document, SdstTag tag)
+        {
+            switch (tag)
+            {
+                case SdstTag.DeclareSalary: return new DeclareSalaryRequest(document);
+                case SdstTag.DeclareSalarySync: return new DeclareSalarySyncRequest(document);
+                case SdstTag.SynchronizeContract: return new SynchronizeContractRequest(document);
+                case SdstTag.SynchronizeContractSync: return new SynchronizeContractSyncRequest(document);
+                case SdstTag.GetStatusFromDeclareSalary: return new GetStatusFromDeclareSalaryRequest(document);
+                case SdstTag.GetStatusFromSynchronizeContract: return new GetStatusFromSynchronizeContractRequest(document);
+                case SdstTag.GetResultFromDeclareSalary: return new GetResultFromDeclareSalaryRequest(document);
+                case SdstTag.GetResultFromSynchronizeContract: return new GetResultFromSynchronizeContractRequest(document);
+                default: return null;
+            }
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when the response has no response context element.
-                var element = this.Element (SdcTag.PrgResponseContext);
+                var element = this.Element (SdcTag.ResponseContext);
                 if (element != null)
                 {
                     return new ResponseContext (element, this.Version);
@@ -119,6 +119,25 @@ namespace Quanotra.Swissdec.Data
             ElmVersion version
         ) : base (document, version)
         {
+        }
+
+        /// <summary>
+        /// The service response of a document, by its root tag; null when the tag names none.
+        /// </summary>
+        public static ServiceResponse TryCreate(XDocument document, SdstTag tag)
+        {
+            switch (tag)
+            {
+                case SdstTag.DeclareSalaryResponse: return new DeclareSalaryResponse(document);
+                case SdstTag.DeclareSalarySyncResponse: return new DeclareSalarySyncResponse(document);
+                case SdstTag.SynchronizeContractResponse: return new SynchronizeContractResponse(document);
+                case SdstTag.SynchronizeContractSyncResponse: return new SynchronizeContractSyncResponse(document);
+                case SdstTag.GetStatusFromDeclareSalaryResponse: return new GetStatusFromDeclareSalaryResponse(document);
+                case SdstTag.GetStatusFromSynchronizeContractResponse: return new GetStatusFromSynchronizeContractResponse(document);
+                case SdstTag.GetResultFromDeclareSalaryResponse: return new GetResultFromDeclareSalaryResponse(document);
+                case SdstTag.GetResultFromSynchronizeContractResponse: return new GetResultFromSynchronizeContractResponse(document);
+                default: return null;
+            }
         }
     }
 }

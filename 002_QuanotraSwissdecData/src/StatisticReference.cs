@@ -21,7 +21,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.OfficeStatistics;
+				yield return SdcTag.Statistic;
 				yield break;
 			}
 		}

@@ -33,7 +33,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdTag.SalaryStatistic;
+                yield return SdTag.StatisticSalary;
             }
         }
 	}

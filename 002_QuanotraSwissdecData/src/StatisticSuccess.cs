@@ -20,7 +20,7 @@ namespace Quanotra.Swissdec.Data
 		/// The name matches the other successes, but the element read is Quittance.
 		/// </summary>
 		public StatisticQuittance QuittanceWithoutCompletion =>
-			Element(SdcTag.Quittance) is XElement e ? new StatisticQuittance(e, Version) :
+			Element(SdcTag.StatisticQuittanceWithoutCompletion) is XElement e ? new StatisticQuittance(e, Version) :
 			null;
 
 		protected override IEnumerable<SdcTag> AllowedSdcRootTags { get { yield return SdcTag.Success; } }

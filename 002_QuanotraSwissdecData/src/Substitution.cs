@@ -4,19 +4,6 @@ using System.Xml.Linq;
 namespace Quanotra.Swissdec.Data
 {
 
-  /// <summary>
-  /// Identifies an earlier accepted submission that the new one replaces.
-  /// </summary>
-  public interface ISubstitution : ISwissdecData
-  {
-
-    /// <summary>
-    /// The anchor that the substitution will apply to. Refers to a previous response for which all alarms
-    /// were suspended temporarily.
-    /// </summary>
-    string PredecessorIdWithAcceptedState { get; }
-  }
-
   public abstract class Substitution : SwissdecData, ISubstitution
   {
 
@@ -24,11 +11,11 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        return (string)Element(SdcTag.VorgaengerverweisBeanstandungenQuittiert);
+        return (string)Element(SdcTag.PredecessorIdWithAcceptedState);
       }
       private set
       {
-        this.SetValue(SdcTag.VorgaengerverweisBeanstandungenQuittiert, value);
+        this.SetValue(SdcTag.PredecessorIdWithAcceptedState, value);
       }
     }
 
@@ -56,7 +43,7 @@ namespace Quanotra.Swissdec.Data
     /// <summary>
     /// Creates a new empty substitution element under the given version.
     /// </summary>
-    public Substitution(ElmVersion version) : base(version, SdcTag.Ersatz)
+    public Substitution(ElmVersion version) : base(version, SdcTag.Substitution)
     {
 
     }
@@ -108,7 +95,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        yield return SdcTag.Ersatz;
+        yield return SdcTag.Substitution;
       }
     }
 

@@ -39,17 +39,17 @@ namespace Quanotra.Swissdec.Data
       {
         if (this.Version >= ElmVersion.V4)
         {
-          throw PropertyNotAvailableException (SdcTag.VorgaengerverweisLaufNr);
+          throw PropertyNotAvailableException (SdcTag.PredecessorRequestId);
         }
-        return (string)Element (SdcTag.VorgaengerverweisLaufNr);
+        return (string)Element (SdcTag.PredecessorRequestId);
       }
       private set
       {
         if (this.Version >= ElmVersion.V4)
         {
-          throw PropertyNotAvailableException(SdcTag.VorgaengerverweisLaufNr);
+          throw PropertyNotAvailableException(SdcTag.PredecessorRequestId);
         }
-        this.SetValue(SdcTag.VorgaengerverweisLaufNr, value);
+        this.SetValue(SdcTag.PredecessorRequestId, value);
       }
     }
 
@@ -104,8 +104,8 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        yield return SdcTag.VorgaengerverweisLaufNr;
-        yield return SdcTag.VorgaengerverweisBeanstandungenQuittiert;
+        yield return SdcTag.PredecessorRequestId;
+        yield return SdcTag.PredecessorIdWithAcceptedState;
       }
     }
 

@@ -16,14 +16,14 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                var raw = Element<string>(SdcTag.TagSdc10FeedbackCode);
+                var raw = Element<string>(SdcTag.Code);
                 return raw == null ? default(SuccessCode?) : (SuccessCode)Enum.Parse(typeof(SuccessCode), raw, true);
             }
         }
 
         protected override System.Collections.Generic.IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdc10Successful; }
+            get { yield return SdcTag.ResponseState; }
         }
     }
 }

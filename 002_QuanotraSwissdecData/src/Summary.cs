@@ -26,7 +26,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement e = Element(SdTag.MeldPersonen);
+				XElement e = Element(SdTag.Persons);
 				return e == null ? null : new SummaryPersons(e, Version);
 			}
 		}
@@ -36,7 +36,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				XElement e = Element(SdTag.BvgLppContributionTotals);
+				XElement e = Element(SdTag.ContributionsBvgLppCode);
 				return e == null ? null : new BvgLppSummaryContributions(e, Version);
 			}
 		}

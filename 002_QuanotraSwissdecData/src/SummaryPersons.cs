@@ -59,7 +59,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.MeldPersonen;
+				yield return SdTag.Persons;
 			}
 		}
 	}

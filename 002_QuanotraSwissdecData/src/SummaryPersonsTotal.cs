@@ -25,7 +25,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (int)Element(SdTag.MeldPersonenTotalTotal);
+				return (int)Element(SdTag.Total);
 			}
 		}
 
@@ -34,7 +34,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				return (int)Element(SdTag.MeldPersonenTotalDetailsAvailable);
+				return (int)Element(SdTag.DetailsAvailable);
 			}
 		}
 

@@ -13,7 +13,7 @@ namespace Quanotra.Swissdec.Data
 		}
 		public SuvaInstance (System.Xml.Linq.XElement element, ElmVersion version, string institutionId) : base (element, version)
 		{
-			this.SetAttribute (SdAttribute.PartitionId, institutionId);
+			this.SetAttribute (SdAttribute.InstitutionId, institutionId);
 		}
 		public ReceiverId ReferenceId
 		{
@@ -23,7 +23,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.ExchangeSuvaInfo;
+				yield return SdTag.UvgLaaSuva;
 				yield break;
 			}
 		}
@@ -37,7 +37,7 @@ namespace Quanotra.Swissdec.Data
 		}
 		private string InstitutionId
 		{
-			get { return (string) this.Attribute (SdAttribute.PartitionId); }
+			get { return (string) this.Attribute (SdAttribute.InstitutionId); }
 		}
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using Quanotra.Alririo.Xml;
+using Alririo.Xml;
 namespace Quanotra.Swissdec.Data
 {
     
@@ -30,7 +30,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.ErrEmptyResultButSendReason;
+            yield return SdcTag.CompletionReleaseIsMissing;
         }
     }
     }
@@ -54,7 +54,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Null when the answer names no unit. Callers must then handle a missing
                 // institution.
-                XElement e = this.Element(SdcTag.DatUnit);
+                XElement e = this.Element(SdcTag.Institution);
                 if (e != null)
                 {
                         return new UvgLaaConsumer(e, this.Version);
@@ -74,10 +74,10 @@ namespace Quanotra.Swissdec.Data
         {
             // The abstract base accepts every status root, so the same base can wrap any of the
             // four outcomes. Each concrete subclass narrows this to its single tag.
-            yield return SdcTag.ErrServerDoesNotReturnResultStatusCode;
-            yield return SdcTag.ErrEmptyResultButSendReason;
-            yield return SdcTag.InfRequestInWork;
-            yield return SdcTag.ResOK;
+            yield return SdcTag.NotSupported;
+            yield return SdcTag.CompletionReleaseIsMissing;
+            yield return SdcTag.Processing;
+            yield return SdcTag.Success;
         }
     }
     }
@@ -107,7 +107,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.ErrServerDoesNotReturnResultStatusCode;
+            yield return SdcTag.NotSupported;
         }
     }
     }
@@ -134,7 +134,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Null when the result carries no expected-availability date. Only a present value
                 // is parsed.
-                return (System.Nullable<DateTime>)this.Element(SdcTag.AviDateTimeTra);
+                return (System.Nullable<DateTime>)this.Element(SdcTag.ExpectedAvailability);
             }
         }
         
@@ -150,7 +150,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.InfRequestInWork;
+            yield return SdcTag.Processing;
         }
     }
     }
@@ -186,7 +186,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Each status getter looks up its own child tag and returns null when that tag is
                 // absent. A caller tests the four getters in turn to find which outcome was sent.
-                XElement e = this.Element(SdcTag.ErrServerDoesNotReturnResultStatusCode);
+                XElement e = this.Element(SdcTag.NotSupported);
                 if (e != null)
                 {
                         // The parent's version is passed on, so the child wrapper is parsed under
@@ -201,7 +201,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                XElement e = this.Element(SdcTag.ErrEmptyResultButSendReason);
+                XElement e = this.Element(SdcTag.CompletionReleaseIsMissing);
                 if (e != null)
                 {
                         return new UvgLaaCompletionReleaseIsMissing(e, this.Version);
@@ -214,7 +214,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                XElement e = this.Element(SdcTag.InfRequestInWork);
+                XElement e = this.Element(SdcTag.Processing);
                 if (e != null)
                 {
                         return new UvgLaaProcessing(e, this.Version);
@@ -227,7 +227,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                XElement e = this.Element(SdcTag.ResOK);
+                XElement e = this.Element(SdcTag.Success);
                 if (e != null)
                 {
                         return new UvgLaaSuccess(e, this.Version);
@@ -247,7 +247,7 @@ namespace Quanotra.Swissdec.Data
         {
             // Only the UvgLaa salary-result root is accepted, so a UvgzLaac answer cannot be
             // wrapped by this class.
-            yield return SdcTag.SalaryResultUvgLaa;
+            yield return SdcTag.UvgLaa;
         }
     }
     }
@@ -274,7 +274,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Null when the success carries no preliminary totals, which is possible for a
                 // success without completion.
-                XElement e = this.Element(SdcTag.ResLaaTotalsPreliminary);
+                XElement e = this.Element(SdcTag.UvgLaaQuittanceWithoutCompletion);
                 if (e != null)
                 {
                         return new UvgLaaTotalsConsumer(e, this.Version);
@@ -295,7 +295,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.ResOK;
+            yield return SdcTag.Success;
         }
     }
     }
@@ -322,7 +322,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.ErrEmptyResultButSendReason;
+            yield return SdcTag.CompletionReleaseIsMissing;
         }
     }
     }
@@ -345,7 +345,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when the answer names no unit.
-                XElement e = this.Element(SdcTag.DatUnit);
+                XElement e = this.Element(SdcTag.Institution);
                 if (e != null)
                 {
                         return new UvgzLaacConsumer(e, this.Version);
@@ -365,10 +365,10 @@ namespace Quanotra.Swissdec.Data
         {
             // Same four roots as the UvgLaa base, letting one base parse every UvgzLaac status
             // outcome. Subclasses restrict it to one tag.
-            yield return SdcTag.ErrServerDoesNotReturnResultStatusCode;
-            yield return SdcTag.ErrEmptyResultButSendReason;
-            yield return SdcTag.InfRequestInWork;
-            yield return SdcTag.ResOK;
+            yield return SdcTag.NotSupported;
+            yield return SdcTag.CompletionReleaseIsMissing;
+            yield return SdcTag.Processing;
+            yield return SdcTag.Success;
         }
     }
     }
@@ -395,7 +395,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.ErrServerDoesNotReturnResultStatusCode;
+            yield return SdcTag.NotSupported;
         }
     }
     }
@@ -421,7 +421,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when the result carries no expected-availability date.
-                return (System.Nullable<DateTime>)this.Element(SdcTag.AviDateTimeTra);
+                return (System.Nullable<DateTime>)this.Element(SdcTag.ExpectedAvailability);
             }
         }
         
@@ -434,7 +434,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.InfRequestInWork;
+            yield return SdcTag.Processing;
         }
     }
     }
@@ -466,7 +466,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // The status getters return null for every outcome not present, so at most the
                 // matching one is non-null for a well-formed answer.
-                XElement e = this.Element(SdcTag.ErrServerDoesNotReturnResultStatusCode);
+                XElement e = this.Element(SdcTag.NotSupported);
                 if (e != null)
                 {
                         return new UvgzLaacNotSupported(e, this.Version);
@@ -479,7 +479,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                XElement e = this.Element(SdcTag.ErrEmptyResultButSendReason);
+                XElement e = this.Element(SdcTag.CompletionReleaseIsMissing);
                 if (e != null)
                 {
                         return new UvgzLaacCompletionReleaseIsMissing(e, this.Version);
@@ -492,7 +492,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                XElement e = this.Element(SdcTag.InfRequestInWork);
+                XElement e = this.Element(SdcTag.Processing);
                 if (e != null)
                 {
                         return new UvgzLaacProcessing(e, this.Version);
@@ -505,7 +505,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                XElement e = this.Element(SdcTag.ResOK);
+                XElement e = this.Element(SdcTag.Success);
                 if (e != null)
                 {
                         return new UvgzLaacSuccess(e, this.Version);
@@ -524,7 +524,7 @@ namespace Quanotra.Swissdec.Data
         get
         {
             // Only the UvgzLaac salary-result root is accepted.
-            yield return SdcTag.SalaryResultUvgzLaac;
+            yield return SdcTag.UvgzLaac;
         }
     }
     }
@@ -550,7 +550,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when no preliminary UvgzLaac totals accompany the success.
-                XElement e = this.Element(SdcTag.ResUvgzLaacTotalsPreliminary);
+                XElement e = this.Element(SdcTag.UvgzLaacQuittanceWithoutCompletion);
                 if (e != null)
                 {
                         return new UvgzLaacTotalsConsumer(e, this.Version);
@@ -568,7 +568,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.ResOK;
+            yield return SdcTag.Success;
         }
     }
     }
@@ -638,7 +638,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when no address element is present.
-                XElement e = this.Element(SdcTag.DatAddress);
+                XElement e = this.Element(SdcTag.AddresseeContext);
                 if (e != null)
                 {
                         return new AddresseeContext(e, this.Version);
@@ -664,9 +664,9 @@ namespace Quanotra.Swissdec.Data
             // The generic status base lists Error alongside the success and pending roots. The
             // minimal-status subclasses replace this list with their own.
             yield return SdcTag.Error;
-            yield return SdcTag.ResOK;
-            yield return SdcTag.InfRequestInWork;
-            yield return SdcTag.ErrEmptyResultButSendReason;
+            yield return SdcTag.Success;
+            yield return SdcTag.Processing;
+            yield return SdcTag.CompletionReleaseIsMissing;
         }
     }
     }
@@ -692,7 +692,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // A non-nullable decimal cast throws if the element is missing. This total is
                 // therefore treated as required, unlike TotalFlgLfaIncomes, which is nullable.
-                return (decimal)this.Element(SdTag.MtaTotalAHVAVSEincom);
+                return (decimal)this.Element(SdTag.TotalAhvAvsIncomes);
             }
         }
         
@@ -703,7 +703,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                return (decimal)this.Element(SdTag.MtaTotalAHVAVSEoffen);
+                return (decimal)this.Element(SdTag.TotalAhvAvsOpen);
             }
         }
         
@@ -714,7 +714,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                return (decimal)this.Element(SdTag.MtaTotalALVAcEincom);
+                return (decimal)this.Element(SdTag.TotalAlvAcIncomes);
             }
         }
         
@@ -725,7 +725,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                return (decimal)this.Element(SdTag.MtaTotalALVAcEoffen);
+                return (decimal)this.Element(SdTag.TotalAlvAcOpen);
             }
         }
         
@@ -736,7 +736,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                return (decimal)this.Element(SdTag.MtaTotalALVZAcsEincom);
+                return (decimal)this.Element(SdTag.TotalAlvzAcsIncomes);
             }
         }
         
@@ -749,7 +749,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // This is the only optional AHV/AVS total: a missing element returns null instead
                 // of throwing.
-                return (System.Nullable<decimal>)this.Element(SdTag.MtaTotalFLGLFAEincom);
+                return (System.Nullable<decimal>)this.Element(SdTag.TotalFlgLfaIncomes);
             }
         }
         
@@ -762,7 +762,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.DataMTotalAhvAvs;
+            yield return SdcTag.AhvAvsQuittanceWithoutCompletion;
         }
     }
     }
@@ -789,7 +789,7 @@ namespace Quanotra.Swissdec.Data
                 // Evaluated lazily. Each enumeration re-reads the child elements and builds new
                 // wrapper objects, so results reflect the XML at enumeration time and are not
                 // cached. An element with no such children enumerates as empty, not null.
-                return this.Elements(SdTag.MtaTotalFAKCAFperKanto).Select(e => new TotalFakCafPerCanton(e, this.Version));
+                return this.Elements(SdTag.TotalFakCafPerCanton).Select(e => new TotalFakCafPerCanton(e, this.Version));
             }
         }
         
@@ -819,7 +819,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.DataMTotalFakCaf;
+            yield return SdcTag.FakCafQuittanceWithoutCompletion;
         }
     }
     }
@@ -844,7 +844,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Required value: the decimal cast throws when the element is absent.
-                return (decimal)this.Element(SdTag.MtaTotalFAKCAFmBeitaLolls);
+                return (decimal)this.Element(SdTag.TotalFakCafContributorySalary);
             }
         }
         
@@ -856,7 +856,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Optional: null when the supplement element is absent.
-                return (System.Nullable<decimal>)this.Element(SdTag.MtaTotalFAKCAFmFamilZulage);
+                return (System.Nullable<decimal>)this.Element(SdTag.TotalFakCafFamilyIncomeSupplement);
             }
         }
         
@@ -869,7 +869,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Casting to string returns null if the canton element is missing, so no exception
                 // is raised here.
-                return (string)this.Element(SdTag.AdrCanton);
+                return (string)this.Element(SdTag.Canton);
             }
         }
         
@@ -900,7 +900,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Null when the category element is absent. Callers comparing codes must allow for
                 // null.
-                return (string)this.Element(SdTag.ActKategorie);
+                return (string)this.Element(SdTag.CategoryCode);
             }
         }
         
@@ -912,7 +912,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Required: the decimal cast throws when the female total is missing.
-                return (decimal)this.Element(SdTag.ActGesamtSumFrau);
+                return (decimal)this.Element(SdTag.FemaleTotal);
             }
         }
         
@@ -924,7 +924,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Required: the decimal cast throws when the male total is missing.
-                return (decimal)this.Element(SdTag.ActGesamtSumMann);
+                return (decimal)this.Element(SdTag.MaleTotal);
             }
         }
         
@@ -956,7 +956,7 @@ namespace Quanotra.Swissdec.Data
                 // Lazy like the other collections: every enumeration creates fresh
                 // GenericCategoryTotal wrappers, and zero matching children gives an empty
                 // sequence.
-                return this.Elements(SdTag.ActKtgAmcKategorie).Select(e => new GenericCategoryTotal(e, this.Version));
+                return this.Elements(SdTag.KtgAmcCategoryTotal).Select(e => new GenericCategoryTotal(e, this.Version));
             }
         }
         
@@ -996,7 +996,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when the category block is absent, not an empty collection.
-                XElement e = this.Element(SdTag.MtaKategorieTotalKtgAmc);
+                XElement e = this.Element(SdTag.KtgAmcCategoryTotals);
                 if (e != null)
                 {
                         return new KtgAmcCategoryTotals(e, this.Version);
@@ -1013,7 +1013,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Required master total, so a missing element throws instead of returning zero.
-                return (decimal)this.Element(SdTag.MtaHauptTotalKtgAmc);
+                return (decimal)this.Element(SdTag.KtgAmcMasterTotal);
             }
         }
         
@@ -1026,7 +1026,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.DataMTotalKtgAmc;
+            yield return SdcTag.KtgAmcQuittanceWithoutCompletion;
         }
     }
     }
@@ -1046,7 +1046,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // The int cast throws if the count element is missing and also throws if its text
                 // is not an integer.
-                return (int)this.Element(SdcTag.InfNumberOfPersonTags);
+                return (int)this.Element(SdcTag.NumberOfPersonTags);
             }
         }
 
@@ -1059,7 +1059,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.SdcStatisticsOfQuittance;
+            yield return SdcTag.StatisticQuittanceWithoutCompletion;
         }
     }
     }
@@ -1082,7 +1082,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Casting to DateTime? yields null when the element is absent instead of throwing.
                 // That lets a missing month map to a null period below.
-                System.Nullable<DateTime> e = (System.Nullable<DateTime>)this.Element(SdTag.AviDateMonth);
+                System.Nullable<DateTime> e = (System.Nullable<DateTime>)this.Element(SdTag.CurrentMonth);
                 if ((e == null))
                 {
                     return null;
@@ -1101,7 +1101,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when the settlement month element is absent.
-                return (System.Nullable<DateTime>)this.Element(SdTag.TaxAtSourceMonth);
+                return (System.Nullable<DateTime>)this.Element(SdTag.Month);
             }
         }
         
@@ -1113,7 +1113,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when the answer has no time period, for example for monthly totals.
-                XElement e = this.Element(SdTag.TimPeriod);
+                XElement e = this.Element(SdTag.Period);
                 if (e != null)
                 {
                         return new TimePeriod(e, this.Version);
@@ -1130,7 +1130,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Required: the decimal cast throws if the element is missing.
-                return (decimal)this.Element(SdTag.MtaTotalTaxAtSourceMBeitrag);
+                return (decimal)this.Element(SdTag.TotalTaxableEarning);
             }
         }
         
@@ -1142,7 +1142,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Required: the decimal cast throws if the element is missing.
-                return (decimal)this.Element(SdTag.MtaTotalTaxAtSourceQuellensteuer);
+                return (decimal)this.Element(SdTag.TotalTaxAtSource);
             }
         }
         
@@ -1154,7 +1154,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Required: the decimal cast throws if the element is missing.
-                return (decimal)this.Element(SdTag.ActTotalCommission);
+                return (decimal)this.Element(SdTag.TotalCommission);
             }
         }
 
@@ -1171,9 +1171,9 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdTag.MtaTaxAtSourceKorrekturMonat;
-            yield return SdTag.MtaTaxAtSourceMonat;
-            yield return SdTag.MtaTaxAtSourcePeriod;
+            yield return SdTag.CorrectionMonth;
+            yield return SdTag.TotalMonth;
+            yield return SdTag.TotalYear;
         }
     }
     }
@@ -1195,7 +1195,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when no current-month reconciliation is present.
-                XElement e = this.Element(SdTag.MtaTaxAtSourceMonat);
+                XElement e = this.Element(SdTag.TotalMonth);
                 if (e != null)
                 {
                         return new TaxAtSourceTotalsMonth(e, this.Version);
@@ -1213,7 +1213,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Zero or more correction months are allowed. Absence yields an empty sequence,
                 // and each enumeration creates new wrappers.
-                return this.Elements(SdTag.MtaTaxAtSourceKorrekturMonat).Select(e => new TaxAtSourceTotalsCorrectionMonth(e, this.Version));
+                return this.Elements(SdTag.CorrectionMonth).Select(e => new TaxAtSourceTotalsCorrectionMonth(e, this.Version));
             }
         }
         
@@ -1225,7 +1225,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when no yearly reconciliation is present.
-                XElement e = this.Element(SdTag.MtaTaxAtSourcePeriod);
+                XElement e = this.Element(SdTag.TotalYear);
                 if (e != null)
                 {
                         return new TaxAtSourceTotalsPeriod(e, this.Version);
@@ -1243,7 +1243,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdcTag.DataMTotalTaxAtSource;
+            yield return SdcTag.TaxAtSourceQuittanceWithoutCompletion;
         }
     }
     }
@@ -1266,7 +1266,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdTag.MtaTaxAtSourceKorrekturMonat;
+            yield return SdTag.CorrectionMonth;
         }
     }
     }
@@ -1289,7 +1289,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdTag.MtaTaxAtSourceMonat;
+            yield return SdTag.TotalMonth;
         }
     }
     }
@@ -1312,7 +1312,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdTag.MtaTaxAtSourcePeriod;
+            yield return SdTag.TotalYear;
         }
     }
     }
@@ -1337,7 +1337,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Non-nullable: the DateTime cast throws if the start date is missing.
-                return (DateTime)this.Element(SdTag.AviDateFrom);
+                return (DateTime)this.Element(SdTag.From);
             }
         }
         
@@ -1349,7 +1349,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Non-nullable: the DateTime cast throws if the end date is missing.
-                return (DateTime)this.Element(SdTag.AviDateUntil);
+                return (DateTime)this.Element(SdTag.Until);
             }
         }
         
@@ -1362,7 +1362,7 @@ namespace Quanotra.Swissdec.Data
     {
         get
         {
-            yield return SdTag.TimPeriod;
+            yield return SdTag.Period;
         }
     }
     }
@@ -1383,7 +1383,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                return (string)this.Element(SdTag.ActAhaBranche);
+                return (string)this.Element(SdTag.BranchIdentifier);
             }
         }
         
@@ -1397,7 +1397,7 @@ namespace Quanotra.Swissdec.Data
                 // The element is passed to the constructor without a null check, unlike the
                 // guarded getters elsewhere, so this getter has no null-returning branch of its
                 // own.
-                return new UvgLaaGenericTotal(this.Element(SdTag.ActAhaGesamtSumFrau), this.Version);
+                return new UvgLaaGenericTotal(this.Element(SdTag.FemaleTotals), this.Version);
             }
         }
         
@@ -1410,7 +1410,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Same unguarded pattern as FemaleTotals: the looked-up element goes straight into
                 // a new UvgLaaGenericTotal, and no null is returned from here.
-                return new UvgLaaGenericTotal(this.Element(SdTag.ActAhaGesamtSumMann), this.Version);
+                return new UvgLaaGenericTotal(this.Element(SdTag.MaleTotals), this.Version);
             }
         }
         
@@ -1438,7 +1438,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Lazy projection. Each enumeration rebuilds the branch wrappers from the current
                 // child elements, and having no children yields an empty sequence.
-                return this.Elements(SdTag.ActAhaBrancheTotal).Select(e => new UvgLaaBranchTotal(e, this.Version));
+                return this.Elements(SdTag.UvgLaaBranchTotal).Select(e => new UvgLaaBranchTotal(e, this.Version));
             }
         }
         
@@ -1478,7 +1478,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Required: a missing element throws instead of returning zero.
-                return (decimal)this.Element(SdTag.MtaAHAGesamtNBUBUANPAP);
+                return (decimal)this.Element(SdTag.NbuBuAnpApTotal);
             }
         }
 
@@ -1487,7 +1487,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Required: a missing element throws.
-                return (decimal)this.Element(SdTag.ActBeanspruchung);
+                return (decimal)this.Element(SdTag.BuApTotal);
             }
         }
         
@@ -1518,7 +1518,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Null when the branch block is absent. An empty block instead yields an empty
                 // enumeration.
-                XElement e = this.Element(SdTag.MtaKategorieTotalBvgBranche);
+                XElement e = this.Element(SdTag.UvgLaaBranchTotals);
                 if (e != null)
                 {
                         return new UvgLaaBranchTotals(e, this.Version);
@@ -1535,7 +1535,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Required master total, so a missing element throws.
-                return (decimal)this.Element(SdTag.MtaHauptTotalUVGLaa);
+                return (decimal)this.Element(SdTag.UvgLaaMasterTotal);
             }
         }
         
@@ -1547,7 +1547,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // The count is read as a decimal and is required: a missing element throws.
-                return (decimal)this.Element(SdTag.InfQuittPersFrauenCount);
+                return (decimal)this.Element(SdTag.NumberOfFemalePersons);
             }
         }
         
@@ -1559,7 +1559,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // The count is read as a decimal and is required: a missing element throws.
-                return (decimal)this.Element(SdTag.InfQuittPersMaennCount);
+                return (decimal)this.Element(SdTag.NumberOfMalePersons);
             }
         }
         
@@ -1574,7 +1574,7 @@ namespace Quanotra.Swissdec.Data
         {
             // Only the preliminary UvgLaa totals root is accepted, matching what UvgLaaSuccess
             // looks up.
-            yield return SdcTag.ResLaaTotalsPreliminary;
+            yield return SdcTag.UvgLaaQuittanceWithoutCompletion;
         }
     }
     }
@@ -1600,7 +1600,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // These are the same GenericCategoryTotal wrappers as in KtgAmcCategoryTotals, but
                 // the child tag differs, so the two collections are not interchangeable.
-                return this.Elements(SdTag.AmcKategorie).Select(e => new GenericCategoryTotal(e, this.Version));
+                return this.Elements(SdTag.UvgzLaacCategoryTotal).Select(e => new GenericCategoryTotal(e, this.Version));
             }
         }
         
@@ -1640,7 +1640,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Null when the category block is absent.
-                XElement e = this.Element(SdTag.MtaKategorieTotalAmc);
+                XElement e = this.Element(SdTag.UvgzLaacCategoryTotals);
                 if (e != null)
                 {
                         return new UvgzLaacCategoryTotals(e, this.Version);
@@ -1657,7 +1657,7 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Required master total, so a missing element throws.
-                return (decimal)this.Element(SdTag.MtaHauptTotalUvgzLaac);
+                return (decimal)this.Element(SdTag.UvgzLaacMasterTotal);
             }
         }
         
@@ -1672,7 +1672,7 @@ namespace Quanotra.Swissdec.Data
             {
                 // Only the preliminary UvgzLaac totals root is accepted, matching what
                 // UvgzLaacSuccess looks up.
-                yield return SdcTag.ResUvgzLaacTotalsPreliminary;
+                yield return SdcTag.UvgzLaacQuittanceWithoutCompletion;
             }
         }
     }

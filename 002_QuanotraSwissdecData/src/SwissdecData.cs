@@ -208,6 +208,28 @@ namespace Quanotra.Swissdec.Data
         : null; }
 
         /// <summary>
+        /// The element's value as T (string, bool, decimal, DateTime, DateTimeOffset), read as
+        /// XElement's explicit conversions read it; default(T) when the element is absent.
+        /// </summary>
+        protected T Element<T>(SdTag tag) { return ValueOf<T>(Element(tag)); }
+
+        protected T Element<T>(SdcTag tag) { return ValueOf<T>(Element(tag)); }
+
+        protected T Element<T>(SdstTag tag) { return ValueOf<T>(Element(tag)); }
+
+        private static T ValueOf<T>(XElement element)
+        {
+            if (element == null) return default(T);
+            var type = typeof(T);
+            if (type == typeof(string)) return (T)(object)(string)element;
+            if (type == typeof(bool)) return (T)(object)(bool)element;
+            if (type == typeof(decimal)) return (T)(object)(decimal)element;
+            if (type == typeof(DateTime)) return (T)(object)(DateTime)element;
+            if (type == typeof(DateTimeOffset)) return (T)(object)(DateTimeOffset)element;
+            throw new NotSupportedException("Element value of type " + type.Name);
+        }
+
+        /// <summary>
         /// No version check here, unlike Element.
         /// </summary>
         protected XAttribute Attribute(SdAttribute tag) { return Root.Attribute(ToXName(tag)); }

@@ -11,7 +11,7 @@ namespace Quanotra.Swissdec.Data
 		: SendRequest
 	{
 		public SynchronizeContractRequest(RequestContext requestContext, Func<IReceiverReference, bool> filter = null)
-			: base (requestContext, SdstTag.MsgSynchRequest, filter)
+			: base (requestContext, SdstTag.SynchronizeContract, filter)
 		{
 		}
 
@@ -33,7 +33,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdstTag.MsgSynchRequest;
+				yield return SdstTag.SynchronizeContract;
 			}
 		}
 	}

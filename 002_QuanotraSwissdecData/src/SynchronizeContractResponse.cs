@@ -50,7 +50,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdstTag.MsgSynchResponse;
+                yield return SdstTag.SynchronizeContractResponse;
             }
         }
     }

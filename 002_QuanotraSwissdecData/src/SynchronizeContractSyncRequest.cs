@@ -11,7 +11,7 @@ namespace Quanotra.Swissdec.Data
 		: SendRequest
 	{
 		public SynchronizeContractSyncRequest(RequestContext requestContext, Func<IReceiverReference, bool> filter = null)
-			: base (requestContext, SdstTag.MsgSynchSyncRequest, filter)
+			: base (requestContext, SdstTag.SynchronizeContractSync, filter)
 		{
 		}
 
@@ -34,7 +34,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdstTag.MsgSynchSyncRequest;
+				yield return SdstTag.SynchronizeContractSync;
 			}
 		}
 	}

@@ -30,7 +30,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdTag.SalaryTaxAnnuity;
+                yield return SdTag.TaxAnnuity;
             }
         }
 

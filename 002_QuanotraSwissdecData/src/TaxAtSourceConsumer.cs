@@ -22,7 +22,7 @@ namespace Quanotra.Swissdec.Data
 			get
 			{
 				// Read only from a sender element.
-				yield return SdTag.Sender;
+				yield return SdTag.Institution;
 			}
 		}
 	}

@@ -19,7 +19,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.ExchangeQuellensteuerAbsenderinfo;
+				yield return SdTag.TaxAtSource;
 				yield break;
 			}
 		}
@@ -33,7 +33,7 @@ namespace Quanotra.Swissdec.Data
 		}
 		private string InstitutionId
 		{
-			get { return (string) this.Attribute (SdAttribute.PartitionId); }
+			get { return (string) this.Attribute (SdAttribute.InstitutionId); }
 		}
 	}
 }

@@ -28,8 +28,8 @@ namespace Quanotra.Swissdec.Data
             get
             {
                 // Both roots are accepted, so either element may be wrapped.
-                yield return SdTag.CorrectionReversalOld;
-                yield return SdTag.CorrectionReversalNew;
+                yield return SdTag.Old;
+                yield return SdTag.New;
             }
         }
     }

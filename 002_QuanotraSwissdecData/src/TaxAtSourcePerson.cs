@@ -42,7 +42,7 @@ namespace Quanotra.Swissdec.Data
 		/// Null when the salary group element is absent.
 		/// </summary>
 		public TaxAtSourceSalaryGroup TaxAtSourceSalaryGroup =>
-			Element(SdTag.TaxAtSourceSalaryGroup) is XElement e ? new TaxAtSourceSalaryGroup(e, Version) :
+			Element(SdTag.TaxAtSourceSalaries) is XElement e ? new TaxAtSourceSalaryGroup(e, Version) :
 			null;
 
 		protected override IEnumerable<SdTag> AllowedSdRootTags { get { yield return SdTag.Person; } }

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.SoftwareRequirements;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;

@@ -21,7 +21,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.InstitutionTaxAtSource;
+				yield return SdcTag.TaxAtSource;
 				yield break;
 			}
 		}

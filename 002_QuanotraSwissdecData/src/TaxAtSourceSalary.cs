@@ -51,14 +51,14 @@ namespace Quanotra.Swissdec.Data
         public AccountingPeriod CurrentMonth =>
             new AccountingPeriod.Month
             (
-                (System.DateTime)this.Element (SdTag.AccountingPeriodReferenceDate)
+                (System.DateTime)this.Element (SdTag.CurrentMonth)
             );
 
 
         /// <summary>
         /// True whenever the element exists, whatever its content.
         /// </summary>
-        public bool CurrentConfirmed => this.Element (SdTag.AccountingPeriodConfirmed) != null;
+        public bool CurrentConfirmed => this.Element (SdTag.CurrentConfirmed) != null;
 
 
         public IEnumerable<CorrectionResult> Correction
@@ -81,7 +81,7 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdTag.SalaryTaxAtSource;
+                yield return SdTag.TaxAtSourceSalary;
             }
         }
     }

@@ -1,5 +1,3 @@
-using Quanotra.Swissdec.Identifiers;
-using Quanotra.Swissdec.SoftwareRequirements;
 using System.Collections.Generic;
 using System.Xml.Linq;
 

@@ -1,6 +1,5 @@
 using DomainId = Quanotra.Swissdec.DomainId;
 
-using Swissdec.Data;
 
 using System.Collections.Generic;
 using System.Xml.Linq;

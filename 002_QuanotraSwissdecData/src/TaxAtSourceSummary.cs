@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.SoftwareRequirements;
 using System.Collections.Generic;
 using System.Xml.Linq;
 

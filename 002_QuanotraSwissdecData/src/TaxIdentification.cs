@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Resources;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -16,7 +15,7 @@ namespace Quanotra.Swissdec.Data
 		public TaxIdentification(Credentials credentials, Canton? cantonId)
 			: base(credentials.Version, SdcTag.Tax, credentials)
 		{
-			SetElement(SdTag.InstitutionConsumer, new TaxConsumer(Version, SdTag.InstitutionConsumer, cantonId));
+			SetElement(SdTag.Institution, new TaxConsumer(Version, SdTag.Institution, cantonId));
 		}
 
 		public TaxIdentification(XElement element, ElmVersion version)
@@ -48,7 +47,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				var element = Element(SdTag.InstitutionConsumer);
+				var element = Element(SdTag.Institution);
 				if (element == null)
 				{
 					return null;

@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Resources;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -67,7 +66,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.InstitutionConsumer;
+				yield return SdTag.Institution;
 			}
 		}
 

@@ -1,4 +1,3 @@
-using Swissdec.Data;
 
 using System.Collections.Generic;
 using System.Xml.Linq;

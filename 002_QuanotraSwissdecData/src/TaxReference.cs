@@ -25,7 +25,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.OfficeTax;
+				yield return SdcTag.Tax;
 				yield break;
 			}
 		}

@@ -2,7 +2,6 @@ using Alririo.Xml;
 
 using DomainId = Quanotra.Swissdec.DomainId;
 
-using Swissdec.Data;
 
 using System;
 using System.Collections.Generic;

@@ -22,7 +22,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.ApplicationText;
+				yield return SdTag.Text;
 			}
 		}
 	}

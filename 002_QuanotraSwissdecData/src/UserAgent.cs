@@ -10,7 +10,7 @@ namespace Quanotra.Swissdec.Data
     public class UserAgent : SwissdecData, IUserAgent
     {
         public static UserAgent Create(ElmVersion version)
-            => new UserAgent(new XElement(SdcTag.TagSdc10Agent.XName(version)));
+            => new UserAgent(new XElement(SdcTag.UserAgent.XName(version)));
         /// <summary>
         /// Each property is assigned in turn; the ordered tag list keeps the children in schema
         /// order whatever the assignment order.
@@ -31,32 +31,32 @@ namespace Quanotra.Swissdec.Data
 
         public string Producer // := sdc10eand2:Producer
         {
-            get { return Element<string>(SdcTag.TagSdc10AgentProducer); }
-            private set { SetValue(SdcTag.TagSdc10AgentProducer, value); }
+            get { return Element<string>(SdcTag.Producer); }
+            private set { SetValue(SdcTag.Producer, value); }
         }
 
         public string Name // := sdc10eand2:Name
         {
-            get { return Element<string>(SdcTag.TagSdc10AgentName); }
-            private set { SetValue(SdcTag.TagSdc10AgentName, value); }
+            get { return Element<string>(SdcTag.Name); }
+            private set { SetValue(SdcTag.Name, value); }
         }
 
         public string AgentVersion // := sdc10eand2:AgentVersion
         {
-            get { return Element<string>(SdcTag.TagSdc10AgentVersion); }
-            private set { SetValue(SdcTag.TagSdc10AgentVersion, value); }
+            get { return Element<string>(SdcTag.Version); }
+            private set { SetValue(SdcTag.Version, value); }
         }
 
         public string Certificate // := sdc10eand2:Certificate
         {
-            get { return Element<string>(SdcTag.TagSdc10AgentCertificate); }
-            private set { SetValue(SdcTag.TagSdc10AgentCertificate, value); }
+            get { return Element<string>(SdcTag.Certificate); }
+            private set { SetValue(SdcTag.Certificate, value); }
         }
 
         public string ElmSalaryStandardVersion // := sdc10eand2:ElmSalaryStandardVersion
         {
-            get { return Element<string>(SdcTag.TagSdc10AgentElmSalaryStandardVersion); }
-            private set { SetValue(SdcTag.TagSdc10AgentElmSalaryStandardVersion, value); }
+            get { return Element<string>(SdcTag.ElmSalaryStandardVersion); }
+            private set { SetValue(SdcTag.ElmSalaryStandardVersion, value); }
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace Quanotra.Swissdec.Data
         /// string property exposes, so its text must parse as a number.
         /// </summary>
         string IUserAgent.Version => AgentVersion;
-        decimal IUserAgent.StandardVersion => Element<decimal>(SdcTag.TagSdc10AgentElmSalaryStandardVersion);
+        decimal IUserAgent.StandardVersion => Element<decimal>(SdcTag.ElmSalaryStandardVersion);
 
         /// <summary>
         /// Producer, Name, AgentVersion, Certificate and ElmSalaryStandardVersion must appear in
@@ -74,17 +74,17 @@ namespace Quanotra.Swissdec.Data
         {
             get
             {
-                yield return SdcTag.TagSdc10AgentProducer;
-                yield return SdcTag.TagSdc10AgentName;
-                yield return SdcTag.TagSdc10AgentVersion;
-                yield return SdcTag.TagSdc10AgentCertificate;
-                yield return SdcTag.TagSdc10AgentElmSalaryStandardVersion;
+                yield return SdcTag.Producer;
+                yield return SdcTag.Name;
+                yield return SdcTag.Version;
+                yield return SdcTag.Certificate;
+                yield return SdcTag.ElmSalaryStandardVersion;
             }
         }
 
         protected override IEnumerable<SdcTag> AllowedSdcRootTags
         {
-            get { yield return SdcTag.TagSdc10Agent; }
+            get { yield return SdcTag.UserAgent; }
         }
     }
 }

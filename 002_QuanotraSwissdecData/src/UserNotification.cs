@@ -24,11 +24,11 @@ namespace Quanotra.Swissdec.Data
     /// Each value is null when its child element is absent, via the explicit string conversion on a
     /// null element.
     /// </summary>
-    public string Name => (string)Element(SdcTag.NameStyp);
+    public string Name => (string)Element(SdcTag.Name);
 
-    public string EmailAddress => (string)Element(SdcTag.EmailAdresseStyp);
+    public string EmailAddress => (string)Element(SdcTag.EmailAddress);
 
-    public string PhoneNumber => (string)Element(SdcTag.TelefonnummerStyp);
+    public string PhoneNumber => (string)Element(SdcTag.PhoneNumber);
 
     #region SwissdecData Members
 
@@ -44,7 +44,7 @@ namespace Quanotra.Swissdec.Data
     {
       get
       {
-        yield return SdcTag.EndbenutzerAvisierungJob;
+        yield return SdcTag.EndUserNotification;
       }
     }
 

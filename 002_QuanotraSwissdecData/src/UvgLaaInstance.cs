@@ -18,7 +18,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.ExchangeUvgLaa;
+				yield return SdTag.UvgLaa;
 				yield break;
 			}
 		}

@@ -21,7 +21,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.InsuranceUvgLaa;
+				yield return SdcTag.UvgLaa;
 				yield break;
 			}
 		}

@@ -27,7 +27,7 @@ namespace Quanotra.Swissdec.Data
 			get
 			{
 				// Read only from a sender element.
-				yield return SdTag.Sender;
+				yield return SdTag.Institution;
 			}
 		}
 	}

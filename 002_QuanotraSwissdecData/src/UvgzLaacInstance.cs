@@ -18,7 +18,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdTag.ExchangeUvgzLaac;
+				yield return SdTag.UvgzLaac;
 				yield break;
 			}
 		}

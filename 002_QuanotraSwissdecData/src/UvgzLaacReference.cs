@@ -21,7 +21,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				yield return SdcTag.InsuranceUvgzLaac;
+				yield return SdcTag.UvgzLaac;
 				yield break;
 			}
 		}

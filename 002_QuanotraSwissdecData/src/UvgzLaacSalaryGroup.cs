@@ -25,7 +25,7 @@ namespace Quanotra.Swissdec.Data
 			get
 			{
 				// Only an element with this tag is accepted as the root of this group.
-				yield return SdTag.UvgzLaacXSalary;
+				yield return SdTag.UvgzLaacSalary;
 			}
 		}
 

@@ -189,7 +189,7 @@ namespace Quanotra.Swissdec.Model
 
             return SelfAndPreviousMessages
                 .Select(message => message.GetReceiverStepKind(this.CaseId.Configuration, referenceId, this.SpecificCompletionLoginInfo))
-                .NonNull()
+                .Where(stepKind => stepKind.HasValue)
                 .FirstOrDefault()
                 .GetValueOrDefault();
         }

@@ -2,6 +2,7 @@ using Alririo;
 using Alririo.Reactive;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Subjects;

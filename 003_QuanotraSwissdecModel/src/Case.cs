@@ -177,6 +177,37 @@ namespace Quanotra.Swissdec.Model
             }
         }
 
+        /// <summary>
+        /// True when stowing the store would move this case, that is when its folder is not in
+        /// the drawer its state calls for (or is gone).
+        /// </summary>
+        public bool NeedsCleaning
+        {
+            get
+            {
+                var storeCase = Services.StoreService.CurrentStore.Wait().GetDrawer(Id.DrawerId)?.GetCase(Id);
+                return storeCase == null || !storeCase.IsStowed();
+            }
+        }
+
+        /// <summary>
+        /// A bundle belongs to this case when its case id is this case's id (ids are equal by
+        /// guid).
+        /// </summary>
+        public bool ContainsBundle(IBundle bundle)
+        {
+            return bundle != null && Id.Equals(bundle.CaseId);
+        }
+
+        /// <summary>
+        /// Removes the stored documents of a failed bundle from this case, so the exchange can
+        /// continue from the response before it; returns the changed store.
+        /// </summary>
+        public IStore Repair(IStore dataStore, IBundle bundle)
+        {
+            return dataStore.GetCase(Id).RemoveBundle(bundle.Id, out var removedDocumentIds).Store;
+        }
+
         public override string ToString()
         {
             return Id.ToString();

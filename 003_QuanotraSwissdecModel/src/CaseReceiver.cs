@@ -48,9 +48,9 @@ namespace Quanotra.Swissdec.Model
         public ServiceResponse InitialResponse => Bundle.InitialResponse;
 
         /// <summary>
-        /// Throws if the initial request has no creation date.
+        /// The creation date of the initial request's declaration.
         /// </summary>
-        public DateTimeOffset CreationDate => InitialRequest.CreationDate.Value;
+        public DateTimeOffset CreationDate => InitialRequest.CreationDate;
 
         public DateTimeOffset TransmissionStartDate => InitialRequest.RequestContext.TransmissionDate;
 

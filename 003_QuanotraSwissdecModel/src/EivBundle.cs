@@ -1,7 +1,5 @@
 using Quanotra.Swissdec.Services;
-using Quanotra.Swissdec.Skeleton;
 using Quanotra.Swissdec.Storage;
-using Quanotra.Swissdec.Xml.Storage.CaseManifest;
 using System;
 using System.Collections.Generic;
 using Quanotra.Swissdec.Data;
@@ -69,13 +67,13 @@ namespace Quanotra.Swissdec.Model
 
 		public override ReceiverStateKind GetReceiverStateKind(ReceiverId referenceId)
 		{
-			return ReceiverStateKind.Unset;
+			return ReceiverStateKind.Undefined;
 		}
 
 
 		public override ReceiverStepKind GetReceiverStepKind(ReceiverId referenceId)
 		{
-			return ReceiverStepKind.Success;
+			return ReceiverStepKind.Completed;
 		}
 
 

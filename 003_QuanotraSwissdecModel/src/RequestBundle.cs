@@ -1,10 +1,7 @@
 using Alririo.Xml.Validation;
-using Quanotra.Swissdec.Business;
 using Quanotra.Swissdec.Data;
-using Quanotra.Swissdec.Data.Pull.Decompose;
 using Quanotra.Swissdec.Services;
 using Quanotra.Swissdec.Storage;
-using Quanotra.Swissdec.Xml.Storage.CaseManifest;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,7 +58,9 @@ namespace Quanotra.Swissdec.Model
 
 		internal static IRequestBundle Create(CaseId caseId, ICaseManifestData manifestData)
 		{
-			var bundleId = caseId.CreateBundleId (RequestKind.RetrieveApplicationConfiguration);
+			// A case without stored bundles starts at its initial step: the export of an EIV case,
+			// else the send of the declaration.
+			var bundleId = caseId.CreateBundleId (caseId.IsEiv () ? Swissdec.RequestKind.Export : Swissdec.RequestKind.Send, null, null);
 			var requestBundle = new RequestBundle (bundleId, manifestData, null, true);
 
 			return requestBundle;
@@ -76,9 +75,9 @@ namespace Quanotra.Swissdec.Model
 			ServiceRequestFactory requestFactory
 		)
 		{
-			// Without a factory the kind falls back to retrieving the application configuration,
-			// but the lines below still dereference the factory.
-			var requestKind = requestFactory?.RequestKind ?? RequestKind.RetrieveApplicationConfiguration;
+			// Without a factory the kind falls back to the initial send, but the lines below still
+			// dereference the factory.
+			var requestKind = requestFactory?.RequestKind ?? Swissdec.RequestKind.Send;
 			// The step index is derived from the previous bundle's kind and index, both null for
 			// the first request.
 			var index = requestKind.GetStepIndex

@@ -1,5 +1,6 @@
 using Alririo;
 using Alririo.Reactive.Linq;
+using JetBrains.Annotations;
 using Quanotra;
 using Quanotra.Swissdec.Data;
 using Quanotra.Swissdec.Services;
@@ -100,9 +101,9 @@ namespace Quanotra.Swissdec.Model
 
       var step = base.GetReceiverStepKind(referenceId);
 
-      // While the request itself is still waiting, the manifest's stored step for that receiver is
-      // the better answer.
-      if (step == ReceiverStepKind.WaitingForMessageInRequest)
+      // While the messages give no step yet, the manifest's stored step for that receiver is the
+      // better answer.
+      if (step == ReceiverStepKind.Undefined)
       {
         return this.ManifestData.GetReceiverManifest(referenceId).StepKind;
       }
@@ -314,7 +315,7 @@ namespace Quanotra.Swissdec.Model
             receiverManifest => receiverManifest.SetPollingStateKind(this.pollingState.Kind));
         }
 
-        return this.PersistAsFaultAndRethrowAsBundleException(this.pollingState.Exception, services.StoreService, monitor);
+        return this.PersistAsFaultAndRethrowAsBundleException<ResponseBundle>(this.pollingState.Exception, services.StoreService, monitor);
       }
     }
 

@@ -49,10 +49,11 @@ namespace Quanotra.Swissdec.Model
     {
       try
       {
-        // Every receiver of the initial send request is reset to wait for a request.
+        // Every receiver of the initial send request is done once the export file is generated
+        // (the Completed step, EivFileGenerated in the export revision).
         var receiverManifests = this.InitialRequest
           .Select(receiverInstance => receiverInstance.ReferenceId)
-          .Select(receiverId => manifest.GetReceiverManifest(receiverId).SetStepKind(ReceiverStepKind.WaitingForRequest));
+          .Select(receiverId => manifest.GetReceiverManifest(receiverId).SetStepKind(ReceiverStepKind.Completed));
 
         var updatedManifest = manifest.SetReceiverManifests(receiverManifests);
 

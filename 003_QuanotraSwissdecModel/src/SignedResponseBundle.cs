@@ -40,6 +40,17 @@ namespace Quanotra.Swissdec.Model {
         public SignedResponse SignedResponse { get;  }
 
 
+        /// <summary>
+        /// Writes the request and then the response (XML and signed SOAP form each) into the
+        /// bundle's case.
+        /// </summary>
+        internal override IStoreCase SaveBundle(IStore store, CancellationToken cancellationToken) {
+            var storeCase = base.SaveBundle(store, cancellationToken);
+
+            return this.SaveMessage(storeCase, MessageKind.Response, this.SignedResponse.Document, this.SignedResponse.SignedDocument);
+        }
+
+
 
 
         public ServiceResponse Response => this.SignedResponse.Message;
@@ -130,7 +141,7 @@ namespace Quanotra.Swissdec.Model {
             var manifestData = storeBundle.Case.Manifest.Data;
             var request = this.SignedRequest.Message;
             var response = this.SignedResponse.Message;
-            var responseBundle = new ResponseBundle(bundleId, manifestData, request, response, this.PreviousBundle, pollingState, isLoaded: false);
+            var responseBundle = new ResponseBundle(bundleId, manifestData, request, response, this.PreviousBundle, pollingState, loaded: false);
 
             // Throw after the response bundle so that we can update the manifest accordingly
             if (pollingState.Exception != null) {
@@ -208,13 +219,8 @@ namespace Quanotra.Swissdec.Model {
                 .SetStepKind(stepKind)
                 .SetFault(null);  // Reset fault
 
-            var receiverState = this.Response.GetReceiverStateKind(referenceId);
-
-            // For consecutive SV wait states, don't change the step kind
-            if (this.RequestKind == RequestKind.SvGetStatus && receiverState == ReceiverStateKind.SvWaiting && manifest.GetReceiverManifest(referenceId).StepKind >= stepKind) {
-                return receiverManifest;
-
-            }
+            // (Consecutive wait states of the SV status request kept the step kind; that request
+            // kind and state are not part of the ELM request and receiver states.)
 
             // Add polling exception, if any
             if (pollingState.Exception != null) {
@@ -261,6 +267,7 @@ namespace Quanotra.Swissdec.Model {
         ICompletionLoginInfo GetCompletionLoginInfo(ReceiverId referenceId) {
 
             if (!(this.Response is GetStatusResponse response)) {
+                response = null;
                 if (this.Response is GetResultResponse result) {
                     var specificReferenceId = result.GetSpecificReceiverReferenceId(this.InitialRequest, () => this.Request);
                     if (referenceId != specificReferenceId) {
@@ -290,12 +297,9 @@ namespace Quanotra.Swissdec.Model {
 
                 var strategy = services.PollingService.CreateOrChainStrategy(this.SpecificCaseReceiverReferenceId, stateKind);
                 if (strategy == null) {
+                    // Without a strategy the polling state is repeated right away (the SV status and
+                    // result states that counted as finished are not ELM request states).
                     switch (stateKind) {
-                        case RequestStateKind.SvGetStatus:
-                        case RequestStateKind.SvGetResult:
-                            // Without a strategy, SV status and result states count as finished;
-                            // every other polling state is repeated right away.
-                            return Observable.Return(PollingState.Completed);
                         default:
                             return Observable.Return(PollingState.Immediate);
                     }

@@ -105,7 +105,7 @@ namespace Quanotra.Swissdec.Model
 					.SelectMany(caseFrame => storeService.ModifyAsync
 					(
 						(dataStore, ct) =>
-							dataStore.Stow(ref caseMoves).Clean(),
+							dataStore.Stow(out caseMoves).Clean(),
 						x => x.Store
 					)
 						.SelectMany(s => CurrentCaseFrame())
@@ -308,7 +308,7 @@ namespace Quanotra.Swissdec.Model
 								.SelectMany(caseFrame => caseFrame.Where(c => c.ContainsBundle(bundleId)))
 								.SelectMany(c => Services.StoreService.ModifyAsync
 								(
-									(dataStore, ct) => c.Repair(bundleId).Clean(),
+									(dataStore, ct) => c.Repair(dataStore, bundleId).Clean(),
 									x => x.Store
 								)
 									.Select(s => c))

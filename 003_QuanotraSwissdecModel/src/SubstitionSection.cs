@@ -1,3 +1,5 @@
+using Alririo;
+using Alririo.Linq;
 using Quanotra.Swissdec.Data;
 using System;
 using System.Collections.Generic;

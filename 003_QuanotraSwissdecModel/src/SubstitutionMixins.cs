@@ -29,9 +29,9 @@ namespace Quanotra.Swissdec.Model
                  select new { receiverFrame, caseFrame })
                 .SelectMany(frames =>
                 {
-                    // The request's receiver periods are re-read for every frame, with societies
-                    // included so they can match case receivers under the loose comparer.
-                    var requestReceiverIds = request.GetReceiverAccountingPeriods(considerSociety: true).ToArraySlim();
+                    // The request's receiver periods are re-read for every frame; the loose comparer
+                    // matches them with the case receivers.
+                    var requestReceiverIds = request.GetReceiverAccountingPeriods().ToArraySlim();
 
                     // A case is relevant only if one of its receivers is also in the request and
                     // one of its receivers shares the request's substitution domain; other cases

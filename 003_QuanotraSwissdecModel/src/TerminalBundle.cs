@@ -13,7 +13,7 @@ namespace Quanotra.Swissdec.Model {
     /// End marker of an exchange: it sends nothing and repeats everything from the response bundle
     /// before it.
     /// </summary>
-    public class TerminalBundle : IRequestBundle {
+    public class TerminalBundle : IRequestBundle, IResponseBundle {
 
         public TerminalBundle(BundleId bundleId, IResponseBundle previousBundle, ReceiverId specificReceiverInstanceId, ReceiverId specificReceiverReferenceId) {
             this.Id = bundleId;

@@ -45,7 +45,7 @@ public static class DocumentExtensions
     public static bool IsInitialRequestXml(this IDocument self)
     {
         var id = self.Id;
-        return id.Kind == DocumentKind.RequestXml && id.MessageId.Kind == MessageKind.Request && id.BundleId.RequestKind.IsInitial();
+        return id.Kind == DocumentKind.Xml && id.MessageId.Kind == MessageKind.Request && id.BundleId.RequestKind.IsInitial();
     }
 
     public static void Save(this IDocument self, XmlOrXDocument document)

@@ -12,7 +12,7 @@ namespace Quanotra
     using Swissdec;
     using Swissdec.Storage;
 
-    public static class StoreExtensions
+    public static partial class StoreExtensions
     {
         public static StoreChanges GetChanges(this IStore self, IStore older, IEqualityComparer<CaseId> caseIdComparer = null)
         {
@@ -50,7 +50,7 @@ namespace Quanotra
         
         public static IEnumerable<IDrawer> FaultFreeDrawers(this IStore self)
         {
-            return self.Drawers.Where(drawer => drawer.Id.Kind == DrawerKind.FaultFree);
+            return self.Drawers.Where(drawer => drawer.Id.Kind != DrawerKind.Fault);
         }
 
         /// <summary>

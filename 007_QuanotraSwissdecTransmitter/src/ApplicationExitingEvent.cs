@@ -15,6 +15,14 @@ namespace Quanotra.Swissdec.Transmitter
 		{
 		}
 
+		/// <summary>
+		/// Raised by the server itself, for every client.
+		/// </summary>
+		public ApplicationExitingEvent(ICommandTarget source)
+			: base ("sd", null)
+		{
+		}
+
 		public override string							Message
 		{
 			get
@@ -27,7 +35,7 @@ namespace Quanotra.Swissdec.Transmitter
 		{
 			get
 			{
-				return EventMessageKind.Information;
+				return EventMessageKind.Info;
 			}
 		}
 	}

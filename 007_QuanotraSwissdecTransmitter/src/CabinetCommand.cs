@@ -1,6 +1,6 @@
 using Alririo;
 
-using Elm.Data;
+using Quanotra.Swissdec.Data;
 
 using Quanotra.Swissdec.Storage;
 

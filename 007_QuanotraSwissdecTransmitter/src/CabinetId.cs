@@ -1,8 +1,7 @@
 using Alririo;
 using Alririo.Logging;
 using Quanotra.Swissdec.Storage;
-using Elm.Model;
-using Swissdec;
+using Quanotra.Swissdec.Model;
 using Paul;
 using System;
 using System.Reactive.Disposables;
@@ -14,7 +13,6 @@ using System.Collections.Immutable;
 using Quanotra.Swissdec.Services;
 using Quanotra.Swissdec.Messages;
 using System.Collections.Concurrent;
-using Elm.Model.Io.Lohnausweis;
 
 namespace Quanotra.Swissdec.Transmitter
 {

@@ -9,10 +9,10 @@ namespace Quanotra.Swissdec.Transmitter
 	/// completed or failed.
 	/// </summary>
 	[Serializable]
-	public class ClientReleasedEvent : SerializableEvent, IClientReleasedEvent
+	public class ClientReleasedEvent : CommandEvent, IClientReleasedEvent
 	{
 		public ClientReleasedEvent(ICommand command)
-			: base (command.Name, command.Context)
+			: base (command)
 		{
 		}
 		
@@ -25,7 +25,7 @@ namespace Quanotra.Swissdec.Transmitter
 		/// Built from the exception's captured name and context when no command instance exists.
 		/// </summary>
 		public ClientReleasedEvent(CommandException e)
-			: base (e.CommandName, e.CommandContext)
+			: base (e)
 		{
 		}
 
@@ -42,7 +42,7 @@ namespace Quanotra.Swissdec.Transmitter
 		{
 			get
 			{
-				return EventMessageKind.Information;
+				return EventMessageKind.Info;
 			}
 		}
 	}

@@ -9,6 +9,7 @@ using System.Reactive.Subjects;
 using Alririo;
 using Alririo.Diagnostics;
 using Alririo.IO;
+using Quanotra.Swissdec.Services;
 using Quanotra.Swissdec.Storage;
 using Quanotra.Swissdec.Storage.Files;
 
@@ -25,6 +26,11 @@ namespace Quanotra.Swissdec.Transmitter
 			this.options        = options;
 			this.context        = context;
 			this.targetEntityId = targetEntityId;
+		}
+
+		public Command(ICommandOptions options, Guid id)
+			: this (options, options.Context, id)
+		{
 		}
 
 		public ICommandOptions Options
@@ -122,9 +128,9 @@ namespace Quanotra.Swissdec.Transmitter
 		/// dropped), then either error events or the completion batch. The returned subscription
 		/// keeps the source alive until it ends.
 		/// </summary>
-		protected IObservable<IEnumerable<IEvent>> ToEvents<T>(IObservable<T> source, Func<IEnumerable<IEvent>> completionEventsFactory)
+		protected IObservable<IEnumerable<ICommandEvent>> ToEvents<T>(IObservable<T> source, Func<IEnumerable<ICommandEvent>> completionEventsFactory)
 		{
-			return Observable.Create<IEnumerable<IEvent>> (observer =>
+			return Observable.Create<IEnumerable<ICommandEvent>> (observer =>
 				source
 					.Do (x =>
 						{
@@ -144,17 +150,17 @@ namespace Quanotra.Swissdec.Transmitter
 			);
 		}
 
-		protected virtual IEnumerable<IEvent> CreateCommandSpecificEvents<T>(T x)
+		protected virtual IEnumerable<ICommandEvent> CreateCommandSpecificEvents<T>(T x)
 		{
-			return Enumerable.Empty<IEvent> ();
+			return Enumerable.Empty<ICommandEvent> ();
 		}
 
-		protected virtual IEnumerable<IEvent> CreateReleaseClientEvents()
+		protected virtual IEnumerable<ICommandEvent> CreateReleaseClientEvents()
 		{
 			yield return new ClientReleasedEvent (this);
 		}
 
-		protected virtual IEnumerable<IEvent> CreateCommandCompletedEvents()
+		protected virtual IEnumerable<ICommandEvent> CreateCommandCompletedEvents()
 		{
 			// Completion always ends with a client release, so a client waiting on a command is
 			// freed whether it succeeds or fails.
@@ -162,37 +168,37 @@ namespace Quanotra.Swissdec.Transmitter
 			yield return new ClientReleasedEvent (this);
 		}
 
-		protected virtual IEnumerable<IEvent> CreateCommandErrorEvents(Exception e)
+		protected virtual IEnumerable<ICommandEvent> CreateCommandErrorEvents(Exception e)
 		{
 			yield return new CommandErrorEvent (this, e);
 			yield return new ClientReleasedEvent (this);
 		}
 
-		protected virtual IEnumerable<IEvent> CreateCommandLogEvents(params string[] messages)
+		protected virtual IEnumerable<ICommandEvent> CreateCommandLogEvents(params string[] messages)
 		{
 			return this.CreateCommandLogEvents (messages.AsEnumerable ());
 		}
 
-		protected virtual IEnumerable<IEvent> CreateCommandLogEvents(IEnumerable<string> messages)
+		protected virtual IEnumerable<ICommandEvent> CreateCommandLogEvents(IEnumerable<string> messages)
 		{
 			return messages.Select (message => new CommandLogEvent (this, message));
 		}
 
-		protected IEnumerable<IEvent> CreateFileLocationEvents(string header, IStoreLeafLocation location)
+		protected IEnumerable<ICommandEvent> CreateFileLocationEvents(string header, IStoreLeafLocation location)
 		{
 			if (location == null)
 			{
-				return Enumerable.Empty<IEvent> ();
+				return Enumerable.Empty<ICommandEvent> ();
 			}
 
 			return this.CreateFilePathEvents (header, location.FullName);
 		}
 
-		protected IEnumerable<IEvent> CreateFilePathEvents(string header, string path)
+		protected IEnumerable<ICommandEvent> CreateFilePathEvents(string header, string path)
 		{
 			if (string.IsNullOrEmpty (path))
 			{
-				return Enumerable.Empty<IEvent> ();
+				return Enumerable.Empty<ICommandEvent> ();
 			}
 
 			return this.CreateCommandLogEvents
@@ -258,7 +264,7 @@ namespace Quanotra.Swissdec.Transmitter
 			this.RaiseEvent (target, this.CreateCommandCompletedEvents ());
 		}
 
-		protected void RaiseError(ICommandTarget target, Exception e)
+		public void RaiseError(ICommandTarget target, Exception e)
 		{
 			this.RaiseEvent (target, this.CreateCommandErrorEvents (e));
 		}
@@ -271,6 +277,36 @@ namespace Quanotra.Swissdec.Transmitter
 		protected void RaiseLogEvent(ICommandTarget target, IEnumerable<string> messages)
 		{
 			this.RaiseEvent (target, this.CreateCommandLogEvents (messages));
+		}
+
+		protected void RaiseLogEvent(ICommandTarget target, string message, EventMessageKind messageKind)
+		{
+			this.RaiseEvent (target, new CommandLogEvent (this, message, messageKind));
+		}
+
+		/// <summary>
+		/// Tells the client which configuration and version of the Swissdec services the command
+		/// talks to.
+		/// </summary>
+		protected void RaiseConfigurationInfoEvents(ICommandTarget target, Configuration configuration, decimal version)
+		{
+			this.RaiseLogEvent (target, string.Format ("Configuration = {0}, version = {1}", configuration, version));
+		}
+
+		protected void RaiseLogConnectionState(ICommandTarget target, IConnectionState state)
+		{
+			this.RaiseLogEvent (target, state.ToString ());
+		}
+
+		/// <summary>
+		/// A null exception raises nothing.
+		/// </summary>
+		protected void RaiseLogError(ICommandTarget target, Exception e)
+		{
+			if (e != null)
+			{
+				this.RaiseLogEvent (target, e.Message, EventMessageKind.Error);
+			}
 		}
 
 		protected void RaiseEvent(ICommandTarget target, IEvent evt)

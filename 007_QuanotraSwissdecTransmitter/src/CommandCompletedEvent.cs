@@ -27,7 +27,7 @@ namespace Quanotra.Swissdec.Transmitter
 		{
 			get
 			{
-				return EventMessageKind.Information;
+				return EventMessageKind.Info;
 			}
 		}
 	}

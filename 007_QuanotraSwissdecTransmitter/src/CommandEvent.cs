@@ -15,6 +15,14 @@ namespace Quanotra.Swissdec.Transmitter
 			this.CommandEntityId = command.EntityId;
 		}
 
+		/// <summary>
+		/// An event of no command, such as the server's own; a null context reaches every client.
+		/// </summary>
+		public CommandEvent(string name, object context)
+			: base (name, context)
+		{
+		}
+
 		public CommandEvent(CommandException e)
 			: base (e.CommandName, e.CommandContext)
 		{

@@ -54,11 +54,11 @@ namespace Quanotra.Swissdec.Transmitter
 		/// <summary>
 		/// Null stays null. An empty path means the default directory, or the working directory
 		/// when none is given. An existing directory gets
-		/// "&lt;defaultFileName&gt;&lt;defaultExtension&gt;", by default the command verb plus
+		/// "&lt;defaultFileName&gt;&lt;extension&gt;", by default the command verb plus
 		/// ".json". Otherwise the path is made absolute and gets the default extension when it has
 		/// none.
 		/// </summary>
-		public static string GetFilePath(this ICommandOptions self, string filePath, string defaultDirectory = null, string defaultFileName = null, string defaultExtension = null)
+		public static string GetFilePath(this ICommandOptions self, string filePath, string defaultDirectory = null, string defaultFileName = null, string extension = null)
 		{			
 			if (filePath == null)
 			{
@@ -66,7 +66,7 @@ namespace Quanotra.Swissdec.Transmitter
 			}
 
 			defaultFileName  = defaultFileName  ?? self.CommandVerb;
-			defaultExtension = defaultExtension ?? ".json";
+			extension = extension ?? ".json";
 
 			if (filePath.Length == 0)
 			{
@@ -77,14 +77,14 @@ namespace Quanotra.Swissdec.Transmitter
 			// process's current directory, not CurrentWorkingDirectory.
 			if (System.IO.Directory.Exists(filePath))
 			{
-				return new System.IO.DirectoryInfo(PathEx.GetFullPath(DirectoryName.Normalize(filePath, true), self.CurrentWorkingDirectory)).GetSubpath(defaultFileName + defaultExtension);
+				return new System.IO.DirectoryInfo(PathEx.GetFullPath(DirectoryName.Normalize(filePath, true), self.CurrentWorkingDirectory)).GetSubpath(defaultFileName + extension);
 			}
 
 			filePath = PathEx.GetFullPath(filePath, self.CurrentWorkingDirectory);
 
 			if (string.IsNullOrEmpty(System.IO.Path.GetExtension(filePath)))
 			{
-				filePath += defaultExtension;
+				filePath += extension;
 			}
 
 			return filePath;

@@ -9,10 +9,11 @@ namespace Quanotra.Swissdec.Transmitter
 	[Serializable]
 	public class CommandLogEvent : CommandEvent, ICommandLogEvent
 	{
-		public CommandLogEvent(ICommand command, string message)
+		public CommandLogEvent(ICommand command, string message, EventMessageKind messageKind = EventMessageKind.Info)
 			: base (command)
 		{
 			this.message = message;
+			this.messageKind = messageKind;
 		}
 
 
@@ -28,7 +29,7 @@ namespace Quanotra.Swissdec.Transmitter
 		{
 			get
 			{
-				return EventMessageKind.Information;
+				return this.messageKind;
 			}
 		}
 
@@ -39,5 +40,6 @@ namespace Quanotra.Swissdec.Transmitter
 
 
 		readonly string									message;
+		readonly EventMessageKind						messageKind;
 	}
 }

@@ -7,7 +7,7 @@ namespace Quanotra.Swissdec.Transmitter
     public class CommandTargetSurrogate : CommandTarget
     {
         public CommandTargetSurrogate(ICommandTarget realTarget, IScheduler scheduler)
-            : base(target: realTarget, scheduler: scheduler)
+            : base(target: realTarget, commandScheduler: scheduler)
         {
             // The real target is kept so ToString reports the wrapped target, not the surrogate.
             this.realTarget = realTarget;

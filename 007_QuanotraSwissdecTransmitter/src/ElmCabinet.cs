@@ -2,11 +2,11 @@ using Alririo.Diagnostics;
 using Alririo.Epics;
 using Alririo.Net;
 using Alririo.Reactive.Linq;
-using Elm.Model;
-using Elm.Model.Memos;
-using Elm.Model.Status;
-using Elm.Services;
-using Elm.Storage;
+using Quanotra.Swissdec.Model;
+using Quanotra.Swissdec.Model.Memos;
+using Quanotra.Swissdec.Model.Status;
+using Quanotra.Swissdec.Services;
+using Quanotra.Swissdec.Storage;
 using Quanotra.Swissdec.Messages;
 using Quanotra.Swissdec.Services;
 using Grpc.Core;
@@ -17,6 +17,10 @@ using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using static System.Environment;
+using Quanotra.Swissdec.Consumer;
+using IMessage = Quanotra.Swissdec.Messages.IMessage;
+using Store = Quanotra.Swissdec.Model.Store;
+using StoreMemo = Quanotra.Swissdec.Model.Memos.StoreMemo;
 
 namespace Quanotra.Swissdec.Transmitter
 {

@@ -4,8 +4,8 @@ using Alririo.Linq;
 using Alririo.Reactive;
 using Alririo.Reactive.Linq;
 
-using Elm.Model;
-using Elm.Storage;
+using Quanotra.Swissdec.Model;
+using Quanotra.Swissdec.Storage;
 
 using Quanotra.Swissdec.Storage;
 
@@ -66,9 +66,9 @@ namespace Quanotra.Swissdec.Transmitter
             return specs.Empty() || specs.SelectMany(spec => value.Id.BestMatches(spec)).Any();
         }
 
-        private bool PersonPredicate(Elm.Data.Person value) => MatchesEmployeeId(value) && HasTaxSalary(value);
+        private bool PersonPredicate(Data.Person value) => MatchesEmployeeId(value) && HasTaxSalary(value);
 
-        private bool MatchesEmployeeId(Elm.Data.Person value)
+        private bool MatchesEmployeeId(Data.Person value)
         {
             var ids = CommandOptions.EmployeeIds;
 
@@ -76,7 +76,7 @@ namespace Quanotra.Swissdec.Transmitter
             return ids.Empty() || ids.Contains(value.EmployeeNumber);
         }
 
-        private bool HasTaxSalary(Elm.Data.Person value)
+        private bool HasTaxSalary(Data.Person value)
         {
             var taxSalary = value.TaxSalaryGroup;
 
@@ -84,7 +84,7 @@ namespace Quanotra.Swissdec.Transmitter
             return taxSalary != null && (taxSalary.TaxSalary.Any() || taxSalary.TaxAnnuity.Any());
         }
 
-        private string PathFactory(IStoreNodeLocation directory, Elm.Data.Person person, int index, int count)
+        private string PathFactory(IStoreNodeLocation directory, Data.Person person, int index, int count)
         {
             // Index and count are joined without a separator, so index 1 of 3 for employee 42
             // gives "42_13" plus the extension.
@@ -97,11 +97,11 @@ namespace Quanotra.Swissdec.Transmitter
 
             // Each person gets a request holding just their own staff entry, which is why the path
             // factory can call Single on Staff.
-            Func<Elm.Data.Person, Elm.Data.SendRequest> createRequest =
-                person => initialRequest.Extract(staff: e => e.Particulars.EmployeeNumber == person.Particulars.EmployeeNumber);
+            Func<Data.Person, Data.SendRequest> createRequest =
+                person => initialRequest.Extract(extractPersonPredicate: e => e.Particulars.EmployeeNumber == person.Particulars.EmployeeNumber);
 
-            Func<Elm.Data.SendRequest, Func<int, int, string>> pathFactory = request => (index, count) => PathFactory(receiver.CaseId.Location, request.Staff.Single(), index, count);
-            Func<Elm.Data.SendRequest, IObservable<string>> createObservable = request => request.Generate().SaveAndDispose(pathFactory(request), CommandOptions.ImageEncoder);
+            Func<Data.SendRequest, Func<int, int, string>> pathFactory = request => (index, count) => PathFactory(receiver.CaseId.Location, request.Staff.Single(), index, count);
+            Func<Data.SendRequest, IObservable<string>> createObservable = request => request.Generate().SaveAndDispose(pathFactory(request), CommandOptions.ImageEncoder);
 
             return
                 Observable.Create<string>

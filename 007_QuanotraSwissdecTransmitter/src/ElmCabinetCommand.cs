@@ -1,10 +1,10 @@
 using Alririo;
 using Alririo.Diagnostics;
 using Alririo.Reactive.Linq;
-using Elm.Model;
-using Elm.Model.Memos;
-using Elm.Services;
-using Elm.Storage;
+using Quanotra.Swissdec.Model;
+using Quanotra.Swissdec.Model.Memos;
+using Quanotra.Swissdec.Services;
+using Quanotra.Swissdec.Storage;
 using Quanotra.Swissdec.Storage;
 using Quanotra.Swissdec.Transmitter;
 using System;
@@ -16,6 +16,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
+using StoreMemo = Quanotra.Swissdec.Model.Status.StoreMemo;
 
 namespace Quanotra.Swissdec.Transmitter
 {

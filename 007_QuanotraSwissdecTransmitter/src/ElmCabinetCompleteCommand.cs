@@ -1,8 +1,8 @@
 using Alririo;
 using System;
-using Elm;
-using Elm.Model;
-using Elm.Services;
+using Quanotra.Swissdec;
+using Quanotra.Swissdec.Model;
+using Quanotra.Swissdec.Services;
 using Quanotra.Swissdec.Storage;
 using System.Reactive.Linq;
 

@@ -1,6 +1,6 @@
 using Alririo;
 using System;
-using Elm.Model;
+using Quanotra.Swissdec.Model;
 using System.Linq;
 using System.IO;
 using System.Reactive.Linq;

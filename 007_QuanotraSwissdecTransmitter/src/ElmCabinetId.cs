@@ -1,4 +1,4 @@
-using Elm.Services;
+using Quanotra.Swissdec.Services;
 using Quanotra.Swissdec.Services;
 using Quanotra.Swissdec.Storage;
 using System;
@@ -97,6 +97,7 @@ namespace Quanotra.Swissdec.Transmitter
                 this.ConsumerUri,
                 this.CompletionKind,
                 this.ResultIntegrationServiceKind,
+                null,
                 this.InstantiateCantonsOfTaxation,
                 true);
         }

@@ -1,6 +1,6 @@
 using Alririo;
 using System;
-using Elm.Model;
+using Quanotra.Swissdec.Model;
 using System.Reactive.Linq;
 using Quanotra.Swissdec.Transmitter;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using Alririo;
-using Elm.Storage;
-using Elm.Storage.Files;
+using Quanotra.Swissdec.Storage;
+using Quanotra.Swissdec.Storage.Files;
 using Quanotra.Swissdec.Services;
 using System;
 using System.IO;

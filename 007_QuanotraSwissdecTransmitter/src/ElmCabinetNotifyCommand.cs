@@ -1,7 +1,7 @@
 using Alririo;
 using Alririo.Reactive.Linq;
-using Elm.Model;
-using Elm.Services;
+using Quanotra.Swissdec.Model;
+using Quanotra.Swissdec.Services;
 using Quanotra.Swissdec.Transmitter;
 using System;
 using System.Reactive.Linq;

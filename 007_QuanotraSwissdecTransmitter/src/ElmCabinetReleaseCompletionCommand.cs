@@ -1,7 +1,7 @@
 using Alririo;
 using Alririo.Diagnostics;
-using Elm.Model;
-using Elm.Services;
+using Quanotra.Swissdec.Model;
+using Quanotra.Swissdec.Services;
 using Quanotra.Swissdec.Transmitter;
 using System;
 using System.Reactive.Linq;
@@ -40,7 +40,7 @@ namespace Quanotra.Swissdec.Transmitter
             var cabinet = (ElmCabinet)target;
 
             // Check that the completion service is of the expected kind.
-            if (cabinet.Services.CompletionService.Kind != CompletionKind.Read)
+            if (cabinet.Services.CompletionService.Kind != CompletionKind.Manual)
             {
 
                 // Oops, bad state, so bail out with warning.

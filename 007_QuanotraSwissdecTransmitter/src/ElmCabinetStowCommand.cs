@@ -1,5 +1,5 @@
 using Alririo;
-using Elm.Model;
+using Quanotra.Swissdec.Model;
 using System;
 using System.Reactive.Linq;
 

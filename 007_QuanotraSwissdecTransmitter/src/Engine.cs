@@ -2,12 +2,12 @@ using Alririo;
 using Alririo.Collections;
 using Alririo.Diagnostics;
 using Alririo.Net;
-using Elm.Model;
-using Elm.Services;
+using Quanotra.Swissdec.Model;
+using Quanotra.Swissdec.Services;
 using Quanotra.Swissdec.Messages;
 using Quanotra.Swissdec.Services;
 using Grpc.Core;
-using Kle.Services;
+using Quanotra.Swissdec.Services;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -229,7 +229,7 @@ namespace Quanotra.Swissdec.Transmitter
         public void ExitIfEmpty()
         {
             // The exiting event is published before the application exits.
-            this.ExitIfEmpty(() => this.CommandEventBus.OnNext(new ApplicationExitingEvent(this)));
+            this.ExitIfEmpty(() => this.EventBus.OnNext(new ApplicationExitingEvent(this)));
         }
 
         /// <summary>

@@ -1,10 +1,11 @@
 using Alririo;
+using Alririo.Diagnostics;
 using Alririo.Reactive.Linq;
 using System;
 using System.Reactive.Linq;
 using Quanotra.Swissdec.Commands;
 using Quanotra.Swissdec.Storage;
-using Elm.Model.Memos;
+using Quanotra.Swissdec.Model.Memos;
 using System.Linq;
 
 namespace Quanotra.Swissdec.Transmitter

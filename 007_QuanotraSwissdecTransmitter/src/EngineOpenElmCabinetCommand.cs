@@ -1,9 +1,9 @@
 using System;
 using Quanotra.Swissdec.Commands;
 using Quanotra.Swissdec.Storage;
-using Elm.Model;
+using Quanotra.Swissdec.Model;
 using System.Linq;
-using Elm.Storage.Files;
+using Quanotra.Swissdec.Storage.Files;
 
 namespace Quanotra.Swissdec.Transmitter
 {

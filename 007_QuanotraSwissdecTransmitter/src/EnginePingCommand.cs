@@ -3,13 +3,14 @@ using Alririo.Net;
 using Alririo.Reactive;
 using Alririo.Reactive.Linq;
 using System;
+using Quanotra.Swissdec.Services;
 using System.Linq;
 using System.Collections.Generic;
 using System.Reactive.Linq;
 using Quanotra.Swissdec.Commands;
 using Quanotra.Swissdec.Storage;
 using System.Collections.Immutable;
-using Elm.Model.Memos;
+using Quanotra.Swissdec.Model.Memos;
 
 namespace Quanotra.Swissdec.Transmitter
 {

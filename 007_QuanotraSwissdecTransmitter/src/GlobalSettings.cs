@@ -1,3 +1,4 @@
+using Alririo;
 using Quanotra;
 using System;
 

@@ -8,7 +8,7 @@ namespace Quanotra.Swissdec.Transmitter
 	/// A command aimed at the entity whose id is TargetEntityId; it is run against an
 	/// ICommandTarget.
 	/// </summary>
-	public interface ICommand : IEntity
+	public interface ICommand : IEntity, IDisposable
 	{
 		Guid TargetEntityId
 		{
@@ -27,5 +27,6 @@ namespace Quanotra.Swissdec.Transmitter
 
 		void Execute(ICommandTarget target);
 		void ContinueWith(ICommandTarget target, Action action);
+		void RaiseError(ICommandTarget target, Exception e);
 	}
 }

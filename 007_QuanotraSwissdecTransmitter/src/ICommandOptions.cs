@@ -43,6 +43,19 @@ namespace Quanotra.Swissdec.Transmitter
 			get;
 		}
 
+		bool LaunchDebugger
+		{
+			get;
+		}
+
+		/// <summary>
+		/// What the command's messages start with.
+		/// </summary>
+		string CommandPrefix
+		{
+			get;
+		}
+
 		void ShowHelp();
 
 		ICommand CreateCommand();

@@ -30,6 +30,38 @@ namespace Quanotra.Swissdec.Transmitter
 
 
     /// <summary/>
+    public interface IElmCabinetDeleteCaseOptions : IElmCabinetCommandOptions, IStatusCommandOptions, ICommandOptions, ICabinetCommandOptions
+    {
+    }
+    /// <summary/>
+    public interface IElmCabinetGetStatusOptions : IElmCabinetCommandOptions, IStatusCommandOptions, ICommandOptions, ICabinetCommandOptions
+    {
+    }
+    /// <summary/>
+    public interface IElmCabinetLogOptions : IElmCabinetCommandOptions, IStatusCommandOptions, ICommandOptions, ICabinetCommandOptions
+    {
+    }
+    /// <summary/>
+    public interface IElmCabinetRunOptions : IElmCabinetCommandOptions, IStatusCommandOptions, ICommandOptions, ICabinetCommandOptions
+    {
+    }
+    /// <summary/>
+    public interface IElmCabinetStowOptions : IElmCabinetCommandOptions, IStatusCommandOptions, ICommandOptions, ICabinetCommandOptions
+    {
+    }
+    /// <summary/>
+    public interface IEngineCloseCabinetOptions : ICabinetCommandOptions, ICommandOptions
+    {
+    }
+    /// <summary/>
+    public interface IApplicationExitOptions : ICommandOptions
+    {
+    }
+    /// <summary/>
+    public interface IApplicationKillOptions : ICommandOptions
+    {
+    }
+    /// <summary/>
     public interface IElmCabinetCreateCaseOptions : IElmCabinetCommandOptions, IStatusCommandOptions, ICommandOptions, ICabinetCommandOptions
     {
         /// <summary/>
@@ -148,10 +180,10 @@ namespace Quanotra.Swissdec.Transmitter
         bool InstantiateCantonsOfTaxation { get; }
 
         /// <summary/>
-        Elm.Services.CompletionKind CompletionKind { get; }
+        Quanotra.Swissdec.Services.CompletionKind CompletionKind { get; }
 
         /// <summary/>
-        Elm.Services.ResultIntegrationServiceKind ResultIntegrationServiceKind { get; }
+        Quanotra.Swissdec.Services.ResultIntegrationServiceKind ResultIntegrationServiceKind { get; }
     }
 
 

@@ -59,7 +59,7 @@ namespace Quanotra.Swissdec.Transmitter
                 {
                     Quanotra.Swissdec.Barcode2D
                         .Generate (request, monitor)
-                        .Save ((index, count) => this.PathFactory (outputPath, index, count), commandOptions.ImageFormat)
+                        .Save ((index, count) => this.PathFactory (outputPath, index, count), commandOptions.ImageEncoder)
                         .SubscribeOn (TaskPoolScheduler.Default)
                         .WaitEx ();
                 }

@@ -5,7 +5,7 @@ using Alririo.Reactive.Linq;
 using Quanotra.Swissdec.Messages;
 using Quanotra.Swissdec.Services;
 using Grpc.Core;
-using Kle.Services;
+using Quanotra.Swissdec.Services;
 using Paul.Messages;
 using System;
 using System.Linq;

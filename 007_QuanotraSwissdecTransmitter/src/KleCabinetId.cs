@@ -1,6 +1,6 @@
 using Quanotra.Swissdec.Services;
 using Quanotra.Swissdec.Storage;
-using Kle.Services;
+using Quanotra.Swissdec.Services;
 
 namespace Quanotra.Swissdec.Transmitter
 {
@@ -38,8 +38,8 @@ namespace Quanotra.Swissdec.Transmitter
             // Creates a new services instance on every call; the reference ID is passed along,
             // unlike for ELM services.
             return new KleServices(
-                repositories,
                 this.ReferenceId,
+                repositories,
                 this.StoreLocation,
                 scheduler,
                 this.DefaultCaseSettings,

@@ -87,7 +87,7 @@ namespace Quanotra.Swissdec.Transmitter
 					observer.OnCompleted ();
 				}
 
-				return Disposable.Empty;
+				return System.Reactive.Disposables.Disposable.Empty;
 			});
 		}
 

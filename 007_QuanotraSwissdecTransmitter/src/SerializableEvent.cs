@@ -47,7 +47,7 @@ namespace Quanotra.Swissdec.Transmitter
 		{
 			get
 			{
-				return EventMessageKind.Undefined;
+				return EventMessageKind.None;
 			}
 		}
         

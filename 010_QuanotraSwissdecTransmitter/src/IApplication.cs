@@ -1,3 +1,4 @@
+using System;
 using Alririo.Runtime.Remoting;
 
 namespace Quanotra.Swissdec.Transmitter
@@ -7,6 +8,10 @@ namespace Quanotra.Swissdec.Transmitter
     /// </summary>
     public interface IApplication : IRemoteApplication, IRemoteObject
     {
+        /// <summary>
+        /// Where clients reach the application.
+        /// </summary>
+        Uri Uri { get; }
         void Exit();
         void Run();
     }

@@ -2,11 +2,15 @@ using Alririo;
 
 using Quanotra.Swissdec.Services;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
+using SixLabors.ImageSharp.Formats;
+using SixLabors.ImageSharp.Formats.Bmp;
+using SixLabors.ImageSharp.Formats.Gif;
+using SixLabors.ImageSharp.Formats.Png;
 
 namespace Quanotra.Swissdec.Transmitter
 {
@@ -67,6 +71,25 @@ namespace Quanotra.Swissdec.Transmitter
         }
 
         /// <summary>
+        /// The encoder of the parsed format; a value outside Bmp, Gif and Png throws.
+        /// </summary>
+        public IImageEncoder ImageEncoder
+        {
+            get
+            {
+                switch (imageFormatKind)
+                {
+                    case ImageFormatKind.Bmp: return new BmpEncoder();
+                    case ImageFormatKind.Gif: return new GifEncoder();
+                    case ImageFormatKind.Png: return new PngEncoder();
+                    default: throw new NotImplementedException();
+                }
+            }
+        }
+
+        public string DefaultExtension => "." + imageFormatKind.ToString().ToLowerInvariant();
+
+        /// <summary>
         /// No cabinet reference id means the image is produced in-process through
         /// CreateInternalCommand.
         /// </summary>
@@ -78,8 +101,8 @@ namespace Quanotra.Swissdec.Transmitter
         {
             // Opening the cabinet happens here, so a bad reference id fails when the command is
             // created, not while parsing.
-            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
-            return new CabinetBarCode2DCommand(this, Context, cabinet.EntityId);
+            var cabinet = Application.Current.Engine.OpenElmCabinet(CabinetReferenceId);
+            return new ElmCabinetBarCode2DCommand(this, cabinet.EntityId);
         }
 
         public override IInternalCommand CreateInternalCommand()

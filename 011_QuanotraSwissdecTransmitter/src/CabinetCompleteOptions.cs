@@ -2,7 +2,7 @@ using Alririo;
 
 using Quanotra.Swissdec.Services;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System.Collections.Generic;
 
@@ -11,7 +11,7 @@ namespace Quanotra.Swissdec.Transmitter
     /// <summary>
     /// Options for the "run" verb, which takes no positional arguments.
     /// </summary>
-    public class CabinetCompleteOptions : CabinetCommandOptions, ICabinetCompleteOptions
+    public class CabinetCompleteOptions : CabinetCommandOptions, IElmCabinetRunOptions
     {
         internal const string Verb = "run";
 
@@ -30,8 +30,8 @@ namespace Quanotra.Swissdec.Transmitter
 
         public override ICommand CreateCommand()
         {
-            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
-            return new CabinetCompleteCommand(this, Context, cabinet.EntityId);
+            var cabinet = Application.Current.Engine.OpenElmCabinet(CabinetReferenceId);
+            return new ElmCabinetCompleteCommand(this, cabinet.EntityId);
         }
     }
 }

@@ -2,7 +2,7 @@ using Alririo;
 
 using Quanotra.Swissdec.Services;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System.Collections.Generic;
 
@@ -11,7 +11,7 @@ namespace Quanotra.Swissdec.Transmitter
     /// <summary>
     /// Options for the "create" verb, which creates a case from a declaration file.
     /// </summary>
-    public class CabinetCreateCaseOptions : CabinetCommandOptions, ICabinetCreateCaseOptions
+    public class CabinetCreateCaseOptions : CabinetCommandOptions, IElmCabinetCreateCaseOptions
     {
         internal const string Verb = "create";
 
@@ -30,7 +30,7 @@ namespace Quanotra.Swissdec.Transmitter
 
             OptionSet
                 .Add<CFG>("f|cfg=", "Case configuration (debug, release, eiv, eivPlain, showcase, debugnext, debugpatch, distributorstable, distributornext)",
-                    v => configuration = (Configuration)v)
+                    v => configuration = v.ToConfiguration())
                 .Add("r|rcv=", "Receiver specifications", v => receiverSpecs.Add(v))
                 //  AVS -->
                 .Add("c|csub:", "Case to substitute (AVS mutations)", v => CaseToSubstituteSpec = v ?? string.Empty)
@@ -59,8 +59,8 @@ namespace Quanotra.Swissdec.Transmitter
 
         public override ICommand CreateCommand()
         {
-            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
-            return new CabinetCreateCaseCommand(this, Context, cabinet.EntityId);
+            var cabinet = Application.Current.Engine.OpenElmCabinet(CabinetReferenceId);
+            return new ElmCabinetCreateCaseCommand(this, cabinet.EntityId);
         }
 
         protected override IEnumerable<string> ArgumentPrototypes { get { yield return "IN-DECLARATION-FILE"; } }

@@ -1,6 +1,6 @@
 using Alririo;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System.Collections.Generic;
 
@@ -9,7 +9,7 @@ namespace Quanotra.Swissdec.Transmitter
     /// <summary>
     /// Options for the "delete" verb; the positional argument names the case by its GUID.
     /// </summary>
-    public class CabinetDeleteCaseOptions : CabinetCommandOptions, ICabinetDeleteCaseOptions
+    public class CabinetDeleteCaseOptions : CabinetCommandOptions, IElmCabinetDeleteCaseOptions
     {
         internal const string Verb = "delete";
 
@@ -27,8 +27,8 @@ namespace Quanotra.Swissdec.Transmitter
 
         public override ICommand CreateCommand()
         {
-            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
-            return new CabinetDeleteCaseCommand(this, Context, cabinet.EntityId);
+            var cabinet = Application.Current.Engine.OpenElmCabinet(CabinetReferenceId);
+            return new ElmCabinetDeleteCaseCommand(this, cabinet.EntityId);
         }
 
         protected override IEnumerable<string> ArgumentPrototypes { get { yield return "CASE-GUID"; } }

@@ -1,6 +1,6 @@
 using Alririo;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ namespace Quanotra.Swissdec.Transmitter
     /// <summary>
     /// Options for the "status" verb, taking at most one positional output path.
     /// </summary>
-    public class CabinetGetStatusOptions : CabinetCommandOptions, ICabinetGetStatusOptions
+    public class CabinetGetStatusOptions : CabinetCommandOptions, IElmCabinetGetStatusOptions
     {
         internal const string Verb = "status";
 
@@ -39,8 +39,8 @@ namespace Quanotra.Swissdec.Transmitter
 
         public override ICommand CreateCommand()
         {
-            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
-            return new CabinetGetStatusCommand(this, Context, cabinet.EntityId);
+            var cabinet = Application.Current.Engine.OpenElmCabinet(CabinetReferenceId);
+            return new ElmCabinetGetStatusCommand(this, cabinet.EntityId);
         }
 
         protected override IEnumerable<string> ArgumentPrototypes { get { yield return "[OUT-STATUS-FILE]"; } }

@@ -1,6 +1,6 @@
 using Alririo;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System.Collections.Generic;
 
@@ -9,7 +9,7 @@ namespace Quanotra.Swissdec.Transmitter
     /// <summary>
     /// Options for the "log" verb; only the cabinet reference id is configurable.
     /// </summary>
-    public class CabinetLogOptions : CabinetCommandOptions, ICabinetLogOptions
+    public class CabinetLogOptions : CabinetCommandOptions, IElmCabinetLogOptions
     {
         internal const string Verb = "log";
 
@@ -25,8 +25,8 @@ namespace Quanotra.Swissdec.Transmitter
 
         public override ICommand CreateCommand()
         {
-            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
-            return new CabinetLogCommand(this, Context, cabinet.EntityId);
+            var cabinet = Application.Current.Engine.OpenElmCabinet(CabinetReferenceId);
+            return new ElmCabinetLogCommand(this, cabinet.EntityId);
         }
     }
 }

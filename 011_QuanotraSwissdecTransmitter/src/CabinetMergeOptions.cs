@@ -1,6 +1,6 @@
 using Alririo;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System.Collections.Generic;
 
@@ -9,7 +9,7 @@ namespace Quanotra.Swissdec.Transmitter
     /// <summary>
     /// Options for the "merge" verb, which merges a swissdec folder into the cabinet.
     /// </summary>
-    public class CabinetMergeOptions : CabinetCommandOptions, ICabinetMergeOptions
+    public class CabinetMergeOptions : CabinetCommandOptions, IElmCabinetMergeOptions
     {
         internal const string Verb = "merge";
 
@@ -36,8 +36,8 @@ namespace Quanotra.Swissdec.Transmitter
 
         public override ICommand CreateCommand()
         {
-            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
-            return new CabinetMergeCommand(this, Context, cabinet.EntityId);
+            var cabinet = Application.Current.Engine.OpenElmCabinet(CabinetReferenceId);
+            return new ElmCabinetMergeCommand(this, cabinet.EntityId);
         }
 
         protected override IEnumerable<string> ArgumentPrototypes { get { yield return "SWISSDEC-FOLDER"; } }

@@ -1,6 +1,6 @@
 using Alririo;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System.Collections.Generic;
 
@@ -10,7 +10,7 @@ namespace Quanotra.Swissdec.Transmitter
     /// Options for the "notify" verb. Each option may repeat, and every occurrence is appended to
     /// its own list.
     /// </summary>
-    public class CabinetNotifyOptions : CabinetCommandOptions, ICabinetNotifyOptions
+    public class CabinetNotifyOptions : CabinetCommandOptions, IElmCabinetNotifyOptions
     {
         internal const string Verb = "notify";
 
@@ -54,8 +54,8 @@ namespace Quanotra.Swissdec.Transmitter
 
         public override ICommand CreateCommand()
         {
-            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
-            return new CabinetNotifyCommand(this, Context, cabinet.EntityId);
+            var cabinet = Application.Current.Engine.OpenElmCabinet(CabinetReferenceId);
+            return new ElmCabinetNotifyCommand(this, cabinet.EntityId);
         }
 
         private readonly List<string> resultIntegratedSpecs     = new List<string>();

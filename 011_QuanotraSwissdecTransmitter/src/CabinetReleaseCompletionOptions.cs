@@ -2,7 +2,7 @@ using Alririo;
 
 using Quanotra.Swissdec.Services;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System.Collections.Generic;
 
@@ -11,7 +11,7 @@ namespace Quanotra.Swissdec.Transmitter
     /// <summary>
     /// Options for the "release" verb; --rcv may repeat, adding one receiver spec each time.
     /// </summary>
-    public class CabinetReleaseCompletionOptions : CabinetCommandOptions, ICabinetReleaseCompletionOptions
+    public class CabinetReleaseCompletionOptions : CabinetCommandOptions, IElmCabinetReleaseCompletionOptions
     {
         internal const string Verb = "release";
 
@@ -38,8 +38,8 @@ namespace Quanotra.Swissdec.Transmitter
 
         public override ICommand CreateCommand()
         {
-            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
-            return new CabinetReleaseCompletionCommand(this, Context, cabinet.EntityId);
+            var cabinet = Application.Current.Engine.OpenElmCabinet(CabinetReferenceId);
+            return new ElmCabinetReleaseCompletionCommand(this, cabinet.EntityId);
         }
 
         private readonly List<string> caseReceiverSpecs = new List<string>();

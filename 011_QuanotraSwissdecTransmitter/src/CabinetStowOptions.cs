@@ -1,6 +1,6 @@
 using Alririo;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System.Collections.Generic;
 
@@ -9,7 +9,7 @@ namespace Quanotra.Swissdec.Transmitter
     /// <summary>
     /// Options for the "stow" verb, supporting cabinet, status path and full-status options.
     /// </summary>
-    public class CabinetStowOptions : CabinetCommandOptions, ICabinetStowOptions
+    public class CabinetStowOptions : CabinetCommandOptions, IElmCabinetStowOptions
     {
         internal const string Verb = "stow";
 
@@ -27,8 +27,8 @@ namespace Quanotra.Swissdec.Transmitter
 
         public override ICommand CreateCommand()
         {
-            var cabinet = Application.Current.Engine.OpenCabinet(CabinetReferenceId);
-            return new CabinetStowCommand(this, Context, cabinet.EntityId);
+            var cabinet = Application.Current.Engine.OpenElmCabinet(CabinetReferenceId);
+            return new ElmCabinetStowCommand(this, cabinet.EntityId);
         }
     }
 }

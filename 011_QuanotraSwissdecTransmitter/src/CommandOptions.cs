@@ -1,8 +1,9 @@
 using Alririo.ConsoleUI;
+using Alririo.Runtime.Remoting;
 
 using Quanotra.Swissdec.Services;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System;
 using System.Collections.Generic;
@@ -15,7 +16,7 @@ namespace Quanotra.Swissdec.Transmitter
     /// Base for all verb options. Each constructor registers its options and then calls Parse, so
     /// the OptionSet must be complete before Parse runs.
     /// </summary>
-    public abstract class CommandOptions : ICommandOptions
+    public abstract class CommandOptions : ICommandOptions, ICommandLineOptions
     {
         protected CommandOptions(object context, string cwd, IEnumerable<string> args)
         {
@@ -30,12 +31,81 @@ namespace Quanotra.Swissdec.Transmitter
             };
         }
 
+        /// <summary>
+        /// The verbs of sd, each with the options class that parses it.
+        /// </summary>
+        private static readonly Dictionary<string, Func<object, string, IEnumerable<string>, CommandOptions>> Verbs =
+            new Dictionary<string, Func<object, string, IEnumerable<string>, CommandOptions>>
+            {
+                { EngineOpenCabinetOptions.Verb,            (context, cwd, args) => new EngineOpenCabinetOptions(context, cwd, args) },
+                { EngineCloseCabinetOptions.Verb,           (context, cwd, args) => new EngineCloseCabinetOptions(context, cwd, args) },
+                { CabinetCreateCaseOptions.Verb,            (context, cwd, args) => new CabinetCreateCaseOptions(context, cwd, args) },
+                { CabinetDeleteCaseOptions.Verb,            (context, cwd, args) => new CabinetDeleteCaseOptions(context, cwd, args) },
+                { CabinetStowOptions.Verb,                  (context, cwd, args) => new CabinetStowOptions(context, cwd, args) },
+                { CabinetCompleteOptions.Verb,              (context, cwd, args) => new CabinetCompleteOptions(context, cwd, args) },
+                { CabinetGetStatusOptions.Verb,             (context, cwd, args) => new CabinetGetStatusOptions(context, cwd, args) },
+                { CabinetLogOptions.Verb,                   (context, cwd, args) => new CabinetLogOptions(context, cwd, args) },
+                { CabinetMergeOptions.Verb,                 (context, cwd, args) => new CabinetMergeOptions(context, cwd, args) },
+                { CabinetNotifyOptions.Verb,                (context, cwd, args) => new CabinetNotifyOptions(context, cwd, args) },
+                { CabinetReleaseCompletionOptions.Verb,     (context, cwd, args) => new CabinetReleaseCompletionOptions(context, cwd, args) },
+                { BarCode2DOptions.Verb,                    (context, cwd, args) => new BarCode2DOptions(context, cwd, args) },
+            };
+
+        /// <summary>
+        /// The options of a command line as the client parses it, before it reaches the server.
+        /// </summary>
+        public static ICommandLineOptions CreateCommandLineOptions(string[] args)
+        {
+            return Create(null, Directory.GetCurrentDirectory(), args);
+        }
+
+        /// <summary>
+        /// The options of a command line as the server receives it: the client's working directory
+        /// comes first, as "--cwd=...".
+        /// </summary>
+        public static CommandOptions Create(object context, string[] args)
+        {
+            const string cwdPrefix = "--cwd=";
+            var cwd = args.Length != 0 && args[0].StartsWith(cwdPrefix) ? args[0].Substring(cwdPrefix.Length) : Directory.GetCurrentDirectory();
+            return Create(context, cwd, args.SkipWhile(arg => arg.StartsWith(cwdPrefix)).ToArray());
+        }
+
+        private static CommandOptions Create(object context, string cwd, string[] args)
+        {
+            if (args.Length == 0)
+                return new GeneralOptions(context, cwd, args);
+
+            Func<object, string, IEnumerable<string>, CommandOptions> factory;
+            if (!Verbs.TryGetValue(args[0], out factory))
+                throw new CommandLineException(new GeneralOptions(context, cwd, args), $"unknown verb '{args[0]}'");
+
+            return factory(context, cwd, args);
+        }
+
+        /// <summary>
+        /// Help and internal commands run in the client; the server runs none.
+        /// </summary>
+        public Action GetInternalAction(string[] args, bool runAsServer, bool serverNotRunning)
+        {
+            if (runAsServer)
+                return null;
+            if (Help)
+                return ShowHelp;
+            if (IsInternal)
+                return () => CreateInternalCommand().Execute();
+            return null;
+        }
+
         public object Context { get; private set; }
         public string CurrentWorkingDirectory { get; private set; }
 
         public bool Help { get; private set; }
 
         public virtual bool IsInternal => false;
+
+        public bool LaunchDebugger { get; }
+
+        public string CommandPrefix => CommandVerb;
 
         public IEnumerable<string> CommandLine { get; private set; }
         public IEnumerable<string> Arguments { get; protected set; }
@@ -92,11 +162,11 @@ namespace Quanotra.Swissdec.Transmitter
         /// Prints nothing when Context is null. EIV configurations print the configuration name in
         /// place of a service URL.
         /// </summary>
-        protected void ShowSwissdecUrl(Configuration configuration, SwissdecVersion version = SwissdecVersion.V6)
+        protected void ShowSwissdecUrl(Configuration configuration, SwissdecVersion version = SwissdecVersion.V4)
         {
             if (Context != null)
             {
-                if (configuration.IsEiv())
+                if (configuration.IsElmEiv())
                 {
                     Con.WriteLine(ConsoleColor.Green, $"{CommandVerb} -- {configuration}");
                 }
@@ -155,5 +225,29 @@ namespace Quanotra.Swissdec.Transmitter
         }
 
         private readonly OptionSet optionSet;
+
+        /// <summary>
+        /// sd without a verb, or with one it does not know: the usage lists the verbs.
+        /// </summary>
+        private sealed class GeneralOptions : CommandOptions
+        {
+            public GeneralOptions(object context, string cwd, IEnumerable<string> args)
+                : base(context, cwd, args)
+            {
+                Help = true;
+            }
+
+            public override string CommandVerb => string.Join("|", Verbs.Keys);
+        }
+    }
+
+    public static class OptionSetExtensions
+    {
+        public static string GetDescription(this OptionSet self)
+        {
+            var output = new StringWriter();
+            self.WriteOptionDescriptions(output);
+            return output.ToString();
+        }
     }
 }

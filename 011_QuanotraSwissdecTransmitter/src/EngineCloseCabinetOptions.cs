@@ -1,6 +1,6 @@
 using Alririo;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System.Collections.Generic;
 
@@ -26,7 +26,7 @@ namespace Quanotra.Swissdec.Transmitter
         public override ICommand CreateCommand()
         {
             var engine = Application.Current.Engine;
-            return new EngineCloseCabinetCommand(this, Context, engine.EntityId);
+            return new EngineCloseElmCabinetCommand(this, engine.EntityId);
         }
     }
 }

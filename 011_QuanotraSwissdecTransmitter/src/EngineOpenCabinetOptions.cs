@@ -2,7 +2,7 @@ using Alririo;
 
 using Quanotra.Swissdec.Services;
 
-using NDesk.Options;
+using Mono.Options;
 
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ namespace Quanotra.Swissdec.Transmitter
     /// Options for the "open" verb, which opens a cabinet folder and sets defaults for the cases it
     /// will create.
     /// </summary>
-    public class EngineOpenCabinetOptions : CabinetCommandOptions, IEngineOpenCabinetOptions
+    public class EngineOpenCabinetOptions : CabinetCommandOptions, IEngineOpenElmCabinetOptions
     {
         internal const string Verb = "open";
 
@@ -39,7 +39,7 @@ namespace Quanotra.Swissdec.Transmitter
 
             OptionSet
                 .Add<CFG>("p|piv=", "Default PIV configuration (debug, release, showcase, debugnext, debugpatch, distributorstable, distributornext)",
-                    v => configuration = (Configuration)v);
+                    v => configuration = v.ToConfiguration());
 
             AddStatusPathOption();
 
@@ -63,6 +63,8 @@ namespace Quanotra.Swissdec.Transmitter
         public ResultIntegrationServiceKind             ResultIntegrationServiceKind    { get; private set; }
         public ClientKind                               ClientKind                      { get; private set; }
         public IntPtr                                   ClientWipcHandle                { get; private set; }
+        public ConsumerKind                             ConsumerKind                    => ConsumerKind.Elm;
+        public Uri                                      ConsumerUri                     => null;
         public IScheduler                               Scheduler     => TaskPoolScheduler.Default;
 
         public override string CommandVerb => Verb;
@@ -70,7 +72,7 @@ namespace Quanotra.Swissdec.Transmitter
         public override ICommand CreateCommand()
         {
             // Uses the engine id because the cabinet is not open yet.
-            return new EngineOpenCabinetCommand(this, Context, Application.Current.Engine.EntityId);
+            return new EngineOpenElmCabinetCommand(this, Application.Current.Engine.EntityId);
         }
 
         protected override IEnumerable<string> ArgumentPrototypes { get { yield return "CAB-FOLDER"; } }

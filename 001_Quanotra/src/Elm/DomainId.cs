@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Quanotra.Alririo;
-using Quanotra.Alririo.ComponentModel;
+using Alririo;
+using Alririo.ComponentModel;
 using Quanotra.Swissdec;
 
 namespace Elm

@@ -1,6 +1,6 @@
 namespace Quanotra
 {
-    public static class ReceiverIdExtensions
+    public static partial class ReceiverIdExtensions
     {
         /// <summary>
         /// Substitutes Unknown for a null id, so callers can format, compare or hash the result

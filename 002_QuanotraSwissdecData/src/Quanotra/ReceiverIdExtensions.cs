@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Quanotra
 {
-    public static class ReceiverIdExtensions
+    public static partial class ReceiverIdExtensions
     {
         public static ReceiverId ToReferenceId(this ReceiverId instanceId, IEnumerable<IReceiverInstance> sendRequestInstances)
         {

@@ -91,15 +91,15 @@ namespace Quanotra
         /// </summary>
         static readonly HashSet<SdTag> salaryGroupTags = new HashSet<SdTag>
         {
-            SdTag.SDG_Bruttoloehne_Waehrung,
-            SdTag.SDS_OSR_ST_Gruppe,
-            SdTag.SDS_QST_OSR_Gruppe,
-            SdTag.SDS_Reform_Contribution_Gruppe,
-            SdTag.SDS_Sterbedeckungsbetrag_Gruppe,
-            SdTag.SDS_Sterbedeckungsbetrag_Summe_Gruppe,
-            SdTag.SDS_Kinderzulage_Gruppe,
-            SdTag.SDS_Sterbedeckungsbetrag_ST_Gruppe,
-            SdTag.SDS_Kinder_Ausbildungszulage_Gruppe,
+            SdTag.AhvAvsSalaries,
+            SdTag.UvgLaaSalaries,
+            SdTag.UvgzLaacSalaries,
+            SdTag.KtgAmcSalaries,
+            SdTag.BvgLppSalaries,
+            SdTag.FakCafSalaries,
+            SdTag.TaxAtSourceSalaries,
+            SdTag.TaxSalaries,
+            SdTag.StatisticSalaries,
         };
 
         /// <summary>
@@ -108,26 +108,26 @@ namespace Quanotra
         /// </summary>
         static readonly IDictionary<SdTag, SdTag> salaryToDistributor = new Dictionary<SdTag, SdTag>
         {
-            { SdTag.SDG_Bruttoloehne_Waehrung_Lohnorgan, SdTag.SD_Bruttoloehne_Waehrung_Verteiler },
-            { SdTag.SDS_OSR_ST, SdTag.SDS_OSR_ST_Verteiler },
-            { SdTag.SDS_QSTT_OSR, SdTag.SDS_QST_OSR_Verteiler },
-            { SdTag.SDS_Reform_Contribution, SdTag.SDS_ReformContribution_Verteiler },
-            { SdTag.SDS_Sterbedeckungsbetrag, SdTag.SDS_Sterbedeckungsbetrag_Verteiler },
-            { SdTag.SDS_Sterbedeckungsbetrag_Summe, SdTag.SDS_Sterbedeckungsbetrag_Summe_Verteiler },
-            { SdTag.SDS_Kinderzulage, SdTag.SDS_Kinderzulage_Verteiler },
-            { SdTag.SDS_Sterbedeckungsbetrag_ST, SdTag.SDS_Sterbedeckungsbetrag_ST_Verteiler },
-            { SdTag.SDS_Sterbedeckungsbetrag_STSumme, SdTag.SDS_Sterbedeckungsbetrag_ST_Verteiler },
-            { SdTag.SDS_Kinder_Ausbildungszulage, SdTag.SDS_Kinder_Ausbildungszulage_Verteiler },
+            { SdTag.AhvAvsSalary, SdTag.AhvAvs },
+            { SdTag.UvgLaaSalary, SdTag.UvgLaa },
+            { SdTag.UvgzLaacSalary, SdTag.UvgzLaac },
+            { SdTag.KtgAmcSalary, SdTag.KtgAmc },
+            { SdTag.BvgLppSalary, SdTag.BvgLpp },
+            { SdTag.FakCafSalary, SdTag.FakCaf },
+            { SdTag.TaxAtSourceSalary, SdTag.TaxAtSource },
+            { SdTag.TaxSalary, SdTag.Tax },
+            { SdTag.TaxAnnuity, SdTag.Tax },
+            { SdTag.StatisticSalary, SdTag.Statistic },
         };
 
         static readonly IDictionary<SdTag, SdTag> salaryTotalToDistributor = new Dictionary<SdTag, SdTag>
         {
-            { SdTag.SDS_Bruttoloehne_Waehrung_Lohnorgan_Total, SdTag.SD_Bruttoloehne_Waehrung_Verteiler },
-            { SdTag.SDS_OSR_ST_Verteiler_Total, SdTag.SDS_OSR_ST_Verteiler },
-            { SdTag.SDS_QST_OSR_Verteiler_Total, SdTag.SDS_QST_OSR_Verteiler },
-            { SdTag.SDS_ReformContribution_Verteiler_Total, SdTag.SDS_ReformContribution_Verteiler },
-            { SdTag.SDS_Sterbedeckungsbetrag_Summe_Total, SdTag.SDS_Sterbedeckungsbetrag_Summe_Verteiler },
-            { SdTag.SDS_Kinderzulage_Total, SdTag.SDS_Kinderzulage_Verteiler },
+            { SdTag.AhvAvsTotals, SdTag.AhvAvs },
+            { SdTag.UvgLaaTotals, SdTag.UvgLaa },
+            { SdTag.UvgzLaacTotals, SdTag.UvgzLaac },
+            { SdTag.KtgAmcTotals, SdTag.KtgAmc },
+            { SdTag.FakCafTotals, SdTag.FakCaf },
+            { SdTag.TaxAtSourceTotals, SdTag.TaxAtSource },
         };
 
         /// <summary>
@@ -136,16 +136,16 @@ namespace Quanotra
         /// </summary>
         static readonly IDictionary<SdTag, SdTag> salaryToCounter = new Dictionary<SdTag, SdTag>
         {
-            { SdTag.SDG_Bruttoloehne_Waehrung_Lohnorgan, SdTag.SD_Bruttoloehne_Waehrung_Total_Zaehler },
-            { SdTag.SDS_OSR_ST, SdTag.SDS_OSR_ST_Total_Zaehler },
-            { SdTag.SDS_QSTT_OSR, SdTag.SDS_QST_OSR_Total_Zaehler },
-            { SdTag.SDS_Reform_Contribution, SdTag.SDS_ReformContribution_Total_Zaehler},
-            { SdTag.SDS_Sterbedeckungsbetrag, SdTag.SDS_Sterbedeckungsbetrag_Total_Zaehler},
-            { SdTag.SDS_Sterbedeckungsbetrag_Summe, SdTag.SDS_Sterbedeckungsbetrag_Summe_Total_Zaehler},
-            { SdTag.SDS_Sterbedeckungsbetrag_STSumme, SdTag.SDS_Sterbedeckungsbetrag_STSumme_Total_Zaehler},
-            { SdTag.SDS_Kinderzulage, SdTag.SDS_Kinderzulage_Total_Zaehler},
-            { SdTag.SDS_Sterbedeckungsbetrag_ST, SdTag.SDS_Sterbedeckungsbetrag_ST_Total_Zaehler},
-            { SdTag.SDS_Kinder_Ausbildungszulage, SdTag.SDS_Kinder_Ausbildungszulage_Versender_Zaehler}
+            { SdTag.AhvAvsSalary, SdTag.NumberOfAhvAvsSalaryTags },
+            { SdTag.UvgLaaSalary, SdTag.NumberOfUvgLaaSalaryTags },
+            { SdTag.UvgzLaacSalary, SdTag.NumberOfUvgzLaacSalaryTags },
+            { SdTag.KtgAmcSalary, SdTag.NumberOfKtgAmcSalaryTags},
+            { SdTag.BvgLppSalary, SdTag.NumberOfBvgLppSalaryTags},
+            { SdTag.FakCafSalary, SdTag.NumberOfFakCafSalaryTags},
+            { SdTag.TaxAnnuity, SdTag.NumberOfTaxAnnuityTags},
+            { SdTag.TaxAtSourceSalary, SdTag.NumberOfTaxAtSourceSalaryTags},
+            { SdTag.TaxSalary, SdTag.NumberOfTaxSalaryTags},
+            { SdTag.StatisticSalary, SdTag.NumberOfStatisticSalaryTags}
         };
     }
 }

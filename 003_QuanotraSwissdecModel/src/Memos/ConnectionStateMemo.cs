@@ -1,6 +1,7 @@
 using System;
 
 using Alririo.Net;
+using Quanotra.Swissdec.Services;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

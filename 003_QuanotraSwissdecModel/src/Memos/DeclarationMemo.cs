@@ -3,7 +3,7 @@ using System.Linq;
 
 using Alririo.Linq;
 
-using Quanotra.AlririoData;
+using Alririo.Data;
 using Quanotra.Swissdec.Data;
 using Quanotra.Swissdec.Model.Status;
 using Quanotra.Swissdec.Storage;
@@ -46,9 +46,9 @@ namespace Quanotra.Swissdec.Model.Memos
 			this.Transmitter = new UserAgentMemo(requestContext.UserAgent);
 			this.Distributor = new DistributorMemo(caseStatus.StoreCase, bundle);
 
-			// Receivers whose ToMemo gives null are dropped.
+			// Receivers whose memo is null are dropped.
 			var receivers = caseStatus
-				.Select(receiverStatus => receiverStatus.ToMemo())
+				.Select(receiverStatus => ReceiverMemo.Create(receiverStatus))
 				.NonNull()
 				.ToArraySlim();
 

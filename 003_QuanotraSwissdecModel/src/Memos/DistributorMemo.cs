@@ -1,6 +1,6 @@
 using System.Linq;
 
-using Quanotra.AlririoData;
+using Alririo.Data;
 using Quanotra.Swissdec.Data;
 using Quanotra.Swissdec.Storage;
 

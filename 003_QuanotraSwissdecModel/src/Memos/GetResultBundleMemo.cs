@@ -55,8 +55,8 @@ namespace Quanotra.Swissdec.Model.Memos
 			this.RequestId = requestContext.RequestId;
 			this.RequestDate = requestContext.TransmissionDate;
 
-			// FileName is the name of the stored message document of the request.
-			var document = dataBundle.GetMessage(MessageKind.GetResultRequest).GetDocument(DocumentKind.Message);
+			// FileName is the name of the stored XML document of the request.
+			var document = dataBundle.GetMessage(MessageKind.Request).GetDocument(DocumentKind.Xml);
 			this.FileName = document.Id.Name;
 		}
 
@@ -82,7 +82,7 @@ namespace Quanotra.Swissdec.Model.Memos
 
 		protected GetResultResponseMemo(IStoreBundle dataBundle, IResponseBundle responseBundle)
 		{
-			var document = dataBundle.GetMessage(MessageKind.GetResultResponse).GetDocument(DocumentKind.Message);
+			var document = dataBundle.GetMessage(MessageKind.Response).GetDocument(DocumentKind.Xml);
 			this.FileName = document.Id.Name;
 
 			// The response must be a GetResultResponse, or the cast gives null and the next line

@@ -88,8 +88,8 @@ namespace Quanotra.Swissdec.Model.Memos
 			this.RequestId   = requestContext.RequestId;
 			this.RequestDate = requestContext.TransmissionDate;
 
-			// Needs a stored request message with a PDF document, otherwise this throws.
-			var document = dataBundle.GetMessage (MessageKind.Request).GetDocument (DocumentKind.Pdf);
+			// Needs a stored request message with an XML document, otherwise this throws.
+			var document = dataBundle.GetMessage (MessageKind.Request).GetDocument (DocumentKind.Xml);
 			this.FileName = document.Id.Name;
 		}
 
@@ -133,7 +133,7 @@ namespace Quanotra.Swissdec.Model.Memos
 
 		public GetStatusResponseMemo(IStoreBundle dataBundle, IResponseBundle responseBundle)
 		{
-			var document = dataBundle.GetMessage (MessageKind.Response).GetDocument (DocumentKind.Pdf);
+			var document = dataBundle.GetMessage (MessageKind.Response).GetDocument (DocumentKind.Xml);
 			this.FileName     = document.Id.Name;
 
 			// Kept in a field only to serve UserAgent and DeclarationId; it is not serialised, so

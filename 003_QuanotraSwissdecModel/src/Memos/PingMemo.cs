@@ -7,6 +7,7 @@ using Alririo.Diagnostics;
 using Alririo.IO;
 using Alririo.Linq;
 using Alririo.Net;
+using Quanotra.Swissdec.Services;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

@@ -60,9 +60,9 @@ namespace Quanotra.Swissdec.Model.Memos
                 = instance.ReferenceId.DisplayName;
             this.Domain
                 = instance.DomainId.ShortName;
-            // Comments are taken only for instances at SwissDec4 or later. An empty list leaves
+            // Comments are taken only for instances at ELM 4 or later. An empty list leaves
             // Comment null, so the JSON holds null rather than an empty array.
-            if (instance.Version >= StandardVersion.SwissDec4)
+            if (instance.Version >= ElmVersion.V4)
             {
                 if (instance.Comment.Any())
                 {

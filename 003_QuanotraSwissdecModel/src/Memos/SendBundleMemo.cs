@@ -72,10 +72,10 @@ namespace Quanotra.Swissdec.Model.Memos
                 = requestContext.TransmissionDate;
 
             var sendMessage
-                = dataBundle.GetMessage(MessageKind.Send);
+                = dataBundle.GetMessage(MessageKind.Request);
 
             var sendDoc
-                = sendMessage.GetDocument(DocumentKind.Request);
+                = sendMessage.GetDocument(DocumentKind.Xml);
 
             this.FileName
                 = sendDoc.Id.Name;
@@ -118,12 +118,12 @@ namespace Quanotra.Swissdec.Model.Memos
         public SendResponseMemo(IStoreBundle dataBundle, IResponseBundle sendBundle)
         {
             var responseMessage
-                = dataBundle.GetMessage(MessageKind.Receive);
+                = dataBundle.GetMessage(MessageKind.Response);
 
-            // The received document is looked up with DocumentKind.Request inside the receive
+            // The received document is looked up with DocumentKind.Xml inside the response
             // message.
             var responseDoc
-                = responseMessage.GetDocument(DocumentKind.Request);
+                = responseMessage.GetDocument(DocumentKind.Xml);
 
             this.FileName
                 = responseDoc.Id.Name;

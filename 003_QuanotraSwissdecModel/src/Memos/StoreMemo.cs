@@ -122,7 +122,7 @@ namespace Quanotra.Swissdec.Model.Memos
             this.Kind = StatusKind.Full;
 
             var cases = storeStatus
-                .Select(caseStatuses => caseStatuses.ToMemo())
+                .Select(caseStatuses => new CaseMemo(caseStatuses))
                 .ToArraySlim();
 
             // Empty lists stay null rather than empty arrays, so readers must handle null Cases
@@ -160,7 +160,7 @@ namespace Quanotra.Swissdec.Model.Memos
             }
 
             var cases = storeStatusChanges
-                .Select(caseStatuses => caseStatuses.ToMemo())
+                .Select(caseStatuses => new CaseMemo(caseStatuses))
                 .ToArraySlim();
 
             if (cases.Length != 0)

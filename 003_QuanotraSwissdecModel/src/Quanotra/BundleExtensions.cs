@@ -47,7 +47,7 @@ namespace Quanotra
 		public static IBundle GetLatestStatusBundle(this IBundle self)
 		{
 			return self.SelfAndPreviousBundles
-				.Where (bundle => bundle.RequestKind == StatusRequest)
+				.Where (bundle => bundle.RequestKind == RequestKind.GetStatus)
 				.FirstOrDefault ();
 		}
 
@@ -55,7 +55,7 @@ namespace Quanotra
 		public static IBundle GetLatestResultBundle(this IBundle self)
 		{
 			return self.SelfAndPreviousBundles
-				.Where (bundle => bundle.RequestKind == ResultRequest)
+				.Where (bundle => bundle.RequestKind == RequestKind.GetResult)
 				.FirstOrDefault ();
 		}
 
@@ -75,7 +75,7 @@ namespace Quanotra
 			return self
 				.SelfAndPreviousBundles
 				.OfType<IResponseBundle> ()
-				.Where (bundle => bundle.RequestKind == StatusRequest)
+				.Where (bundle => bundle.RequestKind == RequestKind.GetStatus)
 				.FirstOrDefault ();
 		}
 
@@ -123,10 +123,10 @@ namespace Quanotra
 		}
 
 
-		public static IEnumerable<ReceiverState> GetReceiverStates(this IBundle self)
+		public static IEnumerable<Swissdec.ReceiverState> GetReceiverStates(this IBundle self)
 		{
 			return self.GetReceiverReferenceIds ()
-				.Select (receiverId => new ReceiverState (receiverId, self.GetReceiverStateKind (receiverId)));
+				.Select (receiverId => new Swissdec.ReceiverState (receiverId, self.GetReceiverStateKind (receiverId)));
 		}
 
 

@@ -55,7 +55,7 @@ namespace Quanotra
                                     // reused for every later emission.
                                     if (periods == null)
                                     {
-                                        ServiceResponse caseResponse = bundle.InitialResponse ();
+                                        ServiceResponse caseResponse = bundle.InitialResponse;
 
                                         if (caseResponse == null)
                                         {
@@ -65,8 +65,10 @@ namespace Quanotra
                                             return;
                                         }
 
-                                        periods        = caseResponse.GetAccountingPeriods ();
-                                        instances      = caseResponse.GetReceiverInstances ();
+                                        // Periods and instances are those of the initial request
+                                        // that the initial response answers.
+                                        periods        = bundle.InitialRequest.GetReceiverAccountingPeriods (instantiateCantonsOfTaxation).ToReferenceDictionary ();
+                                        instances      = bundle.InitialRequest.GetReceiverInstances (r => r.ProcessByDistributor, instantiateCantonsOfTaxation);
                                         // The indexer throws if a receiver instance has no
                                         // accounting period for its reference id.
                                         sendTemplates  = instances.Select (instance => new CaseReceiver (instance, periods[instance.ReferenceId]))
@@ -107,8 +109,8 @@ namespace Quanotra
                                               return;
                                           }
 
-                                          periods        = caseResponse.GetAccountingPeriods ();
-                                          instances      = caseResponse.GetReceiverInstances ();
+                                          periods        = bundles.InitialRequest ().GetReceiverAccountingPeriods (instantiateCantonsOfTaxation).ToReferenceDictionary ();
+                                          instances      = bundles.InitialRequest ().GetReceiverInstances (r => r.ProcessByDistributor, instantiateCantonsOfTaxation);
                                           sendTemplates  = instances.Select (instance => new CaseReceiver (instance, periods[instance.ReferenceId]))
                                                                     .ToArray ();
                                       }
@@ -116,7 +118,8 @@ namespace Quanotra
                                       // Receivers from all bundles are folded by reference id, and
                                       // a later receiver replaces an earlier one, so the order of
                                       // the bundles decides which state is shown.
-                                      receivers = store.GetCaseIdBundles ().GroupByKey (bundles, store.GetCase)
+                                      receivers = bundles.GroupBy (bundle => bundle.CaseId)
+                                                       .Select (group => new { Key = store.GetCase (group.Key), Value = group.AsEnumerable () })
                                                        .SelectMany (p => p.Value.SelectMany (bundle => bundle.GetCaseReceivers (p.Key, instances, periods, sendTemplates)))
                                                        .Aggregate (new Dictionary<ReceiverId, CaseReceiver> (), (acc, r) =>
                                                        {
@@ -138,13 +141,13 @@ namespace Quanotra
             {
                 // This overload expects both an initial request and an initial response among the
                 // bundles; it does not guard against either being absent.
-                CaseId id = caseBundles.InitialRequest ()
-                                       .GetCaseId ();
+                CaseId id = caseBundles.First ()
+                                       .CaseId;
 
                 IStoreCase                                storeCase     = store.GetCase (id);
                 ServiceResponse                           caseResponse  = caseBundles.InitialResponse ();
-                IDictionary<ReceiverId, AccountingPeriod> periods       = caseResponse.GetAccountingPeriods ();
-                IEnumerable<IReceiverInstance>            instances     = caseResponse.GetReceiverInstances ();
+                IDictionary<ReceiverId, AccountingPeriod> periods       = caseBundles.InitialRequest ().GetReceiverAccountingPeriods (instantiateCantonsOfTaxation).ToReferenceDictionary ();
+                IEnumerable<IReceiverInstance>            instances     = caseBundles.InitialRequest ().GetReceiverInstances (r => r.ProcessByDistributor, instantiateCantonsOfTaxation);
                 CaseReceiver[]                            sendTemplates = instances.Select (instance => new CaseReceiver (instance, periods[instance.ReferenceId]))
                                                                                    .ToArray ();
 
@@ -208,6 +211,12 @@ namespace Quanotra
         private static IObservable<IEnumerable<IBundle>> LoadCase(this IStore store, IBundleMonitor monitor, CaseId caseId)
         {
             return monitor.TaskPoolCompletionMonitor.StartAsync (ct => Task.Run (() => store.LoadCase (monitor, caseId, ct), ct));
+        }
+
+
+        private static IEnumerable<IBundle> LoadCase(this IStore store, IBundleMonitor monitor, CaseId caseId, CancellationToken cancellationToken)
+        {
+            return store.GetCase (caseId).LoadBundles (monitor, cancellationToken);
         }
 
 
@@ -494,7 +503,7 @@ namespace Quanotra
             // For each request key, only the bundle with the highest index is kept, so a retried
             // step replaces its earlier attempts.
             return self.GroupBy (bundle => bundle.Id.RequestKey)
-                       .Select (group => group.Max (BundleComparerByIndex.Default))
+                       .Select (group => group.Max (Swissdec.Model.BundleComparerByIndex.Default))
                        .ToArray ();
         }
     }

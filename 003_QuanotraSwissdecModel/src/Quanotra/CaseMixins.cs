@@ -303,7 +303,7 @@ namespace Quanotra
 					{
 						if (frame.Any())
 						{
-							return frame.GetStatus().Return();
+							return Observable.Return(frame.GetStatus());
 						}
 						else
 						{
@@ -313,7 +313,7 @@ namespace Quanotra
 								.Services
 								.StoreService
 								.CurrentStore
-								.Select(store => CaseStatus.Idle(self.Id));
+								.Select(store => new CaseStatus(store.GetCase(self.Id)));
 						}
 					});
 		}
@@ -326,7 +326,7 @@ namespace Quanotra
 			return
 				mergeInfo
 				.UpdatedCases
-				.Select(storeCase => self.TryGetValue(storeCase.Id))
+				.Select(storeCase => self.TryGetValue(storeCase.Id, out var mergedCase) ? mergedCase : null)
 				.NonNull();
 		}
 

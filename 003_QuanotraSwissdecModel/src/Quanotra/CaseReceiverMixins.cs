@@ -153,8 +153,8 @@ namespace Quanotra
             // receiver with that id.
             return self.Select (receiverFrame => receiverFrame
                 .Do (receiver => services.CompletionService.AddSession (
-                    loginInfo: receiver.Bundle.SpecificCompletionLoginInfo, 
-                    remoteTimeService: services.GetPivService (receiver.ConfigurationId).RemoteTimeService))
+                    completionLoginInfo: receiver.Bundle.SpecificCompletionLoginInfo, 
+                    timeService: services.GetPivService (receiver.ConfigurationId).RemoteTimeService))
                 .Aggregate (ImmutableDictionary<CaseReceiverId, CaseReceiver>.Empty, (acc, x) => acc.SetItem (x.CaseReferenceId, x))
                 .Values);
         }

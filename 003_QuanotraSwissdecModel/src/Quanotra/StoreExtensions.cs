@@ -8,11 +8,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
+using Store = Quanotra.Swissdec.Model.Store;
 
 
 namespace Quanotra
 {
-    public static class StoreExtensions
+    public static partial class StoreExtensions
     {
         /// <summary>
         /// A null predicate is passed through unchanged to ToFrames.

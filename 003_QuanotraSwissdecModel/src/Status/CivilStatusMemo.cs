@@ -1,5 +1,4 @@
 using System;
-using Quanotra.Instrumentation;
 using Quanotra.Json;
 using Quanotra.Swissdec.Data;
 using Newtonsoft.Json;

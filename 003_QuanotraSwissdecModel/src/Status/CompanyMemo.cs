@@ -1,5 +1,6 @@
 using Quanotra.Swissdec.Data;
 using Alririo;
+using Alririo.Linq;
 using Newtonsoft.Json;
 using System.Linq;
 

@@ -1,9 +1,11 @@
 using Quanotra.Json;
 using Quanotra.Swissdec.Data;
+using Quanotra.Swissdec.Model.Memos;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
 using Alririo;
+using Alririo.Linq;
 using Newtonsoft.Json.Converters;
 
 namespace Quanotra.Swissdec.Model.Status

@@ -1,6 +1,7 @@
 using System.Linq;
 
 using Alririo;
+using Alririo.Linq;
 
 using Quanotra.Json;
 using Quanotra.Swissdec.Data;

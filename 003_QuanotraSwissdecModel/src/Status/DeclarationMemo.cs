@@ -1,6 +1,7 @@
 using Quanotra.Swissdec.Data;
 using Quanotra.Swissdec.Storage;
 using Alririo;
+using Alririo.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Collections.Generic;
@@ -31,7 +32,7 @@ namespace Quanotra.Swissdec.Model.Status
             // so the initial bundle must hold a SendRequest.
             var sendRequest = initialBundle.Request as SendRequest;
             this.Kind = sendRequest.RootSdstTag;
-            this.Version = sendRequest.Version;
+            this.Version = (SwissdecVersion) sendRequest.Version;
             var requestContext = sendRequest.RequestContext;
             this.Language = requestContext.LanguageCode;
             // A missing test-case flag is stored as false, so the JSON always carries a boolean.

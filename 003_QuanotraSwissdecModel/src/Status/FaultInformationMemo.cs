@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Alririo;
-using Quanotra.Instrumentation;
 using Quanotra.Swissdec.Data;
 using Newtonsoft.Json;
 

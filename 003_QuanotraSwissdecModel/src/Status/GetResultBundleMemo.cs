@@ -1,4 +1,5 @@
 using Quanotra.Swissdec.Data;
+using Quanotra.Swissdec.Model.Memos;
 using Quanotra.Swissdec.Storage;
 using Newtonsoft.Json;
 
@@ -31,6 +32,6 @@ namespace Quanotra.Swissdec.Model.Status
         public GetResultRequestMemo Request { get; private set; }
 
         [JsonProperty (NullValueHandling = NullValueHandling.Ignore)]
-        public GetResultResponseMemo Response { get; private set; }
+        public Memos.GetResultResponseMemo Response { get; private set; }
     }
 }

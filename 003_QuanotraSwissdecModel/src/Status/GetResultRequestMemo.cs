@@ -25,7 +25,7 @@ namespace Quanotra.Swissdec.Model.Status
             this.RequestDate = requestContext.TransmissionDate;
 
             // The stored bundle must hold the XML document of the get-result request message.
-            var document = dataBundle.GetMessage (MessageKind.GetResultRequest).GetDocument (DocumentKind.Xml);
+            var document = dataBundle.GetMessage (MessageKind.Request).GetDocument (DocumentKind.Xml);
             this.FileName = document.Id.Name;
         }
 

@@ -21,7 +21,7 @@ namespace Quanotra.Swissdec.Model.Status
         {
             // File name comes from the stored XML document, ids and date from the parsed response,
             // so both sources must describe the same response.
-            var document = dataBundle.GetMessage (MessageKind.GetResultResponse).GetDocument (DocumentKind.Xml);
+            var document = dataBundle.GetMessage (MessageKind.Response).GetDocument (DocumentKind.Xml);
             this.FileName = document.Id.Name;
 
             // Any response type other than GetResultResponse gives null here and throws.

@@ -76,9 +76,9 @@ namespace Quanotra.Swissdec.Model.Status
             this.RequestId        = getStatusRequest.RequestId;
             this.RequestDate      = getStatusRequest.TransmissionDate;
 
-            // The file name comes from the stored Lohnausweis document of the request message,
+            // The file name comes from the stored XML document of the request message,
             // which must exist.
-            var document          = dataBundle.GetMessage (MessageKind.Request).GetDocument (DocumentKind.Lohnausweis);
+            var document          = dataBundle.GetMessage (MessageKind.Request).GetDocument (DocumentKind.Xml);
             this.FileName         = (string) document.Id.Name;
         }
 
@@ -118,7 +118,7 @@ namespace Quanotra.Swissdec.Model.Status
         public GetStatusResponseMemo(IStoreBundle dataBundle, IResponseBundle responseBundle)
         {
             // Same as the request side, but from the response message of the store bundle.
-            var responseDocument = dataBundle.GetMessage (MessageKind.Response).GetDocument (DocumentKind.Lohnausweis);
+            var responseDocument = dataBundle.GetMessage (MessageKind.Response).GetDocument (DocumentKind.Xml);
             this.FileName = (string) responseDocument.Id.Name;
 
             // Assumes the response is a GetStatusResponse; any other type leaves response null and

@@ -1,4 +1,5 @@
 using Alririo;
+using Alririo.Linq;
 using Quanotra.Json;
 using Quanotra.Swissdec.Data;
 using Newtonsoft.Json;

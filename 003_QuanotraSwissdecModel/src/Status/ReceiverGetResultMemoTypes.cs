@@ -1,4 +1,5 @@
 using Quanotra.Swissdec.Data;
+using Quanotra.Swissdec.Model.Memos;
 using Quanotra.Swissdec.Storage;
 using Newtonsoft.Json;
 using System;

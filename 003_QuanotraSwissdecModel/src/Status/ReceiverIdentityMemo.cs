@@ -45,7 +45,7 @@ namespace Quanotra.Swissdec.Model.Status
 
 			// Comments are copied only for V4 and later receivers that actually have some, so
 			// older or empty cases leave Comment null and it is omitted from the JSON.
-			if (instance.Version >= VersionKind.V4 && instance.Comment.Any())
+			if (instance.Version >= ElmVersion.V4 && instance.Comment.Any())
 			{
 				this.Comment = instance.Comment
 					.Select (notification => new NotificationMemo (notification))

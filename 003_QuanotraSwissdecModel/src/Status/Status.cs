@@ -414,6 +414,21 @@ namespace Quanotra.Swissdec.Model.Status
 		}
 
 
+		/// <summary>
+		/// The memos of these changes for the consumer channel: the Model.Memos generation, which
+		/// the ELM JSON domain writes; none when the status has no store id.
+		/// </summary>
+		public IEnumerable<Memos.StoreMemo> ToMemos()
+		{
+			var memo = Memos.StoreMemo.Create (this);
+
+			if (memo != null)
+			{
+				yield return memo;
+			}
+		}
+
+
 		public StoreMemo Save(IStoreLeafLocation location)
 		{
 			var memo = this.ToMemo ();

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 
 using Alririo;
+using Alririo.Linq;
 
 using Quanotra.Swissdec.Storage;
 

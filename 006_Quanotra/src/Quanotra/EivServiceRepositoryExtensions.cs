@@ -10,7 +10,7 @@ namespace Quanotra
 	{
 		/// <summary>
 		/// An empty versions array falls through to the defaults of the configuration overload, so
-		/// no arguments yields Prod and Test for V40 and V33.
+		/// no arguments yields Release and Stable for V4 and V3.
 		/// </summary>
 		public static IEnumerable<IEivService> GetServices(this IEivServiceRepository self, params ElmVersion[] versions)
 		{
@@ -30,7 +30,7 @@ namespace Quanotra
 			}
 			else
 			{
-				// No ids means the default set: Prod then Test, each with V40 then V33, four
+				// No ids means the default set: Release then Stable, each with V4 then V3, four
 				// services in all.
 				foreach (var item in self.GetServices ())
 				{
@@ -44,12 +44,12 @@ namespace Quanotra
 			// Null and empty are treated alike and fall back to both configurations.
 			if (configurations == null || !configurations.Any ())
 			{
-				configurations = new [] { Configuration.Prod, Configuration.Test };
+				configurations = new [] { Configuration.Release, Configuration.Stable };
 			}
 
 			if (versions == null || !versions.Any ())
 			{
-				versions = new [] { ElmVersion.V40, ElmVersion.V33 };
+				versions = new [] { ElmVersion.V4, ElmVersion.V3 };
 			}
 
 			// Configuration is the outer loop, so results come grouped by configuration with

@@ -6,9 +6,9 @@ namespace Quanotra
 	public static class ElmServicesExtensions
 	{
 		/// <summary>
-		/// Unlike the repository helpers, the defaults here are Dev and V40.
+		/// Unlike the repository helpers, the defaults here are Debug and V4.
 		/// </summary>
-		public static IEivService GetEivService(this IElmServices self, Configuration configuration = Configuration.Dev, ElmVersion version = ElmVersion.V40)
+		public static IEivService GetEivService(this IElmServices self, Configuration configuration = Configuration.Debug, ElmVersion version = ElmVersion.V4)
 		{
 			return self.GetEivService (new ConfigurationId (configuration, version.ToDecimal ()));
 		}

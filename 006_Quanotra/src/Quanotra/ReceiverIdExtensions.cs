@@ -3,7 +3,7 @@ using Quanotra.Swissdec.Storage;
 
 namespace Quanotra
 {
-	public static class ReceiverIdExtensions
+	public static partial class ReceiverIdExtensions
 	{
 		public static StoreReceiverId ToStoreReceiverId(this ReceiverId self)
 		{

@@ -67,12 +67,12 @@ namespace Quanotra
 				return null;
 			}
 
-			// Case settings whose configuration is ELM EIV get an Original document; all others
-			// get a Test document.
+			// The case goes into the active drawer. Case settings whose configuration is ELM EIV
+			// get an Export request document; all others get a Send request document.
 			var document = self
-				.AddDrawer ()
+				.AddDrawer (DrawerKind.Active)
 				.CreateCase (settings, request)
-				.AddDocument (settings.Configuration.IsElmEiv () ? RequestKind.Original : RequestKind.Test);
+				.AddDocument (settings.Configuration.IsElmEiv () ? RequestKind.Export : RequestKind.Send, MessageKind.Request, DocumentKind.Xml);
 			
 			// The request document is written to the new document's location before the bundle is
 			// returned.

@@ -1,6 +1,7 @@
 using Alririo;
 using Alririo.ConsoleUI;
 using Alririo.Diagnostics;
+using Alririo.Linq;
 using Alririo.Runtime.Remoting;
 using System;
 using System.Collections.Generic;
@@ -46,7 +47,7 @@ namespace Quanotra.Swissdec.Transmitter.Proxy
                         Observable.Interval(TimeSpan.FromSeconds(3)).Do(_ => application.Ping<IRemoteApplication>()).ToVoid()
                             .Trace($"Client.Proxy.PingApp()")
                     )
-                    .Subscribe(e => OnError(e, released), () => released.Set());
+                    .Subscribe(Actions.Nop, e => OnError(e, released), () => released.Set());
             }
         }
 

@@ -35,6 +35,16 @@ namespace Quanotra.Swissdec
 		);
 
 		/// <summary>
+		/// CaseSettings for Elm Debug at the current Elm version
+		/// </summary>
+		public static CaseSettings ElmDebug => new(Configuration.Debug, default(decimal?));
+
+		/// <summary>
+		/// CaseSettings for Elm Release at the current Elm version
+		/// </summary>
+		public static CaseSettings ElmRelease => new(Configuration.Release, default(decimal?));
+
+		/// <summary>
 		/// Casesettings for Elm4 Debug
 		/// </summary>
 		public static CaseSettings Elm4Debug => new(Configuration.Debug, 4);
@@ -119,7 +129,7 @@ namespace Quanotra.Swissdec
 		/// <summary>
 		/// Elm version.
 		/// </summary>
-		public Elm.ElmVersion ElmVersion => this.ConfigurationId.ElmVersion;
+		public Swissdec.ElmVersion ElmVersion => this.ConfigurationId.ElmVersion;
 
 		/// <summary>
 		/// To string using atoms

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Collections.Generic;
-using Quanotra.Alririo;
+using Alririo;
+using Quanotra.Swissdec.Data;
 
 namespace Quanotra.Swissdec
 {

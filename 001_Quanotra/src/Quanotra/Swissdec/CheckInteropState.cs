@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using Quanotra.Alririo;
-using Quanotra.Alririo.Net;
+using Alririo;
+using Alririo.Net;
+using Quanotra.Swissdec.Services;
 
 namespace Quanotra.Swissdec
 {

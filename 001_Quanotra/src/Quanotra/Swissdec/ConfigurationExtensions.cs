@@ -8,7 +8,7 @@ namespace Quanotra.Swissdec
 	/// Configuration value means adding it to ToService and ToServiceConfiguration, or most helpers
 	/// here throw NotImplementedException.
 	/// </summary>
-	public static class ConfigurationExtensions
+	public static partial class ConfigurationExtensions
 	{
 		public static decimal LatestVersion(this Configuration self)
 		{
@@ -196,10 +196,10 @@ namespace Quanotra.Swissdec
 				case Configuration.QualityToolNext:
 				case Configuration.ShowCase:
 					return ServiceConfiguration.Debug;
-				// Only the release variants of Kle and Sua map to Release; the SuaRenew values are
-				// absent and throw here even though ToService accepts them.
+				// Only the release variants of Kle, Sua and SuaRenew map to Release.
 				case Configuration.KleRelease:
 				case Configuration.SuaRelease:
+				case Configuration.SuaRenewRelease:
 					return ServiceConfiguration.Release;
 				case Configuration.KleDebug:
 				case Configuration.KleStable:
@@ -209,6 +209,10 @@ namespace Quanotra.Swissdec
 				case Configuration.SuaStable:
 				case Configuration.SuaDebugNext:
 				case Configuration.SuaNext:
+				case Configuration.SuaRenewDebug:
+				case Configuration.SuaRenewStable:
+				case Configuration.SuaRenewDebugNext:
+				case Configuration.SuaRenewNext:
 					return ServiceConfiguration.Debug;
 				default:
 					throw new NotImplementedException($"Service Configuration not implemented for {self}");
@@ -245,8 +249,7 @@ namespace Quanotra.Swissdec
 				case Configuration.SuaStable:
 				case Configuration.SuaDebugNext:
 				case Configuration.SuaNext:
-				// SuaRenew configurations belong to the Sua service but have no service
-				// configuration, so IsDebug, IsRelease and HasProdCertificate throw for them.
+				// SuaRenew configurations belong to the Sua service.
 				case Configuration.SuaRenewRelease:
 				case Configuration.SuaRenewDebug:
 				case Configuration.SuaRenewStable:

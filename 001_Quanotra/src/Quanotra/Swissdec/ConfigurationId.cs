@@ -10,18 +10,28 @@ namespace Quanotra.Swissdec
 	public sealed record ConfigurationId(Configuration Configuration, decimal Version)
 	{
 		/// <summary>
-		/// Initializes a new instance of the <see cref="ConfigurationId"/> record with an <see cref="Elm.ElmVersion"/>
+		/// Initializes a new instance of the <see cref="ConfigurationId"/> record with an <see cref="Swissdec.ElmVersion"/>
 		/// </summary>
 		/// <param name="configuration">name-based version of consumer configuration</param>
 		/// <param name="elmVersion">version of the consumer</param>
-		public ConfigurationId(Configuration configuration, Elm.ElmVersion elmVersion)
-		: this(configuration, Elm.ElmVersions.ToDecimal(elmVersion))
+		public ConfigurationId(Configuration configuration, ElmVersion elmVersion)
+		: this(configuration, ElmVersions.ToDecimal(elmVersion))
+		{ }
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="ConfigurationId"/> record; a null version stands
+		/// for the version the configuration currently uses (<see cref="ConfigurationExtensions.CurrentVersion"/>).
+		/// </summary>
+		/// <param name="configuration">name-based version of consumer configuration</param>
+		/// <param name="version">version of the consumer, or null</param>
+		public ConfigurationId(Configuration configuration, decimal? version = null)
+		: this(configuration, version ?? configuration.CurrentVersion())
 		{ }
 
 		/// <summary>
 		/// ELM-specific version
 		/// </summary>
-		public Elm.ElmVersion ElmVersion => Elm.ElmVersions.FromDecimal(this.Version);
+		public Swissdec.ElmVersion ElmVersion => ElmVersions.FromDecimal(this.Version);
 
 		/// <summary>
 		/// Standardization declinaison

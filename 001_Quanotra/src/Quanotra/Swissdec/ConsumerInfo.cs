@@ -63,6 +63,11 @@ namespace Quanotra.Swissdec
 		public static ConsumerInfo Salaires => ConsumerInfo.Map[ConsumerKind.Salaires];
 
 		/// <summary>
+		/// The consumer of the program's own declarations.
+		/// </summary>
+		public static ConsumerInfo Default => Salaires;
+
+		/// <summary>
 		/// Gets the consumer info for a consumer kind.
 		/// </summary>
 		/// <param name="consumerKind">Consumer kind.</param>

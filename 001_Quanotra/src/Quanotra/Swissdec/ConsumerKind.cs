@@ -18,6 +18,16 @@ namespace Quanotra.Swissdec
 
 		Senecio,
 
+		/// <summary>
+		/// The names the cabinets and services give their consumer: every one of them is the
+		/// program's own consumer, Crésus Salaires.
+		/// </summary>
+		Default = Salaires,
+		Elm = Salaires,
+		Kle = Salaires,
+		Registered = Salaires,
+		Anonymous = Salaires,
+
 	}
 
 }

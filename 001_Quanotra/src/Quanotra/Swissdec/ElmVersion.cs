@@ -13,6 +13,11 @@ namespace Quanotra.Swissdec
     public static class ElmVersions
     {
 	/// <summary>
+	/// The newest of the actual versions.
+	/// </summary>
+	public const ElmVersion Default = ElmVersion.V4;
+
+	/// <summary>
 	/// Listed newest first; V5 is left out here.
 	/// </summary>
 	public static IEnumerable<ElmVersion> Actual()
@@ -33,10 +38,8 @@ namespace Quanotra.Swissdec
 	/// <summary>
 	/// Returns an X.Y representation of an ELM version.
 	/// </summary>
-	public static decimal ToDecimal(ElmVersion version)
+	public static decimal ToDecimal(this ElmVersion version)
 	{
-	    // V5 converts here to 5.0 but FromDecimal does not map 5.0 back, so V5 does not survive a
-	    // round trip.
 	    switch (version)
 	    {
 	    case ElmVersion.V5:
@@ -57,11 +60,11 @@ namespace Quanotra.Swissdec
 	/// </summary>
 	public static ElmVersion FromDecimal(decimal version)
 	{
+	    if (version == 5.0m) return ElmVersion.V5;
 	    if (version == 4.0m) return ElmVersion.V4;
 	    if (version == 3.0m) return ElmVersion.V3;
 	    if (version == 2.2m) return ElmVersion.V2;
-	    // Any revision not listed, 5.0 among them, comes back as Unknown instead of raising an
-	    // exception.
+	    // Any revision not listed comes back as Unknown instead of raising an exception.
 	    return ElmVersion.Unknown;
 	}
     }

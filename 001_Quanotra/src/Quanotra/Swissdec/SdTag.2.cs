@@ -8,6 +8,7 @@ namespace Quanotra.Swissdec
 	/// </summary>
 	 [Alririo.ComponentModel.RTag(@"3:http:://www.swissdec.ch/schema/sd/20090803/SalaryDeclaration")]
 	 [Alririo.ComponentModel.RTag(@"4:http:://www.swissdec.ch/schema/sd/20130514/SalaryDeclaration")]
+	 [Alririo.ComponentModel.RTag(@"5:http:://www.swissdec.ch/schema/sd/20200220/SalaryDeclaration")]
 		public enum SdTag
 	{
 		/// <summary>
@@ -1138,10 +1139,10 @@ namespace Quanotra.Swissdec
 		TotalFakCafContributorySalary,
 		
 		/// <summary>
-		///	The <c>TotalFakCafamilyIncomeSupplement</c> value defines the Swissdec tag <c>Total-FAK-CAF-amilyIncomeSupplement</c>.
+		///	The <c>TotalFakCafFamilyIncomeSupplement</c> value defines the Swissdec tag <c>Total-FAK-CAF-FamilyIncomeSupplement</c>.
 		/// </summary>
-		[Alririo.ComponentModel.RTag(@"4..:Total-FAK-CAF-amilyIncomeSupplement")]
-		TotalFakCafamilyIncomeSupplement,
+		[Alririo.ComponentModel.RTag(@"4..:Total-FAK-CAF-FamilyIncomeSupplement")]
+		TotalFakCafFamilyIncomeSupplement,
 		
 		/// <summary>
 		///	The <c>TotalFlgLfaIncomes</c> value defines the Swissdec tag <c>Total-FLG-LFA-Incomes</c>.

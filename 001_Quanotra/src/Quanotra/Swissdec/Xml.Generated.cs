@@ -7,11 +7,12 @@ namespace Quanotra.Swissdec
 	/// Each enum member maps to one element name per schema version. An unprefixed name holds for
 	/// every version. "4..:" names hold from version 4 on. "..4:" names hold only for versions
 	/// below 4, since members tagged both ways would otherwise clash at 4. The namespace tags below
-	/// give the message namespace for versions 3 and 4.
+	/// give the message namespace for versions 3, 4 and 5.
 	/// </summary>
 	[RTag("..3:(-)")]
 	[RTag("3:http:://www.swissdec.ch/schema/sd/20090803/SalaryDeclarationContainer")]
 	[RTag("4:http:://www.swissdec.ch/schema/sd/20130514/SalaryDeclarationContainer")]
+	[RTag("5:http:://www.swissdec.ch/schema/sd/20200220/SalaryDeclarationContainer")]
 	public enum SdcTag
 	{
 		[RTag("AddresseeContext")]
@@ -255,6 +256,7 @@ namespace Quanotra.Swissdec
 	[RTag("..3:(-)")]
 	[RTag("3:http:://www.swissdec.ch/schema/sd/20090803/SalaryDeclarationServiceTypes")]
 	[RTag("4:http:://www.swissdec.ch/schema/sd/20130514/SalaryDeclarationServiceTypes")]
+	[RTag("5:http:://www.swissdec.ch/schema/sd/20200220/SalaryDeclarationServiceTypes")]
 	public enum SdstTag
 	{
 		[RTag("AdditionResult")]

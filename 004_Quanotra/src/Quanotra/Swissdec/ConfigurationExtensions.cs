@@ -7,7 +7,7 @@ namespace Quanotra.Swissdec
     /// <summary>
     /// The <see cref="ConfigurationExtensions"/> class.
     /// </summary>
-    public static class ConfigurationExtensions
+    public static partial class ConfigurationExtensions
     {
         /// <summary>
         /// Gets the Swissdec proxy server set for the specified configuration.
@@ -42,6 +42,23 @@ namespace Quanotra.Swissdec
             return (proxyUri == null)
                 ? $"No proxy"
                 : $"Proxy = {proxyUri} ({proxyDisabled})";
+        }
+
+        /// <summary>
+        /// Builds a short text for display or logging that names the service address of the
+        /// configuration at its current version, with the proxy hint; EIV configurations send to
+        /// no service, so only their name is given.
+        /// </summary>
+        public static string GetSwissdecTargetHint(this Configuration configuration)
+        {
+            if (configuration.IsElmEiv())
+            {
+                return $"{configuration}";
+            }
+
+            var version = configuration.CurrentVersion();
+
+            return $"{PivServiceAddressRepository.GetUrl(configuration, version)} ({configuration.GetSwissdecProxyHint(version)})";
         }
     }
 }

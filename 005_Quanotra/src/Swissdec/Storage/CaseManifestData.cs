@@ -24,27 +24,27 @@ namespace Quanotra.Swissdec.Storage
 		/// Guesses the configuration of a case. It may be already stored, if the manifest file
 		/// exist (we are in revision 2 or higher), it may be based on data found on the files
 		/// currently in the case location, it may be default configuration given externally in
-		/// the build info, or as last resort it may be the Configuration.ElmPlus.
+		/// the build info, or as last resort it may be the Configuration.Debug.
 		/// </summary>
 		/// <returns>The settings.</returns>
 		/// <param name="caseLocation">Case location.</param>
 		/// <param name="buildInfo">Build info.</param>
 		public static CaseSettings GuessSettings(IStoreNodeLocation caseLocation, CaseManifestBuildInfo buildInfo)
 		{
-			// Only the configuration is inferred. Polling strategy and rate always come from the
-			// build info defaults.
+			// Only the configuration is inferred. Version, polling strategy and rate always come
+			// from the build info defaults.
 			Configuration configuration = CaseManifestData.GuessConfiguration(caseLocation, buildInfo);
-			PollingStrategyKind pollingStrategyKind = buildInfo.DefaultPollingStrategyKind;
-			PollingRateKind pollingRateKind = buildInfo.DefaultPollingRateKind;
-			return new CaseSettings(configuration, pollingStrategyKind, pollingRateKind);
+			PollingStrategyKind? pollingStrategyKind = buildInfo.DefaultPollingStrategyKind;
+			PollingRateKind? pollingRateKind = buildInfo.DefaultPollingRateKind;
+			return new CaseSettings(configuration, buildInfo.DefaultSettings?.Version, pollingStrategyKind, pollingRateKind);
 		}
 
 		/// <summary>
 		/// Guesses the configuration of a case. The configuration is determined first by reading
 		/// the documents collected in the build info. If the user agent information is swissdec
-		/// this is litteral ELM, if it is itServe this is ELM+, in all other situations it is
-		/// the default configuration being in build info. If such a configuration is not available
-		/// we fall back to ELM+.
+		/// this is litteral ELM (Release), if it is itServe this is ELM+ (Debug), in all other
+		/// situations it is the default configuration being in build info. If such a configuration
+		/// is not available we fall back to Debug.
 		/// </summary>
 		/// <returns>The configuration.</returns>
 		/// <param name="caseLocation">Case location.</param>
@@ -55,11 +55,11 @@ namespace Quanotra.Swissdec.Storage
 
 			if (documentNameInfos != null)
 			{
-				// Any Send request document marks the case as DebugElm. This check runs before the
+				// Any Send request document marks the case as Debug. This check runs before the
 				// response is read, so it takes precedence over the user agent.
 				if (documentNameInfos.Any(info => info.RequestKind == RequestKind.Send))
 				{
-					return Configuration.DebugElm;
+					return Configuration.Debug;
 				}
 
 				// SingleOrDefault throws if more than one GetResult XML response is listed. That
@@ -81,24 +81,24 @@ namespace Quanotra.Swissdec.Storage
 						// falls through to the build info default.
 						if (userAgent.Producer == "swissdec" && userAgent.Certificate == "swissdec")
 						{
-							return Configuration.Elm;
+							return Configuration.Release;
 						}
 						if (userAgent.Producer == "itServe AG" && userAgent.Certificate == "itServe AG")
 						{
-							return Configuration.ElmPlus;
+							return Configuration.Debug;
 						}
 					}
 					catch (MessageTamperedException)
 					{
 						// A tampered response cannot be trusted for its user agent, so it is
-						// treated as ELM+. Other deserialization errors are not caught here.
-						return Configuration.ElmPlus;
+						// treated as ELM+ (Debug). Other deserialization errors are not caught here.
+						return Configuration.Debug;
 					}
 				}
 			}
 
-			// A null default in the build info falls back to ELM+.
-			return buildInfo.DefaultConfiguration ?? Configuration.ElmPlus;
+			// A null default in the build info falls back to Debug.
+			return buildInfo.DefaultConfiguration ?? Configuration.Debug;
 		}
 
 		/// <summary>
@@ -350,12 +350,12 @@ namespace Quanotra.Swissdec.Storage
 					// values are still used.
 					if (p.Exception != null)
 					{
-						this.Fault = new ExceptionMemo (p.Exception);
+						this.Fault = new ExceptionMemo (p.Exception, detailed: true);
 					}
 				}
 				catch (Exception e) when(!(e is OperationCanceledException))
 				{
-					this.Fault = new ExceptionMemo (e);
+					this.Fault = new ExceptionMemo (e, detailed: true);
 				}
 
 				TraceMT.WriteLine ("#### CaseManifestData.Rev1 => Case '{0}' configuration: '{1}'", caseLocation.FullName, this.Settings);
@@ -373,7 +373,7 @@ namespace Quanotra.Swissdec.Storage
 					this.ReceiverStep = CaseManifestData.Rev1.ParsingInfo.FixReceiverStep (version, referenceId, manifestReceiverStep ?? 0);
 					// An explicit IsDone/IsError state wins. Otherwise the case state is derived
 					// from the corrected receiver step.
-					this.CaseState = manifestCaseState ?? this.ReceiverStep.CoerceCaseState(CaseStateKind.None);
+					this.CaseState = manifestCaseState ?? this.ReceiverStep.CoerceCaseState(CaseStateKind.Undefined);
 					// A missing start time becomes the migration time.
 					this.StartTime = manifestStartTime ?? DateTimeOffset.Now;
 					this.Exception = exception;
@@ -409,67 +409,18 @@ namespace Quanotra.Swissdec.Storage
 						the same old algorithm gets applied that did exist pre `Swissdec.Storage.New`.
 					*/
 
-					if (version < ElmVersion.Ver4WpDtd11)
-					{
-						// For versions before Ver4WpDtd11, steps past the given threshold are
-						// raised to Completed, depending on the receiver domain.
-						switch (receiverId.DomainId.Kind)
-						{
-							default:
-							// This domain shares the default branch and is left as stored.
-							case SdTag.HelsanaElmBvgChBaV01r2:
-								{
-									// Not affected by the correction rule.
-									break;
-								}
-
-							case SdTag.ExperteDokuGsDtd:
-								return Fix (x => x > ReceiverStepKind.SendRequestSent, receiverStep, ReceiverStepKind.Completed);
-							case SdTag.PrimeoEnt1dtd:
-							case SdTag.SumexE01dtd:
-							case SdTag.ClearEntE01dtd:
-							case SdTag.EntDec1dtd:
-							case SdTag.ExperteEntDec1dtd:
-							case SdTag.EntDecSw1dtd:
-							case SdTag.ExperteEntDecSw1dtd:
-								return Fix (x => x > ReceiverStepKind.GetStatusSent, receiverStep, ReceiverStepKind.Completed);
-							case SdTag.IfconnectFacadeRequestIfcFacadeV01r2:
-								// This domain is not expected before Ver4WpDtd11. The exception is
-								// caught by the Rev1 constructor and stored as the fault.
-								throw new InvalidOperationException();
-								
-						}
-					}
-					else
-					{
-						// Same rule for newer versions, with WorkflowFinished as the threshold for
-						// the entry domains.
-						switch (receiverId.DomainId.Kind)
-						{
-							case SdTag.ExperteDokuGsDtd:
-								return Fix (x => x > ReceiverStepKind.SendRequestSent, receiverStep, ReceiverStepKind.Completed);
-
-							case SdTag.SumexE01dtd:
-							case SdTag.ClearEntE01dtd:
-							case SdTag.EntDec1dtd:
-							case SdTag.ExperteEntDec1dtd:
-							case SdTag.EntDecSw1dtd:
-							case SdTag.ExperteEntDecSw1dtd:
-								return Fix (x => x > ReceiverStepKind.WorkflowFinished, receiverStep, ReceiverStepKind.Completed);
-
-							default:
-								// Not affected by the correction rule.
-								break;
-						}
-					}
+					// The correction applied only to the receiver domains of the older standard
+					// (DokuGs and EntDec family, before version Ver4WpDtd11). None of these
+					// domains exists among the Swissdec domains (SdTag), so every receiver here
+					// keeps its stored step.
 
 					return receiverStep;
 				}
 
 				/// <summary>
 				/// Replaces the value only when the predicate holds. For example, with the
-				/// threshold SendRequestSent, a step beyond it becomes Completed, while
-				/// SendRequestSent itself stays.
+				/// threshold ValidatingData, a step beyond it becomes Completed, while
+				/// ValidatingData itself stays.
 				/// </summary>
 				private static ReceiverStepKind Fix(Func<ReceiverStepKind, bool> predicate, ReceiverStepKind currentValue, ReceiverStepKind replaceValue)
 				{
@@ -739,7 +690,7 @@ namespace Quanotra.Swissdec.Storage
 								case CaseManifestTag.IsError:
 									if (bool.Parse (element.Value))
 									{
-										manifestCaseState = CaseStateKind.Faulted;
+										manifestCaseState = CaseStateKind.Error;
 									}
 									break;
 							}
@@ -761,7 +712,7 @@ namespace Quanotra.Swissdec.Storage
 					// Exactly one distributor-processed receiver instance is required. None or
 					// several throws and falls back to the manifest values.
 					var instance = sendRequest
-						.GetReceiverInstances (r => r.ProcessByDistributor, skipNullInstanceId: false).Single ();
+						.GetReceiverInstances (r => r.ProcessByDistributor).Single ();
 
 					// There may be a mismatch in ordering of attributes in mixed versions of the mings
 					// file format, this is why we determine the `ReferenceId` and `InstanceId` based
@@ -838,7 +789,7 @@ namespace Quanotra.Swissdec.Storage
 
 			private Rev2(Guid caseGuid, DateTimeOffset creationDate, CaseSettings settings, Exception e)
 				: this (
-					caseGuid, creationDate, settings, CaseStateKind.None, ImmutableDictionary<ReceiverId, IReceiverManifestData>.Empty, new ExceptionMemo(e))
+					caseGuid, creationDate, settings, CaseStateKind.Undefined, ImmutableDictionary<ReceiverId, IReceiverManifestData>.Empty, new ExceptionMemo(e, detailed: true))
 			{
 			}
 
@@ -864,6 +815,7 @@ namespace Quanotra.Swissdec.Storage
 				// Settings are split into separate properties so each one serializes as its own
 				// enum string. Settings rebuilds them on every read.
 				this.Configuration = settings.Configuration;
+				this.Version = settings.Version;
 				this.PollingStrategy = settings.PollingStrategyKind;
 				this.PollingRate = settings.PollingRateKind;
 				this.CaseState = caseStateKind;
@@ -895,6 +847,17 @@ namespace Quanotra.Swissdec.Storage
 				private set;
 			}
 			
+			/// <summary>
+			/// The consumer version of the settings; manifests written before it was kept have
+			/// none, and the settings then take the configuration's default version.
+			/// </summary>
+			[JsonProperty (NullValueHandling = NullValueHandling.Ignore)]
+			public decimal? Version
+			{
+				get;
+				private set;
+			}
+
 			[JsonProperty]
 			[JsonConverter (typeof (StringEnumConverter))]
 			public PollingStrategyKind? PollingStrategy
@@ -953,7 +916,7 @@ namespace Quanotra.Swissdec.Storage
 			{
 				get
 				{
-					return new CaseSettings (this.Configuration, this.PollingStrategy, this.PollingRate);
+					return new CaseSettings (this.Configuration, this.Version, this.PollingStrategy, this.PollingRate);
 				}
 			}
 
@@ -1017,14 +980,14 @@ namespace Quanotra.Swissdec.Storage
 					return this;
 				}
 
-				return new CaseManifestData.Rev2 (this.CaseGuid, this.CreationDate, this.Settings, this.CaseState, this.receiverManifests, new ExceptionMemo (e));
+				return new CaseManifestData.Rev2 (this.CaseGuid, this.CreationDate, this.Settings, this.CaseState, this.receiverManifests, new ExceptionMemo (e, detailed: true));
 			}
 
 			public ICaseManifestData Reset()
 			{
-				// Sets the case back to Pending and resets each receiver manifest, keeping guid,
+				// Sets the case back to Active and resets each receiver manifest, keeping guid,
 				// settings and fault.
-				return this.With (caseStateKind: CaseStateKind.Pending).SetReceiverManifests (this.ReceiverManifests.Select (rm => rm.Reset ()));
+				return this.With (caseStateKind: CaseStateKind.Active).SetReceiverManifests (this.ReceiverManifests.Select (rm => rm.Reset ()));
 			}
 			
 			public void Save(IStoreLeafLocation manifestLocation)
@@ -1059,7 +1022,7 @@ namespace Quanotra.Swissdec.Storage
 
 					// Any receiver manifest with an error makes the coerced case state faulted.
 					var caseState = receiversSteps.Values.CoerceCaseState (
-						CaseStateKind.None, isAnyStateFaulted: manifests.Any (rm => rm.Error != null));
+						CaseStateKind.Undefined, hasCustomError: manifests.Any (rm => rm.Error != null));
 
 					var manifestData = new CaseManifestData.Rev2 (caseGuid, creationDate, settings, caseState, manifests);
 					manifestData.Save(manifestLocation);
@@ -1069,9 +1032,9 @@ namespace Quanotra.Swissdec.Storage
 				catch (Exception e) when(!(e is OperationCanceledException))
 				{
 					// Inference failed: a manifest is still written, with fallback settings, state
-					// None, no receivers and the exception as the fault, so the case stays
+					// Undefined, no receivers and the exception as the fault, so the case stays
 					// loadable.
-					var settings  = buildInfo.DefaultSettings ?? CaseSettings.ElmDebug;
+					var settings  = buildInfo.DefaultSettings ?? CaseSettings.Elm4Debug;
 					var exception = new CaseManifestData.Rev2(caseGuid, creationDate, settings, e);
 					exception.Save(manifestLocation);
 					return exception;

@@ -105,10 +105,10 @@ namespace Quanotra.Swissdec.Storage
 				var eiv				= match.Groups["eiv"].Value;
 
 				// An empty step group means the name matched only the eiv alternative, which
-				// always maps to a Common SOAP request with no receiver, index or ticks.
+				// always maps to an Export SOAP request with no receiver, index or ticks.
 				if (string.IsNullOrEmpty (requestKind))
 				{
-					return DocumentNameInfo.Create (this, RequestKind.Common, MessageKind.Request, DocumentKind.Soap, null, null, null, name);
+					return DocumentNameInfo.Create (this, RequestKind.Export, MessageKind.Request, DocumentKind.Soap, null, null, null, name);
 				}
 				else
 				{
@@ -239,23 +239,23 @@ namespace Quanotra.Swissdec.Storage
 
 		private static bool					IsEivDocument(RequestKind requestKind, MessageKind messageKind, DocumentKind documentKind)
 		{
-			return requestKind == RequestKind.Common && messageKind == MessageKind.Request && documentKind == DocumentKind.Soap;
+			return requestKind == RequestKind.Export && messageKind == MessageKind.Request && documentKind == DocumentKind.Soap;
 		}
 
 		private static bool					IsExportDocument(DocumentNameInfo info)
 		{
-			return info.RequestKind == RequestKind.Common;
+			return info.RequestKind == RequestKind.Export;
 		}
 
 		private static IEnumerable<DocumentNameInfo>	FixEiv(IEnumerable<DocumentNameInfo> documentNameInfos)
 		{
-			// If a store mixes export (Common) names with other kinds, every name is relabelled
-			// Common so that the case is treated as an export.
-			if (documentNameInfos.All (info => info.RequestKind == RequestKind.Common) == false)
+			// If a store mixes export (Export) names with other kinds, every name is relabelled
+			// Export so that the case is treated as an export.
+			if (documentNameInfos.All (info => info.RequestKind == RequestKind.Export) == false)
 			{
 				return
 					documentNameInfos
-						.Select (info => info.With (RequestKind.Common, null, null, null))
+						.Select (info => info.With (RequestKind.Export, null, null, null))
 						.ToArray ();
 			}
 			else
@@ -372,7 +372,7 @@ namespace Quanotra.Swissdec.Storage
 				IEnumerable<DocumentNameInfo> documentNameInfos
 			)
 		{
-			// A single Common document marks the whole case as an export, and then the
+			// A single Export document marks the whole case as an export, and then the
 			// per-revision request repair is skipped.
 			if (documentNameInfos.Any (IsExportDocument))
 			{

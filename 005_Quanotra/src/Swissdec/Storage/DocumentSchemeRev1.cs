@@ -72,11 +72,11 @@ namespace Quanotra.Swissdec.Storage
 			{
 				switch (requestKind)
 				{
-					case RequestKind.Common:
-					case RequestKind.Add:
-					case RequestKind.Confirm:
+					case RequestKind.Export:
+					case RequestKind.Send:
+					case RequestKind.GetStatus:
 
-						// Common, Add and Confirm names leave out the receiver and index, and only
+						// Export, Send and GetStatus names leave out the receiver and index, and only
 						// GetResult carries them.
 						return Name (requestKind, messageKind, documentKind, documentTicks);
 
@@ -105,15 +105,15 @@ namespace Quanotra.Swissdec.Storage
 				{
 					switch (requestKind)
 					{
-						case RequestKind.Common:
+						case RequestKind.Export:
 
 							return parentLocation.CreateSubleaf (this.Name (requestKind, messageKind, documentKind));
 
-						case RequestKind.Add:
+						case RequestKind.Send:
 
 							return parentLocation.CreateTimeStampedSubleaf (out ticks, this.Prefix (requestKind, messageKind), this.Extension (documentKind));
 
-						case RequestKind.Confirm:
+						case RequestKind.GetStatus:
 
 							return parentLocation.CreateTimeStampedSubleaf (out ticks, this.Prefix (requestKind, messageKind), this.Extension (documentKind));
 
@@ -132,15 +132,15 @@ namespace Quanotra.Swissdec.Storage
 				{
 					switch (requestKind)
 					{
-						case RequestKind.Common:
+						case RequestKind.Export:
 
 							return parentLocation.CreateSubleaf (this.Name (requestKind, messageKind, documentKind));
 
-						case RequestKind.Add:
+						case RequestKind.Send:
 
 							return parentLocation.CreateSubleaf (this.Name (requestKind, messageKind, documentKind));
 
-						case RequestKind.Confirm:
+						case RequestKind.GetStatus:
 
 							return parentLocation.CreateSubleaf (this.Name (requestKind, messageKind, documentKind));
 
@@ -190,11 +190,11 @@ namespace Quanotra.Swissdec.Storage
 				List<DocumentNameInfo>			toRemove
 			)
 			{
-				// For each Confirm request key and each message kind, the SOAP files are ordered
+				// For each GetStatus request key and each message kind, the SOAP files are ordered
 				// by index, then by ticks, then 1. All but the last are marked for removal, so
 				// only the newest exchange is kept.
 				var findOldGetStatusSoapRequestFiles =
-					from requestGroup in documentNameInfos.Where (nameInfo => nameInfo.RequestKind == RequestKind.Confirm).OrderBy (nameInfo => nameInfo.RequestKey).GroupBy (nameInfo => nameInfo.RequestKey)
+					from requestGroup in documentNameInfos.Where (nameInfo => nameInfo.RequestKind == RequestKind.GetStatus).OrderBy (nameInfo => nameInfo.RequestKey).GroupBy (nameInfo => nameInfo.RequestKey)
 					select new
 					{
 						Key = requestGroup.Key,

@@ -81,17 +81,17 @@ namespace Quanotra.Swissdec.Storage
 			{
 				switch (requestKind)
 				{
-					case RequestKind.Common:
+					case RequestKind.Export:
 
 						return parentLocation.CreateSubleaf (this.Name (requestKind, messageKind, documentKind));
 
-					case RequestKind.Add:
+					case RequestKind.Send:
 
 						return parentLocation.CreateSubleaf (this.Name (requestKind, messageKind, documentKind));
 
-					case RequestKind.Confirm:
+					case RequestKind.GetStatus:
 
-						// Confirm files get the next free index between the step prefix and the
+						// GetStatus files get the next free index between the step prefix and the
 						// message/document suffix, for example step 3 followed by the suffix.
 						return parentLocation.CreateIndexedSubleaf (out index, this.Prefix (requestKind), this.Suffix (messageKind, documentKind), false);
 

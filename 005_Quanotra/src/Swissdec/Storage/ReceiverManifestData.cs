@@ -188,11 +188,11 @@ namespace Quanotra.Swissdec.Storage
 
         /// <summary>
         /// Since With never moves the step backwards, this has no effect on a receiver already past
-        /// OutputInProcess.
+        /// Ready.
         /// </summary>
         public IReceiverManifestData Reset()
         {
-            return this.With(stepKind: ReceiverStepKind.OutputInProcess);
+            return this.With(stepKind: ReceiverStepKind.Ready);
         }
 
         public override string ToString()

@@ -291,7 +291,7 @@ namespace Quanotra.Swissdec.Storage
             }
             catch (Exception exception)
             {
-                return @case.PersistException(exception).Store;
+                return @case.PersistException(exception, null).Store;
             }
         }
 

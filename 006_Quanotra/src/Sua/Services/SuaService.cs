@@ -15,10 +15,7 @@ using Alririo.Reactive.Linq;
 using Quanotra.Swissdec;
 using Quanotra.Swissdec.Messages;
 
-using Paul.Actions;
-using Paul.Api;
-using Paul.Domains.Salaires;
-using Paul.Messages;
+using Quanotra.Swissdec.Consumer;
 
 
 

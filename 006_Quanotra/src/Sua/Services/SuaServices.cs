@@ -13,15 +13,9 @@ using Quanotra.Swissdec.Messages;
 using Quanotra.Swissdec.Services;
 
 using Kle.Data;
-using Kle.Services;
 
-using Paul.Api;
-using Paul.Data;
-using Paul.Messages;
 
 using Sua.Data;
-using Sua.Xsd;
-using Sua.Xsd.OrganizationAuthenticationService;
 
 
 

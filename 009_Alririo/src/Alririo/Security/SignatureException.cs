@@ -8,12 +8,14 @@ namespace Alririo.Security
 	public sealed class SignatureException : Exception
 	{
     /// <summary>
-    /// Missing means no signature was found; Tampered means verification failed.
+    /// Missing means no signature was found; Tampered means verification failed;
+    /// ConfigurationInvalid means no signing certificate exists for the configuration.
     /// </summary>
     public enum Reasons
     {
       Missing,
-      Tampered
+      Tampered,
+      ConfigurationInvalid
     }
 
     public SignatureException(Reasons reason)

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 
-using Quanotra.Alririo.Linq;
+using Alririo.Linq;
 
-using static Quanotra.Alririo.Linq.AlririoCore_LinqExtensions;
+using static Alririo.Linq.AlririoCore_LinqExtensions;
 
 namespace Quanotra.Swissdec.Storage
 {

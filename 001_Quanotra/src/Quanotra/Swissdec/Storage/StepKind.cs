@@ -1,4 +1,4 @@
-using Quanotra.ComponentModel;
+using Alririo.ComponentModel;
 
 namespace Quanotra.Swissdec.Storage
 {

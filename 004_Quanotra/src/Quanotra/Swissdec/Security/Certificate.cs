@@ -17,8 +17,8 @@ namespace Quanotra.Swissdec.Security
     public partial class Certificate : X509Certificate2
     {
         /// <summary>
-        /// Builds a configuration id with a null version; that id is the cache key, so these
-        /// lookups share entries only with other null-version ids.
+        /// Builds a configuration id with a null version, which stands for the configuration's
+        /// current version; that id is the cache key.
         /// </summary>
         public static Certificate Get(Configuration configuration, CertificateKind kind)
         {
@@ -154,11 +154,20 @@ namespace Quanotra.Swissdec.Security
         }
         /// <summary>
         /// The name is appended to the embedded-resource prefix, so it must match the resource's
-        /// file name exactly, extension included.
+        /// file name exactly, extension included. An absent resource gives null: the production
+        /// certificates are not embedded in every build, and GetCertificate refuses their
+        /// configurations then.
         /// </summary>
         private static byte[] LoadCertificate(string name)
         {
-            return ResourceLoader.LoadBinary(Assembly.GetExecutingAssembly(), $"Quanotra.Swissdec.Resources.Certificates.{name}");
+            try
+            {
+                return ResourceLoader.LoadBinary(Assembly.GetExecutingAssembly(), $"Quanotra.Swissdec.Resources.Certificates.{name}");
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                return null;
+            }
         }
 
         /// <summary>
@@ -213,8 +222,8 @@ namespace Quanotra.Swissdec.Security
         }
 
         /// <summary>
-        /// These static fields load once, when the class is first used; a missing resource fails
-        /// the type initializer and every later use of Certificate.
+        /// These static fields load once, when the class is first used; a missing resource leaves
+        /// its field null.
         /// </summary>
         private static readonly byte[] TestClient = Certificate.LoadCertificate("TestClient.p12");
         private static readonly byte[] TestServer = Certificate.LoadCertificate("TestServer.crt");

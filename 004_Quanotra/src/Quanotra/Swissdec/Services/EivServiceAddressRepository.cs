@@ -24,22 +24,18 @@ namespace Quanotra.Swissdec.Services
         }
 
         /// <summary>
-        /// Maps a standard version to its release address. Only 4.0, 3.0 and 2.2 are mapped;
+        /// Maps a standard version to its release address. Only 4.0 and 5.0 are mapped;
         /// decimal equality means 4.00 also matches 4.0.
         /// </summary>
         public static string GetReleaseUrl(decimal version)
         {
             if (version == 4.0M)
             {
-                return Quanotra.Swissdec.Properties.Resources.UrlEivReleaseV4;
+                return Quanotra.Swissdec.Properties.Resources.UrlProdEivElm4;
             }
-            else if (version == 3.0M)
+            else if (version == 5.0M)
             {
-                return Quanotra.Swissdec.Properties.Resources.UrlEivReleaseV3;
-            }
-            else if (version == 2.2M)
-            {
-                return Quanotra.Swissdec.Properties.Resources.UrlEivReleaseV2;
+                return Quanotra.Swissdec.Properties.Resources.UrlProdEivElm5;
             }
             else if (version > 2.2M)
             {

@@ -24,24 +24,24 @@ namespace Quanotra.Swissdec.Services
         {
             switch (configuration)
             {
-                case Configuration.Prod:
+                case Configuration.Release:
                     return Elm.GetProdUrl(version);
-                case Configuration.RefappsStableReceiver:
+                case Configuration.Debug:
                     return Elm.GetRefappsStableReceiverUrl(version);
-                case Configuration.RefappsStableDistributor:
+                case Configuration.Stable:
                     return Elm.GetRefappsStableDistributorUrl(version);
-                case Configuration.RefappsNextReceiver:
+                case Configuration.DebugNext:
                     return Elm.GetRefappsNextReceiverUrl(version);
-                case Configuration.RefappsNextDistributor:
+                case Configuration.Next:
                     return Elm.GetRefappsNextDistributorUrl(version);
-                // Test resolves to the same addresses as RefappsNextDistributor.
-                case Configuration.Test:
+                // ElmMock resolves to the same addresses as Next (refapps next distributor).
+                case Configuration.ElmMock:
                     return Elm.GetRefappsNextDistributorUrl(version);
-                case Configuration.QualityToolStable:
+                case Configuration.QualityTool:
                     return Elm.GetQualityToolStableUrl(version);
                 case Configuration.QualityToolNext:
                     return Elm.GetQualityToolNextUrl(version);
-                case Configuration.Showcase:
+                case Configuration.ShowCase:
                     return Elm.GetShowcaseUrl(version);
             }
 
@@ -56,15 +56,15 @@ namespace Quanotra.Swissdec.Services
         {
             switch (configuration)
             {
-                case Configuration.KleProd:
+                case Configuration.KleRelease:
                     return Kle.GetProdUrl(version);
-                case Configuration.KleRefappsStableReceiver:
+                case Configuration.KleDebug:
                     return Kle.GetRefappsStableReceiverUrl(version);
-                case Configuration.KleRefappsStableDistributor:
+                case Configuration.KleStable:
                     return Kle.GetRefappsStableDistributorUrl(version);
-                case Configuration.KleRefappsNextReceiver:
+                case Configuration.KleDebugNext:
                     return Kle.GetRefappsNextReceiverUrl(version);
-                case Configuration.KleRefappsNextDistributor:
+                case Configuration.KleNext:
                     return Kle.GetRefappsNextDistributorUrl(version);
             }
 
@@ -79,27 +79,27 @@ namespace Quanotra.Swissdec.Services
         {
             switch (configuration)
             {
-                case Configuration.SuaProd:
+                case Configuration.SuaRelease:
                     return Sua.GetProdUrl(version);
-                case Configuration.SuaRefappsStableReceiver:
+                case Configuration.SuaDebug:
                     return Sua.GetRefappsStableReceiverUrl(version);
-                case Configuration.SuaRefappsStableDistributor:
+                case Configuration.SuaStable:
                     return Sua.GetRefappsStableDistributorUrl(version);
-                case Configuration.SuaRefappsNextReceiver:
+                case Configuration.SuaDebugNext:
                     return Sua.GetRefappsNextReceiverUrl(version);
-                case Configuration.SuaRefappsNextDistributor:
+                case Configuration.SuaNext:
                     return Sua.GetRefappsNextDistributorUrl(version);
                 // The renew configurations use their own set of addresses, held in the SuaRenew
                 // class.
-                case Configuration.SuaRenewProd:
+                case Configuration.SuaRenewRelease:
                     return SuaRenew.GetProdUrl(version);
-                case Configuration.SuaRenewRefappsStableReceiver:
+                case Configuration.SuaRenewDebug:
                     return SuaRenew.GetRefappsStableReceiverUrl(version);
-                case Configuration.SuaRenewRefappsNextReceiver:
+                case Configuration.SuaRenewDebugNext:
                     return SuaRenew.GetRefappsNextReceiverUrl(version);
-                case Configuration.SuaRenewRefappsStableDistributor:
+                case Configuration.SuaRenewStable:
                     return SuaRenew.GetRefappsStableDistributorUrl(version);
-                case Configuration.SuaRenewRefappsNextDistributor:
+                case Configuration.SuaRenewNext:
                     return SuaRenew.GetRefappsNextDistributorUrl(version);
             }
 

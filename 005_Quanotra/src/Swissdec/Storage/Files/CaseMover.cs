@@ -1,4 +1,3 @@
-using Quanotra.Swissdec.Templates;
 using System.Collections.Generic;
 using System.Linq;
 using Quanotra.Swissdec;

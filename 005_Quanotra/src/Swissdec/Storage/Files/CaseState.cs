@@ -168,7 +168,9 @@ namespace Quanotra.Swissdec.Storage.Files
 
 		public SendRequest GetInitialRequest()
 		{
-			var initialStep = this.GetBundleState(RequestKind.Initial, null);
+			// The initial step is the Send bundle of a declaration, or the Export bundle of an
+			// EIV case.
+			var initialStep = this.GetBundleState(RequestKind.Send, null, null) ?? this.GetBundleState(RequestKind.Export, null, null);
 			var initialRequest = initialStep.LoadRequest() as SendRequest;
 
 			return initialRequest;
@@ -254,7 +256,7 @@ namespace Quanotra.Swissdec.Storage.Files
 
 				if (bundle == null)
 				{
-					bundle = BundleState.Create(this.Id, new RequestKey(requestKind, specificReceiverId));
+					bundle = BundleState.Create(this.Id, new RequestKey(requestKind, specificReceiverId), requestIndex);
 
 					return this.SetBundleStateSingle(bundle);
 				}
@@ -632,7 +634,8 @@ namespace Quanotra.Swissdec.Storage.Files
 			var manifest = manifestState.Data;
 
 			// Runs only when no receiver is already waiting for manual completion release. Each
-			// finished GetResult response then marks its receiver as waiting.
+			// GetResult response whose receiver still misses the completion release then marks
+			// its receiver as waiting.
 			if (!manifest.ReceiverManifests.Any(rm => rm.StepKind == ReceiverStepKind.WaitingForManualCompletionRelease))
 			{
 				// The initial request is loaded lazily, only if a finished response exists.
@@ -645,7 +648,7 @@ namespace Quanotra.Swissdec.Storage.Files
 						Response = bundle.LoadResponseNoThrow() as GetResultResponse,
 						Bundle = bundle
 					})
-					.Where(a => a.Response != null && a.Response.SalaryResult.ReceiverStateKind == ReceiverStateKind.Finished)
+					.Where(a => a.Response != null && a.Response.SalaryResult.ReceiverStateKind == ReceiverStateKind.CompletionReleaseIsMissing)
 					.Aggregate(manifest, (cmdata, a) =>
 					{
 						// Resolves which receiver this result belongs to from the initial

@@ -1,5 +1,4 @@
 using Quanotra.Swissdec;
-using Quanotra.Swissdec.Templates;
 
 namespace Quanotra.Swissdec.Storage.Files
 {

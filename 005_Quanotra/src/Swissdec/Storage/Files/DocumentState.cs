@@ -1,6 +1,5 @@
 using System;
 using Quanotra.Swissdec;
-using Quanotra.Swissdec.Templates;
 
 namespace Quanotra.Swissdec.Storage.Files
 {
@@ -131,13 +130,13 @@ namespace Quanotra.Swissdec.Storage.Files
         public DocumentInfo Info => this.info;
 
         /// <summary>
-        /// True only for the XML request document of a bundle of kind UpWithoutDocumentUpdate.
+        /// True only for the XML request document of an initial (Send or Export) bundle.
         /// </summary>
         public Boolean IsInitialRequest
         {
             get
             {
-                return Id.BundleId.RequestKind == RequestKind.UpWithoutDocumentUpdate && Id.MessageId.Kind == MessageKind.Request && Id.Kind == DocumentKind.Xml;
+                return Id.BundleId.RequestKind.IsInitial() && Id.MessageId.Kind == MessageKind.Request && Id.Kind == DocumentKind.Xml;
             }
         }
 

@@ -24,7 +24,8 @@ namespace Quanotra.Swissdec.Storage.Files
 	internal class DrawerState : IEnumerable<CaseState>
 	{
 		/// <summary>
-		/// Cases stored directly under the store root load first as an Unknown drawer; its case
+		/// Cases stored directly under the store root load first as the revision 1 Active drawer,
+		/// which has no folder of its own (an empty name); its case
 		/// folders are then excluded so they are not mistaken for drawers.
 		/// </summary>
 		public static IEnumerable<DrawerState> Load(StoreId storeId, CaseSettings defaultCaseSettings, CancellationToken cancellationToken)
@@ -316,7 +317,7 @@ namespace Quanotra.Swissdec.Storage.Files
 
 		private static DrawerState			LoadFromRoot(StoreId storeId, CaseSettings defaultCaseSettings, IEnumerable<DrawerState> alreadyLoaded, CancellationToken cancellationToken)
 		{
-			var drawerKind					= DrawerKind.Unknown;
+			var drawerKind					= DrawerKind.Active;
 			var drawerScheme				= DrawerScheme.Rev1.Instance;
 			var drawerName					= drawerScheme.GetName (drawerKind);
 			var drawerId					= new DrawerId (storeId, drawerKind, drawerName);

@@ -266,7 +266,7 @@ namespace Quanotra.Swissdec.Storage.Files
 				other.Delete();
 			}
 
-			return new StoreMergeInfo(store: newStoreA, copied: copiedStoreCasesA, merged: mergedStoreCasesA);
+			return new StoreMergeInfo(store: newStoreA, newCases: copiedStoreCasesA, updatedCases: mergedStoreCasesA);
 		}
 
 		/// <summary>

@@ -57,7 +57,7 @@ namespace Quanotra.Swissdec.Services
     [JsonObject(MemberSerialization.OptIn)]
     public class CheckInteropRequestMemo
     {
-        public CheckInteropRequestMemo(CheckInteropRequest request)
+        public CheckInteropRequestMemo(ICheckInteropRequest request)
         {
             this.UmlautString = request.UmlautString;
             // Operands are stored as strings so the JSON keeps their exact textual form.
@@ -84,7 +84,7 @@ namespace Quanotra.Swissdec.Services
     [JsonObject(MemberSerialization.OptIn)]
     public class CheckInteropResponseMemo
     {
-        public CheckInteropResponseMemo(CheckInteropResponse response)
+        public CheckInteropResponseMemo(ICheckInteropResponse response)
         {
             this.UmlautStringIsCorrect = response.UmlautStringIsCorrect;
             this.FirstOperandIsCorrect = response.FirstOperandIsCorrect;

@@ -101,7 +101,7 @@ namespace Quanotra.Swissdec.Services
         ///<inheritdoc/>
         public string GetMonitoringId(Configuration configuration)
         {
-            if (configuration == Configuration.Demo)
+            if (configuration == Configuration.ShowCase)
             {
                 return "demo";
             }

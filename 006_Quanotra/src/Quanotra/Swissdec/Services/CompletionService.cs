@@ -242,8 +242,8 @@ namespace Quanotra.Swissdec.Services
             Action<string> browser
         )
         {
-            // Manual sessions open no browser unless one is supplied.
-            if (browser == null && Kind == CompletionKind.Manual)
+            // Manual (and None) sessions open no browser unless one is supplied.
+            if (browser == null && Kind != CompletionKind.Auto)
             {
                 browser = Alririo.Actions.Nop;
             }

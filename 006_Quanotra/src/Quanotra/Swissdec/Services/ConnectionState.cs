@@ -29,7 +29,9 @@ namespace Quanotra.Swissdec.Services
 
     public static partial class ConnectionState
     {
-        public static readonly IConnectionState Checking = new CheckingState();
+        public static IConnectionState Checking() => CheckingInstance;
+
+        private static readonly IConnectionState CheckingInstance = new CheckingState();
 
         public static IConnectionState Online(DateTimeOffset time)
             => new OnlineState(new DualTime(time, time), TimeSpan.Zero);

@@ -1,7 +1,6 @@
 using Alririo;
 
 using Quanotra.Swissdec;
-using Quanotra.Swissdec.Services.Resources;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

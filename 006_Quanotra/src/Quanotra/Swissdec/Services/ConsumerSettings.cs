@@ -68,7 +68,7 @@ namespace Quanotra.Swissdec.Services
             return ConsumerInfo.NextRequestId ();
         }
 
-        private ConsumerSettings(ConsumerInfo consumerInfo)
+        internal ConsumerSettings(ConsumerInfo consumerInfo)
         {
             this.consumerInfo = consumerInfo;
         }

@@ -15,14 +15,14 @@ namespace Quanotra.Swissdec.Services
         /// same kind return the stored instance.
         /// </summary>
         public IConsumerSettings Get(ConsumerKind clientKind = ConsumerKind.Default)
-            => repo.GetOrAdd(clientKind, kind => new ConsumerSettings(kind));
+            => repo.GetOrAdd(clientKind, kind => new ConsumerSettings(ConsumerInfo.Get(kind)));
 
         /// <summary>
         /// Releases by the settings' Kind, so any instance with that kind releases the stored
         /// entry.
         /// </summary>
         public void Release(IConsumerSettings settings)
-            => repo.Release(settings.Kind);
+            => repo.Release(settings.ConsumerKind);
 
         public void Dispose()
         {

@@ -8,6 +8,11 @@ namespace Quanotra.Swissdec.Services
 	{
 		Manual,
 		Auto,
+
+		/// <summary>
+		/// No completion release: sessions wait as with Manual and open no browser.
+		/// </summary>
+		None,
 	}
 
 	/// <summary>

@@ -1,6 +1,5 @@
 using Alririo.Xml.Security;
 using Quanotra.Swissdec.Services;
-using Kle.Data.V1;
 
 namespace Quanotra.Swissdec.Services
 {

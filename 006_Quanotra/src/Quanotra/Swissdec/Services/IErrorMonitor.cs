@@ -8,7 +8,7 @@ namespace Quanotra.Swissdec.Services
 	/// Errors are pushed through the subject; ThrowOnError raises those collected, and Clear
 	/// returns and empties them.
 	/// </summary>
-	public interface IErrorMonitor : ISubject<Exception>
+	public interface IErrorMonitor : ISubject<Exception>, IDisposable
 	{
 		void				ThrowOnError();
 

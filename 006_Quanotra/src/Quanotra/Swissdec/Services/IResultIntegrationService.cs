@@ -11,6 +11,11 @@ namespace Quanotra.Swissdec.Services
 	{
 		Auto,
 		Manual,
+
+		/// <summary>
+		/// Nobody integrates the results: a case is completed at once, as with Auto.
+		/// </summary>
+		None,
 	}
 
 	/// <summary>

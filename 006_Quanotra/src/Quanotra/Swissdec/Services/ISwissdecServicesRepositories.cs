@@ -1,5 +1,3 @@
-using Elm.Services;
-using Kle.Services;
 using Sua.Services;
 
 namespace Quanotra.Swissdec.Services

@@ -7,7 +7,7 @@ using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using static Alririo.Net.ConnectionState;
+using static Quanotra.Swissdec.Services.ConnectionState;
 
 namespace Quanotra.Swissdec.Services
 {
@@ -34,7 +34,7 @@ namespace Quanotra.Swissdec.Services
             
             // States are pushed through the synchronized observer; the observable side delivers
             // them on the task pool.
-            connectionStateObserver = Subject.Create (observer, observable);
+            connectionStateObserver = Subject.Create<IConnectionState> (observer, observable);
         }
 
 
@@ -123,7 +123,7 @@ namespace Quanotra.Swissdec.Services
                 return;
             }
 
-            var localCompletionTime   = DualTimeService.Remote.Now;
+            var localCompletionTime   = DualTimeService.Local.Now;
             var timestamp             = soapResponse.SoapRequest.Timestamp;
             // Latency is local completion minus request timestamp; deviation is remote minus
             // local, so a remote clock three minutes ahead gives +3 min and a mismatch.

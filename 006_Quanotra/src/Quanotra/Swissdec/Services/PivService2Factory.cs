@@ -1,8 +1,6 @@
 using Alririo.Diagnostics;
-using Elm.Data;
-using Elm.Services;
+using Quanotra.Swissdec.Data;
 using Kle.Data;
-using Kle.Services;
 using Sua.Data;
 using Sua.Services;
 using System;
@@ -35,9 +33,9 @@ namespace Quanotra.Swissdec.Services
             // Any service kind besides these three throws NotImplementedException.
             switch (id.Configuration.ToService ())
             {
-                case ServiceKind.Elm: return CreateElmService (id, consumerInfo);
-                case ServiceKind.Kle: return CreateKleService (id, consumerInfo);
-                case ServiceKind.Sua: return CreateSuaService (id, consumerInfo);
+                case ServiceKind.ElmPiv: return CreateElmService (id, consumerInfo);
+                case ServiceKind.KlePiv: return CreateKleService (id, consumerInfo);
+                case ServiceKind.SuaPiv: return CreateSuaService (id, consumerInfo);
             }
             
             throw new NotImplementedException ();

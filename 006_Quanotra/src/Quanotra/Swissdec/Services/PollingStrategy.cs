@@ -73,9 +73,9 @@ namespace Quanotra.Swissdec.Services
 				// counts as an overflow. The count only ever goes up.
 				var countOverflow    = settings.CheckCountOverflow (Interlocked.Increment (ref this.count), this.StateKind);
 
-				// Terminated is checked after both limit checks on purpose, so a throwing limit
-				// still becomes an Error state.
-				if (context.StateKind == RequestStateKind.Terminated)
+				// A terminated state is checked after both limit checks on purpose, so a throwing
+				// limit still becomes an Error state.
+				if (!context.StateKind.IsPollable ())
 				{
 					return PollingState.Stopped (this, context, settings);
 				}

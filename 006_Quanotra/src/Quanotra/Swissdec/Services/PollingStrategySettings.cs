@@ -143,7 +143,7 @@ namespace Quanotra.Swissdec.Services
 		{
 			var result = PollingStrategyOptions.ThrowOnDurationOverflow;
 
-			if (context.PollingStrategyKind == PollingStrategyKind.Slow)
+			if (context.PollingStrategyKind == PollingStrategyKind.ErrorOnTimeout)
 			{
 				result |= PollingStrategyOptions.ThrowOnCountOverflow;
 			}
@@ -163,13 +163,16 @@ namespace Quanotra.Swissdec.Services
 
 			switch (context.StateKind)
 			{
-				case RequestStateKind.Ready:      return TimeSpan.FromSeconds (1);
+				case RequestStateKind.ValidityPlausibilityChecking:
+				case RequestStateKind.Pending:    return TimeSpan.FromSeconds (1);
 				// Grows with staff count but is never below 10 s. For example, 500 staff gives
 				// max(10, 30) = 30 s.
 				case RequestStateKind.Processing: return TimeSpan.FromSeconds (System.Math.Max (10, context.StaffCount * 60 / 1000.0));
-				case RequestStateKind.Terminated: return TimeSpan.FromSeconds (1);
-				case RequestStateKind.Available:  return TimeSpan.FromSeconds (1);
-				case RequestStateKind.Confirmed:  return TimeSpan.FromSeconds (1);
+				case RequestStateKind.JobFinished:
+				case RequestStateKind.Error:
+				case RequestStateKind.Success:    return TimeSpan.FromSeconds (1);
+				case RequestStateKind.CompletionReleaseIsMissing:  return TimeSpan.FromSeconds (1);
+				case RequestStateKind.NotSupported:  return TimeSpan.FromSeconds (1);
 				default: return TimeSpan.Zero;
 			}
 		}
@@ -183,12 +186,15 @@ namespace Quanotra.Swissdec.Services
 
 			switch (context.StateKind)
 			{
-				case RequestStateKind.Ready:      return TimeSpan.FromDays (7);
+				case RequestStateKind.ValidityPlausibilityChecking:
+				case RequestStateKind.Pending:    return TimeSpan.FromDays (7);
 				case RequestStateKind.Processing: return TimeSpan.FromDays (7);
 
-				case RequestStateKind.Terminated: return null;
-				case RequestStateKind.Available:  return null;
-				case RequestStateKind.Confirmed:  return null;
+				case RequestStateKind.JobFinished:
+				case RequestStateKind.Error:
+				case RequestStateKind.Success:    return null;
+				case RequestStateKind.CompletionReleaseIsMissing:  return null;
+				case RequestStateKind.NotSupported:  return null;
 
 				default: throw new InvalidOperationException ();
 			}
@@ -203,7 +209,7 @@ namespace Quanotra.Swissdec.Services
 		{
 			if (context.PollingRateKind == PollingRateKind.Fast)
 			{
-				if (context.StateKind == RequestStateKind.Terminated)
+				if (!context.StateKind.IsPollable ())
 				{
 					return null;
 				}
@@ -212,14 +218,17 @@ namespace Quanotra.Swissdec.Services
 
 			switch (context.StateKind)
 			{
-				case RequestStateKind.Ready:      return 3;
+				case RequestStateKind.ValidityPlausibilityChecking:
+				case RequestStateKind.Pending:    return 3;
 				case RequestStateKind.Processing: return 3;
 
 				// A limit of 0 means any polling count overflows at once.
-				case RequestStateKind.Terminated: return 0;
+				case RequestStateKind.JobFinished:
+				case RequestStateKind.Error:
+				case RequestStateKind.Success:    return 0;
 
-				case RequestStateKind.Available:  return null;
-				case RequestStateKind.Confirmed:  return null;
+				case RequestStateKind.CompletionReleaseIsMissing:  return null;
+				case RequestStateKind.NotSupported:  return null;
 
 				default: throw new InvalidOperationException ();
 			}
@@ -239,13 +248,14 @@ namespace Quanotra.Swissdec.Services
 
 			switch (context.StateKind)
 			{
-				case RequestStateKind.Ready:      return 1;
+				case RequestStateKind.ValidityPlausibilityChecking:
+				case RequestStateKind.Pending:    return 1;
 				case RequestStateKind.Processing: return 1;
 
-				// Doubles on each poll: counts 1, 2, 3 give 1, 2, 4 cycles. Confirmed starts three
+				// Doubles on each poll: counts 1, 2, 3 give 1, 2, 4 cycles. NotSupported starts three
 				// steps further on, at 8.
-				case RequestStateKind.Available:  return PollingStrategySettings.Square (count);
-				case RequestStateKind.Confirmed:  return PollingStrategySettings.Square (count + 3);
+				case RequestStateKind.CompletionReleaseIsMissing:  return PollingStrategySettings.Square (count);
+				case RequestStateKind.NotSupported:  return PollingStrategySettings.Square (count + 3);
 
 				default: throw new InvalidOperationException ();
 			}

@@ -2,6 +2,7 @@ using Alririo.Reactive;
 using Alririo.Reactive.Linq;
 using System;
 using System.Collections.Immutable;
+using System.Linq;
 using System.Threading;
 using System.Reactive.Subjects;
 using System.Reactive.Disposables;
@@ -20,7 +21,8 @@ namespace Quanotra.Swissdec.Services
 				case ResultIntegrationServiceKind.Manual:
 					return new Manual ();
 				case ResultIntegrationServiceKind.Auto:
-					return new Auto ();
+				case ResultIntegrationServiceKind.None:
+					return new Auto (kind);
 			}
 
 			throw new NotImplementedException ();
@@ -32,12 +34,18 @@ namespace Quanotra.Swissdec.Services
 		/// </summary>
 		public class Auto : IResultIntegrationService, IDisposable
 		{
+			/// <summary>
+			/// The kind is the one asked for (Auto or None), so a repository releases it by the
+			/// key it was got with.
+			/// </summary>
+			public Auto(ResultIntegrationServiceKind kind = ResultIntegrationServiceKind.Auto)
+			{
+				this.Kind = kind;
+			}
+
 			public ResultIntegrationServiceKind				Kind
 			{
-				get
-				{
-					return ResultIntegrationServiceKind.Auto;
-				}
+				get;
 			}
 
 			public IObservable<ICaseManifest>				BeginIntegrate(IStoreService storeService, CaseReceiverId caseReceiverId)

@@ -145,7 +145,7 @@ namespace Quanotra.Swissdec.Services
 		{
 			return FileStore
 				.Create (storeId, defaultCaseSettings, ct)
-				.ChangeSchemes (drawerScheme: null, caseScheme: null, caseManifestScheme: null, documentScheme: null);
+				.ChangeSchemes (drawerScheme: null, caseScheme: null, manifestScheme: null, documentScheme: null);
 		}
 		
 		private static IStore IncrementVersionSafe(IStore currentStore, IStore newStore)

@@ -19,7 +19,7 @@ namespace Quanotra.Swissdec.Services
     /// transmit declarations.
     /// </summary>
     public class StoreServices
-        : IStoreServices
+        : IStoreServices, IEnumerable<object>
     {
         public StoreServices
         (

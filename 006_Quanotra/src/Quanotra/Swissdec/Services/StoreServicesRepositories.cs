@@ -11,7 +11,7 @@ using System.Reactive.Disposables;
 
 namespace Quanotra.Swissdec.Services
 {
-	public class StoreServicesRepositories : IStoreServicesRepositories
+	public class StoreServicesRepositories : IStoreServicesRepositories, IEnumerable<object>
 	{
 		/// <summary>
 		/// Each missing dependency gets its own default instance. The store service repository is

@@ -17,7 +17,7 @@ namespace Quanotra.Swissdec.Services
 		/// Uses the version from the default case settings, so only the configuration varies
 		/// between the ids it builds.
 		/// </summary>
-		public static IPivService2 GetPivService(this ISwissdecServices self, Configuration configuration = Configuration.Production)
+		public static IPivService2 GetPivService(this ISwissdecServices self, Configuration configuration = Configuration.Release)
 		{
 			return self.GetPivService(new ConfigurationId(configuration, self.DefaultCaseSettings.Version));
 		}
@@ -46,6 +46,22 @@ namespace Quanotra.Swissdec.Services
 				this.disposable.Add(Disposable.Create(() => repositories.ConsumerServiceRepository.Release(this.ConsumerService)));
 				this.disposable.Add(Disposable.Create(() => repositories.GrpcChannelRepository.Release(consumerChannel)));
 			}
+		}
+
+		/// <summary>
+		/// Services of their own, without repositories: the PIV services are created here and
+		/// disposed with this object; the consumer service stays the caller's.
+		/// </summary>
+		protected SwissdecServices(IScheduler scheduler, CaseSettings defaultCaseSettings, IConsumerService consumerService)
+		{
+			this.Scheduler = scheduler ?? TaskPoolScheduler.Default;
+			this.DefaultCaseSettings = defaultCaseSettings;
+			this.ConsumerService = consumerService;
+			this.pivServiceFactory = id => PivService2Factory.CreateService(id);
+			this.disposable = new CompositeDisposable(
+				Disposable.Create(() => this.pivServices.Values.ForEach(pivService => pivService.Dispose())),
+				Disposable.Create(() => this.pivServices.Clear())
+			);
 		}
 
         public IScheduler Scheduler { get; }

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Alririo.Grpc;
 using Alririo.Grpc.Client;
-using Elm.Services;
-using Kle.Services;
 using Sua.Services;
 
 namespace Quanotra.Swissdec.Services
@@ -16,7 +14,7 @@ namespace Quanotra.Swissdec.Services
 	/// </summary>
 	public class SwissdecServicesRepositories : StoreServicesRepositories, ISwissdecServicesRepositories
 	{
-		public SwissdecServicesRepositories(IGrpcClientChannelRepository grpcChannelRepository = null, IConsumerServiceRepository consumerServiceRepository = null, ICompletionServiceRepository completionServiceRepository = null, IResultIntegrationServiceRepository resultIntegrationServiceRepository = null, IErrorMonitorRepository errorMonitorRepository = null, IStoreServiceRepository storeServiceRepository = null, IEivServiceRepository eivServiceRepository = null, IPivService2Repository pivService2Repository = null, IPaulServiceRepository paulServiceRepository = null, ISuaServiceRepository suaServiceRepository = null) : base(errorMonitorRepository, storeServiceRepository)
+		public SwissdecServicesRepositories(IGrpcClientChannelRepository grpcChannelRepository = null, IConsumerServiceRepository consumerServiceRepository = null, ICompletionServiceRepository completionServiceRepository = null, IResultIntegrationServiceRepository resultIntegrationServiceRepository = null, IErrorMonitorRepository errorMonitorRepository = null, IStoreServiceRepository storeServiceRepository = null, IEivServiceRepository eivServiceRepository = null, IPivService2Repository pivService2Repository = null, IPaulServiceRepository paulServiceRepository = null, ISuaServiceRepository suaServiceRepository = null) : base(errorMonitorRepository, storeServiceRepository: storeServiceRepository)
 		{
 						this.GrpcChannelRepository = grpcChannelRepository ?? new GrpcChannelRepository();
 			this.ConsumerServiceRepository = consumerServiceRepository ?? new ConsumerServiceRepository();

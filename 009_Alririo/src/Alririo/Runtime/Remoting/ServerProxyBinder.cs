@@ -97,6 +97,6 @@ namespace Alririo.Runtime.Remoting
             }
         }
 
-        private EventWaitHandle CreateServerReadyEvent() {return new EventWaitHandle(false, EventResetMode.ManualReset, ModuleFullName + ".Ready");}
+        private Platform.ReadyEvent CreateServerReadyEvent() {return new Platform.ReadyEvent(ModuleFullName + ".Ready");}
     }
 }

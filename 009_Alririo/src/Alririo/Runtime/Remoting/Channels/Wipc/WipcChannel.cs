@@ -44,7 +44,7 @@ namespace Alririo.Runtime.Remoting.Channels.Wipc
                                       return new CompositeDisposable
                                              (
                                                  response.Take(1).Subscribe(observer),
-                                                 success.Subscribe(observer.OnError, Actions.Nop)
+                                                 success.Subscribe(Actions.Nop, observer.OnError)
                                              );
                                   }
                               );

@@ -1,0 +1,6 @@
+namespace Quanotra.Swissdec.Data
+{
+  public interface IInstitutionIdentification : IReceiverIdentification
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Quanotra.Swissdec.Data
+{
+  /// <summary>
+  /// Salary totals addressed to one institution.
+  /// </summary>
+  public interface IInstitutionTotals : IReceiverReferenceEntity
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Quanotra.Swissdec.Data
+{
+  /// <summary>
+  /// Info of the statistic office.
+  /// </summary>
+  public interface IStatisticInfo : IOfficeInfo
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Quanotra.Swissdec.Data
+{
+  /// <summary>
+  /// Marker of every status.
+  /// </summary>
+  public interface IStatus
+  {
+  }
+}

@@ -1,0 +1,20 @@
+namespace Alririo
+{
+  /// <summary>
+  /// Actions doing nothing, to fill in handlers that are required but not wanted.
+  /// </summary>
+  public static class Actions
+  {
+    public static void Nop()
+    {
+    }
+
+    public static void Nop<T>(T value)
+    {
+    }
+
+    public static void Nop<T1, T2>(T1 value1, T2 value2)
+    {
+    }
+  }
+}

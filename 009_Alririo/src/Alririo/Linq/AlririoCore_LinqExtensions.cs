@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Alririo.Diagnostics;
+
+namespace Alririo.Linq
+{
+  public static class AlririoCore_LinqExtensions
+  {
+    /// <summary>
+    /// An array of the elements, allocated at its exact size; the shared empty array when there
+    /// is none.
+    /// </summary>
+    public static T[] ToArraySlim<T>(this IEnumerable<T> self)
+    {
+      if (self is ICollection<T> collection)
+      {
+        if (collection.Count == 0)
+        {
+          return Array.Empty<T>();
+        }
+        var array = new T[collection.Count];
+        collection.CopyTo(array, 0);
+        return array;
+      }
+      var result = self.ToArray();
+      return result.Length == 0 ? Array.Empty<T>() : result;
+    }
+
+    /// <summary>
+    /// A list of the elements, allocated at its exact size when the count is known.
+    /// </summary>
+    public static List<T> ToListSlim<T>(this IEnumerable<T> self)
+    {
+      if (self is ICollection<T> collection)
+      {
+        var list = new List<T>(collection.Count);
+        list.AddRange(collection);
+        return list;
+      }
+      return self.ToList();
+    }
+
+    public static IEnumerable<T> NonNull<T>(this IEnumerable<T> self) where T : class
+    {
+      return self.Where(item => item != null);
+    }
+
+    public static IEnumerable<T> NonNull<T>(this IEnumerable<T?> self) where T : struct
+    {
+      return self.Where(item => item.HasValue).Select(item => item.Value);
+    }
+
+    /// <summary>
+    /// The elements of the inner sequences, one sequence after the other.
+    /// </summary>
+    public static IEnumerable<T> Flatten<T>(this IEnumerable<IEnumerable<T>> self)
+    {
+      return self.SelectMany(items => items);
+    }
+
+    /// <summary>
+    /// The elements, checking the token before each one.
+    /// </summary>
+    public static IEnumerable<T> ThrowIfCanceled<T>(this IEnumerable<T> self, CancellationToken cancellationToken)
+    {
+      cancellationToken.ThrowIfCancellationRequested();
+      foreach (var item in self)
+      {
+        cancellationToken.ThrowIfCancellationRequested();
+        yield return item;
+      }
+    }
+
+    /// <summary>
+    /// True when both sequences hold the same elements as often, in any order.
+    /// </summary>
+    public static bool SequenceEquivalent<T>(this IEnumerable<T> self, IEnumerable<T> other, IEqualityComparer<T> comparer = null)
+    {
+      if (ReferenceEquals(self, other))
+      {
+        return true;
+      }
+      if (self == null || other == null)
+      {
+        return false;
+      }
+      var counts = new Dictionary<Box<T>, int>(new BoxComparer<T>(comparer ?? EqualityComparer<T>.Default));
+      foreach (var item in self)
+      {
+        var key = new Box<T>(item);
+        counts.TryGetValue(key, out var count);
+        counts[key] = count + 1;
+      }
+      foreach (var item in other)
+      {
+        var key = new Box<T>(item);
+        if (!counts.TryGetValue(key, out var count) || count == 0)
+        {
+          return false;
+        }
+        counts[key] = count - 1;
+      }
+      return counts.Values.All(count => count == 0);
+    }
+
+    public static IEnumerable<KeyValuePair<TKey, T>> ToKeyValuePair<T, TKey>(this IEnumerable<T> self, Func<T, TKey> keySelector)
+    {
+      return self.Select(item => new KeyValuePair<TKey, T>(keySelector(item), item));
+    }
+
+    public static IEnumerable<KeyValuePair<TKey, TValue>> ToKeyValuePair<T, TKey, TValue>(this IEnumerable<T> self, Func<T, TKey> keySelector, Func<T, TValue> valueSelector)
+    {
+      return self.Select(item => new KeyValuePair<TKey, TValue>(keySelector(item), valueSelector(item)));
+    }
+
+    /// <summary>
+    /// The position of the first element equal to <paramref name="value"/>, -1 when there is none.
+    /// </summary>
+    public static int IndexOf<T>(this IEnumerable<T> self, T value, IEqualityComparer<T> comparer = null)
+    {
+      comparer = comparer ?? EqualityComparer<T>.Default;
+      var index = 0;
+      foreach (var item in self)
+      {
+        if (comparer.Equals(item, value))
+        {
+          return index;
+        }
+        index++;
+      }
+      return -1;
+    }
+
+    public static LinkedList<T> ToLinkedList<T>(this IEnumerable<T> self)
+    {
+      return new LinkedList<T>(self);
+    }
+
+    /// <summary>
+    /// The elements followed by the given ones.
+    /// </summary>
+    public static IEnumerable<T> EndWith<T>(this IEnumerable<T> self, params T[] values)
+    {
+      return self.Concat(values);
+    }
+
+    /// <summary>
+    /// The elements without the run of elements at the end that satisfy the predicate.
+    /// </summary>
+    public static IEnumerable<T> SkipLastWhile<T>(this IEnumerable<T> self, Func<T, bool> predicate)
+    {
+      var pending = new List<T>();
+      foreach (var item in self)
+      {
+        if (predicate(item))
+        {
+          pending.Add(item);
+          continue;
+        }
+        foreach (var held in pending)
+        {
+          yield return held;
+        }
+        pending.Clear();
+        yield return item;
+      }
+    }
+
+    /// <summary>
+    /// The elements whose key is not the key of an element of <paramref name="other"/>.
+    /// </summary>
+    public static IEnumerable<T> Except<T, TKey>(this IEnumerable<T> self, IEnumerable<T> other, Func<T, TKey> keySelector)
+    {
+      var keys = new HashSet<TKey>(other.Select(keySelector));
+      return self.Where(item => !keys.Contains(keySelector(item)));
+    }
+
+    /// <summary>
+    /// Traces each element (as <paramref name="selector"/> formats it) under
+    /// <paramref name="name"/> when it is enumerated.
+    /// </summary>
+    public static IEnumerable<T> Trace<T>(this IEnumerable<T> self, string name, Func<T, string> selector = null)
+    {
+      selector = selector ?? (item => item == null ? "null" : item.ToString());
+      foreach (var item in self)
+      {
+        string text;
+        try
+        {
+          text = selector(item);
+        }
+        catch (Exception e)
+        {
+          text = $"<{e.GetType().Name}: {e.Message}>";
+        }
+        TraceMT.WriteLine($"#### {name}: {text}");
+        yield return item;
+      }
+    }
+
+    /// <summary>
+    /// Lets null be counted as a dictionary key.
+    /// </summary>
+    private struct Box<T>
+    {
+      public Box(T value)
+      {
+        Value = value;
+      }
+
+      public readonly T Value;
+    }
+
+    private sealed class BoxComparer<T> : IEqualityComparer<Box<T>>
+    {
+      public BoxComparer(IEqualityComparer<T> comparer)
+      {
+        this.comparer = comparer;
+      }
+
+      public bool Equals(Box<T> x, Box<T> y) => comparer.Equals(x.Value, y.Value);
+
+      public int GetHashCode(Box<T> obj) => obj.Value == null ? 0 : comparer.GetHashCode(obj.Value);
+
+      private readonly IEqualityComparer<T> comparer;
+    }
+  }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+
+namespace Alririo.Runtime.Remoting.Services.Wipc
+{
+    /// <summary>
+    /// One service per window handle, shared until its last release.
+    /// </summary>
+    public interface IWipcServiceRepository : IEnumerable<IWipcService>, IDisposable
+    {
+        IWipcService Get(IntPtr targetWindowHandle);
+
+        void Release(IWipcService service);
+    }
+}

@@ -1,0 +1,4 @@
+// Imported by project files; nothing of it is called yet.
+namespace Alririo.Xml.Validation
+{
+}
