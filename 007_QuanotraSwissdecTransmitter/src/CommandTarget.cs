@@ -9,7 +9,7 @@ namespace Quanotra.Swissdec.Transmitter
 	/// <summary>
 	/// A target executes only commands whose TargetEntityId equals its own entity id.
 	/// </summary>
-	public abstract class CommandTarget : Entity, ICommandTarget
+	public abstract class CommandTarget : Entity, ICommandTarget, IDisposable
 	{
 		public CommandTarget(ICommandBus commandBus, IScheduler commandScheduler)
 		{

@@ -1,9 +1,9 @@
 using Alririo;
 using Alririo.Reactive;
 using Alririo.Reactive.Linq;
+using Alririo.Diagnostics;
 
-using Elm.Barcode2D;
-using Elm.Data;
+using Quanotra.Swissdec.Data;
 
 using Quanotra.Swissdec.Storage;
 

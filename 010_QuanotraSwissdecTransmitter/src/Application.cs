@@ -25,7 +25,7 @@ namespace Quanotra.Swissdec.Transmitter
             }
             catch (CommandLineException e)
             {
-                Con.WriteLine(ConsoleColor.Red, $"{e.Options.CommandVerb} -- ERROR: {e.Message}");
+                Con.WriteLine(ConsoleColor.Red, $"sd -- ERROR: {e.Message}");
                 Environment.ExitCode = -1;
             }
 

@@ -24,7 +24,7 @@ namespace Quanotra.Swissdec.Transmitter
         /// <summary>
         /// Below 1, every status is written.
         /// </summary>
-        public int StatusCount { get; private set; }
+        public int StatusCount { get; protected set; }
 
         public bool FullStatus { get; private set; }
 

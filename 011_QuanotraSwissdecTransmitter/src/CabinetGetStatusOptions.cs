@@ -19,6 +19,10 @@ namespace Quanotra.Swissdec.Transmitter
             : base(context, cwd, args)
         {
             AddCabinetReferenceIdOption(null);
+
+            // One status file unless told otherwise: the statuses of cases that are not done would
+            // never end.
+            StatusCount = 1;
             AddStatusCountOption();
             AddFullStatusOption();
 

@@ -104,8 +104,7 @@ namespace Quanotra.Swissdec.Transmitter.Proxy
 
         void SetExitMessage(ExitMessage exitMessage)
         {
-            // Only the first non-null message is kept; later outcomes cannot overwrite it,
-            // although they can still change the exit code.
+            // Only the first non-null message is kept; later outcomes cannot overwrite it.
             if (exitMessage != null)
                 Interlocked.CompareExchange(ref this.exitMessage, exitMessage, null);
         }
@@ -206,7 +205,9 @@ namespace Quanotra.Swissdec.Transmitter.Proxy
         {
             try
             {
-                Environment.ExitCode = 0;
+                // The release that follows an error keeps the error's exit code.
+                if (this.exitMessage == null)
+                    Environment.ExitCode = 0;
                 SetExitMessage(self.ToExitMessage());
             }
             finally

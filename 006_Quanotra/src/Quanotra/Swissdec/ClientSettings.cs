@@ -18,6 +18,11 @@ namespace Quanotra.Swissdec
         CresusSalaires = ClientKind.Cresus,
 
         Cresus = 1,
+
+        /// <summary>
+        /// The transmitter's own client (no WIPC window): the settings of Crésus Salaires.
+        /// </summary>
+        Internal = ClientKind.Cresus,
     }
 
     /// <summary>

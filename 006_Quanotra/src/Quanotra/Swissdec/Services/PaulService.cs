@@ -232,6 +232,19 @@ namespace Quanotra.Swissdec.Services
                     .Subscribe ();
             return disposable;
         }
+        /// <summary>
+        /// Sends the engine's requests, one at a time, to the PIV service of the configuration
+        /// (taken when a request comes) and hands each answer back to the engine.
+        /// </summary>
+        private IObservable<XmlResponse> HandleRequests(ConfigurationId configurationId, IScheduler scheduler)
+        {
+            return this.api.GetRequests (scheduler)
+                .Select (request => this.Id.Services.GetPivService (configurationId).SoapService
+                    .Send (request.Request)
+                    .Select (soapResponse => new XmlResponse (request, soapResponse.EnsureSuccess ().Response)))
+                .Concat ()
+                .Do (response => this.api.SetResponse (response));
+        }
      
         #endregion
 
