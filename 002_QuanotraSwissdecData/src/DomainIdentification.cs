@@ -65,7 +65,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				var element = Element(SdcTag.AhvAvs);
+				var element = Element(SdcTag.AhvAvsIdentification);
 				if (element == null)
 				{
 					return null;
@@ -74,7 +74,7 @@ namespace Quanotra.Swissdec.Data
 			}
 			private set
 			{
-				SetElement(SdcTag.AhvAvs, value);
+				SetElement(SdcTag.AhvAvsIdentification, value);
 			}
 		}
 
@@ -82,7 +82,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				var element = Element(SdcTag.UvgLaa);
+				var element = Element(SdcTag.UvgLaaIdentification);
 				if (element == null)
 				{
 					return null;
@@ -91,7 +91,7 @@ namespace Quanotra.Swissdec.Data
 			}
 			private set
 			{
-				SetElement(SdcTag.UvgLaa, value);
+				SetElement(SdcTag.UvgLaaIdentification, value);
 			}
 		}
 
@@ -99,7 +99,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				var element = Element(SdcTag.UvgzLaac);
+				var element = Element(SdcTag.UvgzLaacIdentification);
 				if (element == null)
 				{
 					return null;
@@ -108,7 +108,7 @@ namespace Quanotra.Swissdec.Data
 			}
 			private set
 			{
-				SetElement(SdcTag.UvgzLaac, value);
+				SetElement(SdcTag.UvgzLaacIdentification, value);
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				var element = Element(SdcTag.KtgAmc);
+				var element = Element(SdcTag.KtgAmcIdentification);
 				if (element == null)
 				{
 					return null;
@@ -125,7 +125,7 @@ namespace Quanotra.Swissdec.Data
 			}
 			private set
 			{
-				SetElement(SdcTag.KtgAmc, value);
+				SetElement(SdcTag.KtgAmcIdentification, value);
 			}
 		}
 
@@ -133,7 +133,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				var element = Element(SdcTag.BvgLpp);
+				var element = Element(SdcTag.BvgLppIdentification);
 				if (element == null)
 				{
 					return null;
@@ -148,7 +148,7 @@ namespace Quanotra.Swissdec.Data
 				// to SetElement.
 				if (value != null)
 				{
-					SetElement(SdcTag.BvgLpp, value.Root);
+					SetElement(SdcTag.BvgLppIdentification, value.Root);
 				}
 			}
 		}
@@ -157,7 +157,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				var element = Element(SdcTag.FakCaf);
+				var element = Element(SdcTag.FakCafIdentification);
 				if (element == null)
 				{
 					return null;
@@ -166,7 +166,7 @@ namespace Quanotra.Swissdec.Data
 			}
 			private set
 			{
-				SetElement(SdcTag.FakCaf, value);
+				SetElement(SdcTag.FakCafIdentification, value);
 			}
 		}
 
@@ -174,7 +174,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				var element = Element(SdcTag.TaxAtSource);
+				var element = Element(SdcTag.TaxAtSourceIdentification);
 				if (element == null)
 				{
 					return null;
@@ -183,7 +183,7 @@ namespace Quanotra.Swissdec.Data
 			}
 			private set
 			{
-				SetElement(SdcTag.TaxAtSource, value);
+				SetElement(SdcTag.TaxAtSourceIdentification, value);
 			}
 		}
 
@@ -191,7 +191,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				var element = Element(SdcTag.Tax);
+				var element = Element(SdcTag.TaxIdentification);
 				if (element == null)
 				{
 					return null;
@@ -200,7 +200,7 @@ namespace Quanotra.Swissdec.Data
 			}
 			private set
 			{
-				SetElement(SdcTag.Tax, value);
+				SetElement(SdcTag.TaxIdentification, value);
 			}
 		}
 
@@ -208,7 +208,7 @@ namespace Quanotra.Swissdec.Data
 		{
 			get
 			{
-				var element = Element(SdcTag.Statistic);
+				var element = Element(SdcTag.StatisticIdentification);
 				if (element == null)
 				{
 					return null;
@@ -217,7 +217,7 @@ namespace Quanotra.Swissdec.Data
 			}
 			private set
 			{
-				SetElement(SdcTag.Statistic, value);
+				SetElement(SdcTag.StatisticIdentification, value);
 			}
 		}
 
@@ -280,20 +280,20 @@ namespace Quanotra.Swissdec.Data
 			{
 				if (Version >= ElmVersion.V4)
 				{
-					yield return SdcTag.AhvAvs;
-					yield return SdcTag.UvgLaa;
-					yield return SdcTag.UvgzLaac;
-					yield return SdcTag.KtgAmc;
+					yield return SdcTag.AhvAvsIdentification;
+					yield return SdcTag.UvgLaaIdentification;
+					yield return SdcTag.UvgzLaacIdentification;
+					yield return SdcTag.KtgAmcIdentification;
 				}
 				
-				yield return SdcTag.BvgLpp;
+				yield return SdcTag.BvgLppIdentification;
 
 				if (Version >= ElmVersion.V4)
 				{
-					yield return SdcTag.FakCaf;
-					yield return SdcTag.Tax;
-					yield return SdcTag.Statistic;
-					yield return SdcTag.TaxAtSource;
+					yield return SdcTag.FakCafIdentification;
+					yield return SdcTag.TaxIdentification;
+					yield return SdcTag.StatisticIdentification;
+					yield return SdcTag.TaxAtSourceIdentification;
 				}
 			}
 		}

@@ -10,7 +10,7 @@ namespace Quanotra.Swissdec.Data
 	public class FakCafIdentification : InstitutionIdentification, IInsuranceIdentification, IInstitutionIdentification
 	{
 		public FakCafIdentification(Credentials credentials, IInstitutionInstance institutionInstance)
-			: base(institutionInstance.Version, SdcTag.FakCaf, credentials)
+			: base(institutionInstance.Version, SdcTag.FakCafIdentification, credentials)
 		{
 			// The instance must be a FakCafInfo, or the cast throws InvalidCastException.
 			SetElement(SdTag.Institution, new FakCafConsumer(SdTag.Institution, (FakCafInfo) institutionInstance));

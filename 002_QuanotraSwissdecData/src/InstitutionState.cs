@@ -13,7 +13,7 @@ namespace Quanotra.Swissdec.Data
     {
 
     }
-    private string InstitutionIdRef => (string)Attribute(SdAttribute.InstitutionId);
+    private string InstitutionIdRef => (string)Attribute(SdAttribute.InstitutionIdRef);
 
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace Quanotra.Swissdec.Data
 	public class KtgAmcIdentification : InstitutionIdentification, IInsuranceIdentification, IInstitutionIdentification
 	{
 		public KtgAmcIdentification(Credentials credentials, IInstitutionInstance institutionInstance)
-			: base(institutionInstance.Version, SdcTag.KtgAmc, credentials)
+			: base(institutionInstance.Version, SdcTag.KtgAmcIdentification, credentials)
 		{
 			// The instance must be a CommonInsuranceInfo, or the cast throws InvalidCastException.
 			SetElement(SdTag.Institution, new KtgAmcConsumer(SdTag.Institution, (CommonInsuranceInfo) institutionInstance));

@@ -10,7 +10,7 @@ namespace Quanotra.Swissdec.Data
 	{
 
 		public StatisticIdentification(Credentials credentials)
-			: base(credentials.Version, SdcTag.Statistic, credentials)
+			: base(credentials.Version, SdcTag.StatisticIdentification, credentials)
 		{
 		}
 

@@ -10,7 +10,7 @@ namespace Quanotra.Swissdec.Data
 	public class TaxAtSourceIdentification : InstitutionIdentification, IInstitutionIdentification
 	{
 		public TaxAtSourceIdentification(Credentials credentials, IInstitutionInstance institutionInstance)
-			: base(institutionInstance.Version, SdcTag.TaxAtSource, credentials)
+			: base(institutionInstance.Version, SdcTag.TaxAtSourceIdentification, credentials)
 		{
 			// The instance must be a TaxAtSourceInfo, or the cast throws InvalidCastException.
 			SetElement(SdTag.Institution, new TaxAtSourceConsumer(SdTag.Institution, (TaxAtSourceInfo) institutionInstance));

@@ -13,7 +13,7 @@ namespace Quanotra.Swissdec.Data
 		/// A null canton is allowed and gives a consumer without a canton.
 		/// </summary>
 		public TaxIdentification(Credentials credentials, Canton? cantonId)
-			: base(credentials.Version, SdcTag.Tax, credentials)
+			: base(credentials.Version, SdcTag.TaxIdentification, credentials)
 		{
 			SetElement(SdTag.Institution, new TaxConsumer(Version, SdTag.Institution, cantonId));
 		}

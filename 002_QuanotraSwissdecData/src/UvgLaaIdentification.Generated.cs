@@ -10,7 +10,7 @@ namespace Quanotra.Swissdec.Data
 	public class UvgLaaIdentification : InstitutionIdentification, IInsuranceIdentification, IInstitutionIdentification
 	{
 		public UvgLaaIdentification(Credentials credentials, IInstitutionInstance institutionInstance)
-			: base(institutionInstance.Version, SdcTag.UvgLaa, credentials)
+			: base(institutionInstance.Version, SdcTag.UvgLaaIdentification, credentials)
 		{
 			// The instance must be a CommonInsuranceInfo, or the cast throws InvalidCastException.
 			SetElement(SdTag.Institution, new UvgLaaConsumer(SdTag.Institution, (CommonInsuranceInfo) institutionInstance));

@@ -10,7 +10,7 @@ namespace Quanotra.Swissdec.Data
 	public class UvgzLaacIdentification : InstitutionIdentification, IInsuranceIdentification, IInstitutionIdentification
 	{
 		public UvgzLaacIdentification(Credentials credentials, IInstitutionInstance institutionInstance)
-			: base(institutionInstance.Version, SdcTag.UvgzLaac, credentials)
+			: base(institutionInstance.Version, SdcTag.UvgzLaacIdentification, credentials)
 		{
 			// The instance must be a CommonInsuranceInfo, or the cast throws InvalidCastException.
 			SetElement(SdTag.Institution, new UvgzLaacConsumer(SdTag.Institution, (CommonInsuranceInfo) institutionInstance));

@@ -25,7 +25,7 @@ namespace Quanotra.Swissdec.Model
 			// concurrent subscribers until the last one leaves.
 			return new BundleMonitor
 				(
-					monitor => storeService.LoadCase (monitor, caseId).Flatten (),
+					monitor => storeService.LoadCase (monitor, caseId).Do (frame => monitor.OnNext (frame)).Flatten (),
 					storeService.TaskPoolCompletionMonitor
 				)
 				.Publish ()

@@ -77,7 +77,7 @@ namespace Quanotra.Swissdec.Model
 								@case.Dispose();
 								result = Services.StoreService.ModifyAsync
 								(
-									(dataStore, ct) => dataStore,
+									(dataStore, ct) => dataStore.DeleteCase(dataStore.GetCase(@case.Id)),
 									x => x.Store
 								);
 							}

@@ -46,8 +46,8 @@ namespace Quanotra.Swissdec.Transmitter
 
             }
 
-            // Get the store path.
-            var storePath = Path.GetFullPath(options.Arguments.First());
+            // Get the store path, relative to the client's working directory like the other commands.
+            var storePath = Alririo.IO.PathEx.GetFullPath(options.Arguments.First(), Options.CurrentWorkingDirectory);
 
             // Check if the store path does not exist.
             if (!Directory.Exists(storePath))

@@ -28,7 +28,7 @@ namespace Quanotra.Swissdec.Transmitter
 
         public bool FullStatus { get; private set; }
 
-        public bool Run { get; private set; }
+        public bool Run { get; protected set; }
 
         public bool Wait { get; private set; }
 

@@ -24,6 +24,9 @@ namespace Quanotra.Swissdec.Transmitter
 
             // Parse must follow every Add call so that status and wait options are recognised.
             Arguments = Parse(args);
+
+            // The run verb always runs the cases.
+            Run = true;
         }
 
         public override string CommandVerb => Verb;

@@ -30,6 +30,8 @@ namespace Stubs.Distributor
     /// </summary>
     private const string TestCertificatePassword = "<TEST_CERTIFICATE_PASSWORD>";
 
+    private static volatile bool stopping;
+
     private static int Main(string[] args)
     {
       var port = DefaultPort;
@@ -80,6 +82,7 @@ namespace Stubs.Distributor
           {
           }
           Log.Write("stdin closed, stopping");
+          stopping = true;
           listener.Close();
         }) { IsBackground = true }.Start();
       }
@@ -91,7 +94,7 @@ namespace Stubs.Distributor
         {
           context = listener.GetContext();
         }
-        catch (Exception) when (!listener.IsListening)
+        catch (Exception) when (stopping)
         {
           return 0;
         }

@@ -115,7 +115,11 @@ namespace Stubs.Distributor
         };
         parsed = new SoapParser(new SoapData(text)).Parse(options);
       }
-      catch (Exception e) when (e is EncryptionException || e is SignatureException || e is XmlException || e is InvalidOperationException)
+      catch (EncryptionException e)
+      {
+        return Answer.Fault(500, "soap:Client", $"The request cannot be read: {e.Message} (encrypted for {EncryptedFor(text)}; the stand-in's key is {serverCertificate.Subject})");
+      }
+      catch (Exception e) when (e is SignatureException || e is XmlException || e is InvalidOperationException)
       {
         return Answer.Fault(500, "soap:Client", "The request cannot be read: " + e.Message);
       }
@@ -135,6 +139,24 @@ namespace Stubs.Distributor
 
       Log.Write("{0} received {1} ({2})", address, payload.Name.LocalName, payload.Name.NamespaceName);
       return service.Handle(address, payload);
+    }
+
+    /// <summary>
+    /// The subject of the certificate the body's key was encrypted for, as the request names it.
+    /// </summary>
+    private static string EncryptedFor(string text)
+    {
+      try
+      {
+        XNamespace xenc = SoapBuilder.XencNamespace;
+        XNamespace ds = SoapBuilder.DsNamespace;
+        var data = XDocument.Parse(text).Descendants(xenc + "EncryptedKey").Descendants(ds + "X509Certificate").FirstOrDefault();
+        return data == null ? "an unnamed key" : new X509Certificate2(Convert.FromBase64String(data.Value.Trim())).Subject;
+      }
+      catch (Exception)
+      {
+        return "an unreadable key";
+      }
     }
 
     private static XDocument FaultEnvelope(Answer answer)

@@ -42,6 +42,7 @@ namespace Quanotra.Swissdec.Model.Status
 		/// <summary>
 		/// These values come from the response and are null until it exists.
 		/// </summary>
+		[JsonIgnore]
 		public UserAgent UserAgent
 		{
 			get

@@ -47,6 +47,7 @@ namespace Quanotra.Swissdec.Model.Status
 		[JsonProperty]
 		public DateTimeOffset	ResponseDate { get; private set; }
 
+		[JsonIgnore]
 		public UserAgent UserAgent
 		{
 			get

@@ -25,6 +25,7 @@ namespace Quanotra.Swissdec.Model.Status
 		[JsonProperty]
 		public GetStatusResponseMemo Response { get { return null; } }
 
+		[JsonIgnore]
 		public UserAgent UserAgent
 		{
 			get

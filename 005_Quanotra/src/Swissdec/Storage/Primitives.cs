@@ -55,7 +55,7 @@ namespace Quanotra.Swissdec.Storage
 		/// This compares a struct with null through the implicit string conversion. Equality
 		/// follows the naming service's comparer, not ordinal comparison.
 		/// </summary>
-		public bool Equals(StoreName other) => other != null && Comparer.Equals(name, other.name);
+		public bool Equals(StoreName other) => (string) other != null && Comparer.Equals(name, other.name);
 
 		public int CompareTo(object obj) => CompareTo((StoreName) obj);
 
