@@ -63,7 +63,7 @@ namespace Quanotra.Swissdec.Storage
 		{
 			// Like Equals, this relies on the implicit string conversion and == with a string
 			// value.
-			if (other == default(string))
+			if ((string) other == default(string))
 			{
 				return 1;
 			}
