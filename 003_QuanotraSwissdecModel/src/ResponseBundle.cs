@@ -229,9 +229,10 @@ namespace Quanotra.Swissdec.Model
 
       var observable = ReleaseCompletion(caseReceiverId, step, services, monitor, timeService);
 
-      // Whichever fires first wins: release finishing, or the polling delay running out, which
-      // then updates and checks the polling state instead.
-      if (this.pollingState?.Delay is TimeSpan delay)
+      // Whichever fires first wins: release finishing, or the polling delay of the polling
+      // strategy running out, which then updates and checks the polling state instead. A state
+      // without a strategy (Immediate, after a state that is not polled) has nothing to update.
+      if (this.pollingState?.Strategy != null && this.pollingState.Delay is TimeSpan delay)
       {
         return Observable.Amb(
           observable,

@@ -31,9 +31,10 @@ namespace Stubs.Distributor
 
     public const string InstitutionName = "Swissdec distributor (stand-in)";
 
-    public ElmService(JobStore store)
+    public ElmService(JobStore store, CompletionPortal completion)
     {
       this.store = store;
+      this.completion = completion;
     }
 
     public Answer Handle(ServiceAddress address, XElement request)
@@ -188,7 +189,7 @@ namespace Stubs.Distributor
         new XElement(ns.Sdc + "JobFinished", Bool(step >= Job.Finished))));
     }
 
-    private static XElement ReceiverState(ElmNamespaces ns, Job job, Receiver receiver, int step)
+    private XElement ReceiverState(ElmNamespaces ns, Job job, Receiver receiver, int step)
     {
       object working;
       if (!receiver.Served)
@@ -201,14 +202,22 @@ namespace Stubs.Distributor
       }
       else
       {
+        // A receiver with a completion gets CompletionAndResult: the credentials and where and
+        // until when the company can complete and release its data.
+        var credentials = new XElement(ns.Sdc + "Credentials",
+          new XElement(ns.Common + "Key", receiver.Key),
+          new XElement(ns.Common + "Password", receiver.Password));
         working = new XElement(ns.Sdc + "Success",
           AddresseeContext(ns, job.RequestContext, receiver),
           new XElement(ns.Sdc + "ResponseState",
             new XElement(ns.Sdc + "Code", "accepted")),
-          new XElement(ns.Sdc + "Result",
-            new XElement(ns.Sdc + "Credentials",
-              new XElement(ns.Common + "Key", receiver.Key),
-              new XElement(ns.Common + "Password", receiver.Password))));
+          receiver.NeedsCompletion
+            ? new XElement(ns.Sdc + "CompletionAndResult",
+                credentials,
+                new XElement(ns.Sdc + "Completion",
+                  new XElement(ns.Common + "Url", completion.UrlOf(receiver)),
+                  new XElement(ns.Common + "ExpiryDate", XmlConvert.ToString(receiver.CompletionExpiry, XmlDateTimeSerializationMode.Local))))
+            : new XElement(ns.Sdc + "Result", credentials));
       }
 
       return new XElement(ns.Sdc + receiver.Domain,
@@ -219,8 +228,9 @@ namespace Stubs.Distributor
 
     /// <summary>
     /// The result for the receiver the credentials of the request's domain identification
-    /// belong to: Processing while its job is not finished, then the result worked out from the
-    /// declaration (<see cref="Results"/>).
+    /// belong to: Processing while its job is not finished, CompletionReleaseIsMissing while a
+    /// receiver with a completion waits for the company's release there, then the result worked
+    /// out from the declaration (<see cref="Results"/>).
     /// </summary>
     private Answer GetResult(ElmNamespaces ns, XElement request, string jobOperation)
     {
@@ -237,9 +247,11 @@ namespace Stubs.Distributor
 
       var job = receiver.Job;
       var institution = identification.Elements().FirstOrDefault(e => e.Name.LocalName == "Institution") ?? receiver.Institution;
-      var result = job.IsFinished
-        ? Results.Success(ns, job, receiver, AddresseeContext(ns, context, receiver), institution)
-        : Results.Processing(ns, receiver, AddresseeContext(ns, context, receiver), institution);
+      var result = !job.IsFinished
+        ? Results.Processing(ns, receiver, AddresseeContext(ns, context, receiver), institution)
+        : receiver.NeedsCompletion && receiver.ReleasedAt == null
+        ? Results.CompletionReleaseIsMissing(ns, receiver, AddresseeContext(ns, context, receiver), institution)
+        : Results.Success(ns, job, receiver, AddresseeContext(ns, context, receiver), institution);
 
       Log.Write("{0}: {1} of job {2}: {3}", operation, receiver, job.Key, ((XElement) result.FirstNode).Name.LocalName);
       return Answer.Reply(operation, new XElement(ns.Sdst + (operation + "Response"),
@@ -349,5 +361,6 @@ namespace Stubs.Distributor
     }
 
     private readonly JobStore store;
+    private readonly CompletionPortal completion;
   }
 }

@@ -176,7 +176,21 @@ namespace Stubs.Distributor
         Key = Guid.NewGuid().ToString("N");
         Password = Guid.NewGuid().ToString("N").Substring(0, 12);
       }
+      NeedsCompletion = served && Array.IndexOf(CompletionDomains, domain) >= 0;
+      CompletionExpiry = DateTime.Now.Add(CompletionLifetime);
     }
+
+    /// <summary>
+    /// The domains whose GetResult success carries no result for the transmitter (its
+    /// GetResultResponse.HasResult holds only for AHV-AVS and TaxAtSource with staff, and for
+    /// BVG-LPP): their result is what the company checks and releases in the completion.
+    /// </summary>
+    public static readonly string[] CompletionDomains = { "UVG-LAA", "UVGZ-LAAC", "KTG-AMC", "FAK-CAF" };
+
+    /// <summary>
+    /// How long the completion of a receiver stays open (Completion/ExpiryDate).
+    /// </summary>
+    public static readonly TimeSpan CompletionLifetime = TimeSpan.FromDays(7);
 
     public Job Job { get; set; }
 
@@ -216,6 +230,39 @@ namespace Stubs.Distributor
     public string Password { get; }
 
     /// <summary>
+    /// A served receiver of <see cref="CompletionDomains"/>: once the job is finished, its job
+    /// state carries the completion (CompletionAndResult) and GetResult answers
+    /// CompletionReleaseIsMissing until the company released the data in the completion.
+    /// </summary>
+    public bool NeedsCompletion { get; }
+
+    public DateTime CompletionExpiry { get; }
+
+    /// <summary>
+    /// When the company released the data in the completion; null before.
+    /// </summary>
+    public DateTime? ReleasedAt
+    {
+      get { lock (this) return releasedAt; }
+    }
+
+    /// <summary>
+    /// Records the release (the first one counts); false when it had been released before.
+    /// </summary>
+    public bool Release()
+    {
+      lock (this)
+      {
+        if (releasedAt != null)
+        {
+          return false;
+        }
+        releasedAt = DateTime.Now;
+        return true;
+      }
+    }
+
+    /// <summary>
     /// The salary entries of a person for this institution, e.g. the sd:AHV-AVS-Salary elements
     /// of sd:AHV-AVS-Salaries that refer to it.
     /// </summary>
@@ -228,5 +275,7 @@ namespace Stubs.Distributor
     }
 
     public override string ToString() => Canton == null ? $"{Domain}[{InstitutionId}]" : $"{Domain}[{Canton}]";
+
+    private DateTime? releasedAt;
   }
 }

@@ -12,7 +12,8 @@ namespace Stubs.Distributor
 {
   /// <summary>
   /// Starts the stand-in: listens on http://localhost:PORT/ until stdin closes (unless
-  /// --no-stdin) or the process gets SIGTERM.
+  /// --no-stdin) or the process gets SIGTERM. /completion/… are the completion pages
+  /// (<see cref="CompletionPortal"/>), every other address the SOAP services.
   ///
   ///   mono Distributor.exe [--port PORT] [--certificates FOLDER] [--no-stdin]
   ///
@@ -71,7 +72,9 @@ namespace Stubs.Distributor
       listener.Prefixes.Add(string.Format(CultureInfo.InvariantCulture, "http://localhost:{0}/", port));
       listener.Start();
 
-      var endpoint = new SoapEndpoint(new ElmService(new JobStore()), serverCertificate, clientCertificates);
+      var store = new JobStore();
+      var completion = new CompletionPortal(store, port);
+      var endpoint = new SoapEndpoint(new ElmService(store, completion), serverCertificate, clientCertificates);
       Log.Write("Swissdec distributor stand-in listening on http://localhost:{0}/ (server key {1})", port, serverCertificate.Subject);
 
       if (watchStdin)
@@ -98,7 +101,14 @@ namespace Stubs.Distributor
         {
           return 0;
         }
-        ThreadPool.QueueUserWorkItem(_ => endpoint.Handle(context));
+        if (completion.Serves(context.Request))
+        {
+          ThreadPool.QueueUserWorkItem(_ => completion.Handle(context));
+        }
+        else
+        {
+          ThreadPool.QueueUserWorkItem(_ => endpoint.Handle(context));
+        }
       }
     }
   }

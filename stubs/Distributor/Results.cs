@@ -14,7 +14,8 @@ namespace Stubs.Distributor
   /// insurance number, "manual" without one, and their count. BVG-LPP: the persons with a BVG-LPP
   /// salary for the pension fund and, as the stand-in's rule, contributions of 3.5 % of the
   /// annual basis each for employee and employer; persons without a social insurance number are
-  /// listed as unknown. Other institutions: a success without figures.
+  /// listed as unknown. Other institutions: a success without figures (for those with a
+  /// completion, once the company released the data there).
   /// </summary>
   internal static class Results
   {
@@ -27,6 +28,18 @@ namespace Stubs.Distributor
     {
       return new XElement(ns.Sdc + receiver.Domain,
         new XElement(ns.Sdc + "Processing",
+          addresseeContext,
+          Institution(ns, institution)));
+    }
+
+    /// <summary>
+    /// The company has not released the data in the completion yet (a receiver with a
+    /// completion, see <see cref="Receiver.NeedsCompletion"/>).
+    /// </summary>
+    public static XElement CompletionReleaseIsMissing(ElmNamespaces ns, Receiver receiver, XElement addresseeContext, XElement institution)
+    {
+      return new XElement(ns.Sdc + receiver.Domain,
+        new XElement(ns.Sdc + "CompletionReleaseIsMissing",
           addresseeContext,
           Institution(ns, institution)));
     }

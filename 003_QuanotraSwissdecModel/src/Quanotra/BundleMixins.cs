@@ -51,22 +51,11 @@ namespace Quanotra
                                     IStoreCase storeCase = store.GetCase (bundle.CaseId);
 
                                     // Periods, instances and templates are built once, from the
-                                    // first bundle that carries an initial response, and are then
-                                    // reused for every later emission.
+                                    // initial request of the first bundle, and are then reused for
+                                    // every later emission; a case not sent yet has its receivers
+                                    // too.
                                     if (periods == null)
                                     {
-                                        ServiceResponse caseResponse = bundle.InitialResponse;
-
-                                        if (caseResponse == null)
-                                        {
-                                            // While no initial response has been seen, nothing is
-                                            // emitted and the setup is tried again with the next
-                                            // bundle.
-                                            return;
-                                        }
-
-                                        // Periods and instances are those of the initial request
-                                        // that the initial response answers.
                                         periods        = bundle.InitialRequest.GetReceiverAccountingPeriods (instantiateCantonsOfTaxation).ToReferenceDictionary ();
                                         instances      = bundle.InitialRequest.GetReceiverInstances (r => r.ProcessByDistributor, instantiateCantonsOfTaxation);
                                         // The indexer throws if a receiver instance has no
@@ -102,13 +91,6 @@ namespace Quanotra
 
                                       if (periods == null)
                                       {
-                                          ServiceResponse caseResponse = bundles.InitialResponse ();
-
-                                          if (caseResponse == null)
-                                          {
-                                              return;
-                                          }
-
                                           periods        = bundles.InitialRequest ().GetReceiverAccountingPeriods (instantiateCantonsOfTaxation).ToReferenceDictionary ();
                                           instances      = bundles.InitialRequest ().GetReceiverInstances (r => r.ProcessByDistributor, instantiateCantonsOfTaxation);
                                           sendTemplates  = instances.Select (instance => new CaseReceiver (instance, periods[instance.ReferenceId]))
