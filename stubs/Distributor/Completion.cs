@@ -15,7 +15,7 @@ namespace Stubs.Distributor
   /// the Completion/Url of the job state of a receiver with a completion. The transmitter adds
   /// the receiver's credentials as ?key=…&amp;password=… (002 CompletionLoginInfoExtensions).
   /// GET shows the receiver, the persons of the declaration with salaries for it and a release
-  /// button; POST to the same address (the button, or e.g. `curl -X POST URL`) releases the data,
+  /// button; POST to the same address (the button, or e.g. `curl -d release=1 URL`) releases the data,
   /// after which GetResult answers Success for it.
   /// </summary>
   internal sealed class CompletionPortal
@@ -53,6 +53,11 @@ namespace Stubs.Distributor
         if (receiver == null)
         {
           body = Html(title);
+        }
+        else if (request.HttpMethod == "POST" && request.ContentLength64 < 0)
+        {
+          // A POST without Content-Length: Mono's listener has answered 411 already.
+          return;
         }
         else if (request.HttpMethod == "POST")
         {
@@ -171,6 +176,7 @@ namespace Stubs.Distributor
           released == null
             ? (object) new XElement("form", new XAttribute("method", "post"), new XAttribute("action", pathAndQuery),
                 new XElement("p", $"Open until {receiver.CompletionExpiry.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture)}."),
+                new XElement("input", new XAttribute("type", "hidden"), new XAttribute("name", "release"), new XAttribute("value", "1")),
                 new XElement("button", new XAttribute("type", "submit"), "Release"))
             : new XElement("p", new XAttribute("id", "released"), $"Released {released.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}.")));
 
