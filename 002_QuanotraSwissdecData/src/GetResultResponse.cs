@@ -136,9 +136,9 @@ namespace Quanotra.Swissdec.Data
 					return ReceiverStepKind.Error;
 
 				case ReceiverStateKind.Success:
-					// HasResult state without a usable success payload is treated as cancelled,
-					// not completed.
-					return HasResult ? ReceiverStepKind.Completed : ReceiverStepKind.WaitingForManualCompletionRelease;
+					// A result waits for its integration; a success without a usable payload waits
+					// for the manual completion release.
+					return HasResult ? ReceiverStepKind.WaitingForResultIntegration : ReceiverStepKind.WaitingForManualCompletionRelease;
 
 				case ReceiverStateKind.Processing:
 					return ReceiverStepKind.ProcessingData;

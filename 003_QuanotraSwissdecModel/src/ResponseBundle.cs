@@ -101,9 +101,10 @@ namespace Quanotra.Swissdec.Model
 
       var step = base.GetReceiverStepKind(referenceId);
 
-      // While the messages give no step yet, the manifest's stored step for that receiver is the
-      // better answer.
-      if (step == ReceiverStepKind.Undefined)
+      // While the messages give no step yet, or a step that waits for the end of a completion
+      // release or result integration (which SetCompleted records in the manifest, not in a
+      // message), the manifest's stored step for that receiver is the better answer.
+      if (step == ReceiverStepKind.Undefined || step.IsWaiting())
       {
         return this.ManifestData.GetReceiverManifest(referenceId).StepKind;
       }

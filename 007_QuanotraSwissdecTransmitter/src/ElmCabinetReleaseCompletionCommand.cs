@@ -15,8 +15,8 @@ namespace Quanotra.Swissdec.Transmitter
     {
 
         /// <summary>
-        /// Only valid when the cabinet's completion service is of the Read kind; any other kind
-        /// throws before any cases are touched.
+        /// Only valid when the cabinet's completion service is of the Manual kind (open --cr=manual);
+        /// any other kind throws before any cases are touched.
         /// </summary>
         public ElmCabinetReleaseCompletionCommand(IElmCabinetReleaseCompletionOptions options, Guid cabinetId)
             : base(options, cabinetId)

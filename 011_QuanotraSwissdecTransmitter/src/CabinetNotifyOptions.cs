@@ -21,24 +21,24 @@ namespace Quanotra.Swissdec.Transmitter
             AddStatusPathOption();
             AddFullStatusOption();
 
-            // Every spec takes the form shown in the help, such as "active\1:avs"; the backslash
-            // is doubled only because of the C# string escape.
+            // Every spec takes the form shown in the help, such as "active/1:avs": a case (its
+            // folder path with '/', which matches on every platform, or its guid) and a receiver.
             OptionSet
                 .Add("ri=",
                     "Result integrated specifications\n" +
-                    "Exemple: --ri=active\\1:avs",
+                    "Exemple: --ri=active/1:avs",
                     v => resultIntegratedSpecs.Add(v))
                 .Add("crs=",
                     "Completion release started   specifications\n" +
-                    "Exemple: --crs=active\\1:avs",
+                    "Exemple: --crs=active/1:avs",
                     v => completionStartedSpecs.Add(v))
                 .Add("crc=",
                     "Completion release completed specifications\n" +
-                    "Exemple: --crc=active\\1:avs",
+                    "Exemple: --crc=active/1:avs",
                     v => completionCompletedSpecs.Add(v))
                 .Add("rsm=",
                     "Resume polling\n" +
-                    "Exemple: --rsm=active\\1:avs",
+                    "Exemple: --rsm=active/1:avs",
                     v => resumePollingSpecs.Add(v));
 
             // Arguments is set inside Parse, so the return value is ignored.

@@ -23,7 +23,7 @@ namespace Quanotra.Swissdec.Transmitter
             OptionSet
                 .Add("r|rcv=", 
                     "Case receiver specifications\n" +
-                    "Exemple: --rcv=active\\1:avs",
+                    "Exemple: --rcv=active/1:avs",
                     v => caseReceiverSpecs.Add(v));
 
             AddStatusPathOption();

@@ -91,7 +91,7 @@ namespace Quanotra.Swissdec.Services
 
         public void Dispose()
         {
-            using (TraceMT.Method(InstanceName, nameof(RunAsync)))
+            using (TraceMT.Method(InstanceName, nameof(Dispose)))
             {
                 // Completing before disposing lets current subscribers finish normally rather than
                 // hang.
