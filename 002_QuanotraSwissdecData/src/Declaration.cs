@@ -879,18 +879,20 @@ namespace Quanotra.Swissdec.Data
 		/// </summary>
 		private static System.Collections.Generic.IDictionary<SdTag, SdTag> GetSalaryToCounterTagsMap(ElmVersion version)
 		{
-			// The cache is a plain Dictionary shared by all instances. Concurrent first calls for
-			// the same version may both build the map, and the write on the last line is not
-			// synchronised.
-			if (!versionedSalaryToCounterTagsMap.TryGetValue(version, out var versioned))
+			// The cache is a plain Dictionary shared by all instances, so it is read and written
+			// under its lock.
+			lock (versionedSalaryToCounterTagsMap)
 			{
-				versioned = unversionedSalaryToCounterTagsMap
-					.Where(kv => kv.Key.HasVersion(version))
-					.ToDictionary(kv => kv.Key, kv => kv.Value);
+				if (!versionedSalaryToCounterTagsMap.TryGetValue(version, out var versioned))
+				{
+					versioned = unversionedSalaryToCounterTagsMap
+						.Where(kv => kv.Key.HasVersion(version))
+						.ToDictionary(kv => kv.Key, kv => kv.Value);
 
-				versionedSalaryToCounterTagsMap[version] = versioned;
+					versionedSalaryToCounterTagsMap[version] = versioned;
+				}
+				return versioned;
 			}
-			return versioned;
 		}
 	}
 

@@ -194,6 +194,8 @@ namespace Quanotra.Swissdec.Model
 				(
 					soapResponse =>
 					{
+						// A fault or a reply that could not be read ends the upload with its error.
+						soapResponse.EnsureSuccess ();
 						var request = soapResponse.Request as ServiceRequest;
 						var response = soapResponse.Response as ServiceResponse;
 						var signedRequest = new SignedRequest (request, soapResponse.SignedRequestDocument);
