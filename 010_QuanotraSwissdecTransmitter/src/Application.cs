@@ -28,6 +28,12 @@ namespace Quanotra.Swissdec.Transmitter
                 Con.WriteLine(ConsoleColor.Red, $"sd -- ERROR: {e.Message}");
                 Environment.ExitCode = -1;
             }
+            catch (Exception e)
+            {
+                // A command that runs in the client fails here.
+                Con.WriteLine(ConsoleColor.Red, $"sd -- ERROR: {e}");
+                Environment.ExitCode = -1;
+            }
 
             return Environment.ExitCode;
         }

@@ -178,8 +178,9 @@ namespace Quanotra.Swissdec.Transmitter.Proxy
             try
             {
                 // A completed or released command exits with 0; error and application-exiting
-                // events exit with -1.
-                Environment.ExitCode = 0;
+                // events exit with -1. The first of them decides.
+                if (this.exitMessage == null)
+                    Environment.ExitCode = 0;
                 SetExitMessage(self.ToExitMessage());
             }
             finally
