@@ -1,18 +1,11 @@
-using System;
-
 namespace Alririo.Net
 {
   /// <summary>
-  /// Whether HTTP services go through the system proxy. The environment variable SD_NO_PROXY
-  /// set to "1" or "true" turns the proxy off; otherwise the system default proxy is used.
+  /// Whether HTTP services go through the system default proxy (they do unless the host program
+  /// turns it off).
   /// </summary>
   public static class ProxyEnvironment
   {
-    public static bool UseProxy { get; } = !IsTrue(Environment.GetEnvironmentVariable("SD_NO_PROXY"));
-
-    private static bool IsTrue(string value)
-    {
-      return value != null && (value.Trim() == "1" || value.Trim().Equals("true", StringComparison.OrdinalIgnoreCase));
-    }
+    public static bool UseProxy { get; set; } = true;
   }
 }
