@@ -7,7 +7,7 @@ namespace Sua.Services
 	/// A bus message of a SUA service: from a cabinet (its reference id) to a consumer, named by
 	/// its consumer kind.
 	/// </summary>
-	public class SuaMessage : IMessage
+	public class SuaMessage : ElmMessage
 	{
 		/// <summary>
 		/// A message to the Salaires consumer.
@@ -18,18 +18,8 @@ namespace Sua.Services
 		}
 
 		public SuaMessage(string sourceId, string targetId, object payload)
+			: base(sourceId, targetId, payload)
 		{
-			this.SourceId = sourceId;
-			this.TargetId = targetId;
-			this.Payload = payload;
 		}
-
-		public string SourceId { get; }
-
-		public string TargetId { get; }
-
-		public object Payload { get; }
-
-		public override string ToString() => $"{nameof(SuaMessage)}[{this.SourceId}->{this.TargetId ?? "*"}: {this.Payload?.GetType().Name}]";
 	}
 }

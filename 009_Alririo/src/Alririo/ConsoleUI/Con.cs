@@ -85,11 +85,6 @@ namespace Alririo.ConsoleUI
       WriteLine(ThinSeparator);
     }
 
-    public static void WriteThickSeparator()
-    {
-      WriteLine(ThickSeparator);
-    }
-
     private const int DefaultBufferWidth = 80;
 
     private static readonly object Gate = new object();

@@ -86,23 +86,10 @@ namespace Alririo.Linq
       {
         return false;
       }
-      var counts = new Dictionary<Box<T>, int>(new BoxComparer<T>(comparer ?? EqualityComparer<T>.Default));
-      foreach (var item in self)
-      {
-        var key = new Box<T>(item);
-        counts.TryGetValue(key, out var count);
-        counts[key] = count + 1;
-      }
-      foreach (var item in other)
-      {
-        var key = new Box<T>(item);
-        if (!counts.TryGetValue(key, out var count) || count == 0)
-        {
-          return false;
-        }
-        counts[key] = count - 1;
-      }
-      return counts.Values.All(count => count == 0);
+      // A lookup counts null like any other element.
+      var these = self.ToLookup(item => item, comparer ?? EqualityComparer<T>.Default);
+      var those = other.ToLookup(item => item, comparer ?? EqualityComparer<T>.Default);
+      return these.Count == those.Count && these.All(group => group.Count() == those[group.Key].Count());
     }
 
     public static IEnumerable<KeyValuePair<TKey, T>> ToKeyValuePair<T, TKey>(this IEnumerable<T> self, Func<T, TKey> keySelector)
@@ -198,33 +185,6 @@ namespace Alririo.Linq
         TraceMT.WriteLine($"#### {name}: {text}");
         yield return item;
       }
-    }
-
-    /// <summary>
-    /// Lets null be counted as a dictionary key.
-    /// </summary>
-    private struct Box<T>
-    {
-      public Box(T value)
-      {
-        Value = value;
-      }
-
-      public readonly T Value;
-    }
-
-    private sealed class BoxComparer<T> : IEqualityComparer<Box<T>>
-    {
-      public BoxComparer(IEqualityComparer<T> comparer)
-      {
-        this.comparer = comparer;
-      }
-
-      public bool Equals(Box<T> x, Box<T> y) => comparer.Equals(x.Value, y.Value);
-
-      public int GetHashCode(Box<T> obj) => obj.Value == null ? 0 : comparer.GetHashCode(obj.Value);
-
-      private readonly IEqualityComparer<T> comparer;
     }
   }
 }

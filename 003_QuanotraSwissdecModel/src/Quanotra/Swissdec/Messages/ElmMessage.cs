@@ -2,7 +2,7 @@ namespace Quanotra.Swissdec.Messages
 {
 	/// <summary>
 	/// A message of an ELM cabinet; the payload is written with the ELM JSON domain
-	/// (<see cref="ElmDomainSettings"/>).
+	/// (<see cref="ElmDomainSettings"/>). The KLE and SUA messages build on it.
 	/// </summary>
 	public class ElmMessage : IMessage
 	{
@@ -26,7 +26,7 @@ namespace Quanotra.Swissdec.Messages
 
 		public override string ToString()
 		{
-			return $"{nameof(ElmMessage)}[{this.SourceId}->{this.TargetId ?? "*"}: {this.Payload?.GetType().Name}]";
+			return $"{this.GetType().Name}[{this.SourceId}->{this.TargetId ?? "*"}: {this.Payload?.GetType().Name}]";
 		}
 	}
 }
