@@ -49,16 +49,6 @@ namespace Quanotra.Swissdec
             return images.SaveAndDispose(pathFactory, encoder);
         }
 
-        /// <summary>
-        /// The declaration read back from the texts of its barcodes, in order.
-        /// </summary>
-        public static XDocument Decode(params string[] parts)
-        {
-            using (var input = new DeflateStream(new MemoryStream(Convert.FromBase64String(string.Concat(parts))), CompressionMode.Decompress))
-            using (var reader = new StreamReader(input, Encoding.UTF8))
-                return XDocument.Load(reader);
-        }
-
         private static string[] Encode(XDocument document)
         {
             var output = new MemoryStream();

@@ -1,13 +1,9 @@
-using System;
-
 namespace Quanotra.Swissdec.Data
 {
   /// <summary>
-  /// BVG/LPP adds a validity date and a payroll unit to the common insurance data.
+  /// The common insurance data of BVG/LPP.
   /// </summary>
   public interface IBvgLppInfo : ICommonInsuranceInfo
   {
-    DateTime GeneralValidAsOf { get; }
-    string PayrollUnit { get; }
   }
 }

@@ -1,10 +1,9 @@
 namespace Quanotra.Swissdec.Data
 {
   /// <summary>
-  /// A deferred status with a message for the end user.
+  /// A deferred status.
   /// </summary>
   public interface IDelayed : IStatus
   {
-    string EndUserInformation { get; }
   }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
@@ -14,7 +15,7 @@ namespace Transmitter.Tests
 {
     /// <summary>
     /// The barcode verb: in the client without a cabinet, per case on the server with one. The
-    /// images are read back with ZXing's PDF417 reader and 002 Barcode2D.Decode.
+    /// images are read back with ZXing's PDF417 reader and undone as 002 Barcode2D encodes them.
     /// </summary>
     [Collection("sd")]
     public class BarcodeTests
@@ -35,7 +36,7 @@ namespace Transmitter.Tests
                 Assert.Empty(sd.Servers());
                 var images = Numbered(Path.Combine(sd.Temp, "out"), "decl", ".png");
                 Assert.True(images.Length > 1, "a declaration of several parts");
-                var decoded = Quanotra.Swissdec.Barcode2D.Decode(images.Select(Read).ToArray());
+                var decoded = Decode(images.Select(Read).ToArray());
                 var original = XDocument.Load(Cabinets.SinglePersonDeclarationPath);
                 Assert.Equal(original.Descendants(Sdc + "RequestID").Single().Value, decoded.Descendants(Sdc + "RequestID").Single().Value);
                 Assert.True(XNode.DeepEquals(Strip(original.Descendants(Sal + "Staff").Single()), Strip(decoded.Descendants(Sal + "Staff").Single())), decoded.ToString());
@@ -58,7 +59,7 @@ namespace Transmitter.Tests
                 var first = Numbered(folder, "1", ".png");
                 var second = Numbered(folder, "2", ".png");
                 Assert.Equal(first.Length + second.Length, Directory.GetFiles(folder).Length);
-                var person = Quanotra.Swissdec.Barcode2D.Decode(second.Select(Read).ToArray()).Descendants(Sal + "Person").Single();
+                var person = Decode(second.Select(Read).ToArray()).Descendants(Sal + "Person").Single();
                 Assert.Equal("2", person.Element(Sal + "Particulars").Element(Sal + "EmployeeNumber").Value);
                 Assert.NotNull(person.Element(Sal + "TaxSalaries"));
             }
@@ -97,6 +98,16 @@ namespace Transmitter.Tests
                 Assert.True(result != null, "no PDF417 code in " + path);
                 return result.Text;
             }
+        }
+
+        /// <summary>
+        /// The declaration from the texts of its barcodes, in order: base 64 of the deflated UTF-8 XML.
+        /// </summary>
+        private static XDocument Decode(params string[] parts)
+        {
+            using (var input = new DeflateStream(new MemoryStream(Convert.FromBase64String(string.Concat(parts))), CompressionMode.Decompress))
+            using (var reader = new StreamReader(input, System.Text.Encoding.UTF8))
+                return XDocument.Load(reader);
         }
 
         /// <summary>

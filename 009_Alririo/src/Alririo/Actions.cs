@@ -12,9 +12,5 @@ namespace Alririo
     public static void Nop<T>(T value)
     {
     }
-
-    public static void Nop<T1, T2>(T1 value1, T2 value2)
-    {
-    }
   }
 }

@@ -13,17 +13,10 @@ namespace Alririo
     /// </summary>
     int Begin { get; }
 
-    /// <summary>
-    /// The highest member (int.MaxValue when open above); not meaningful for an empty range.
-    /// </summary>
-    int End { get; }
-
     bool Contains(int value);
 
     IRange Intersect(IRange other);
 
     IRange Subtract(IRange other);
-
-    IRange Union(IRange other);
   }
 }

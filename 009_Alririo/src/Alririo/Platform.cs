@@ -17,8 +17,6 @@ namespace Alririo
 
         public static bool WinNT => Environment.OSVersion.Platform == PlatformID.Win32NT;
 
-        public static bool OSX => Environment.OSVersion.Platform == PlatformID.MacOSX;
-
         public static bool VistaAndHigher => WinNT && Environment.OSVersion.Version.Major >= 6;
 
         public static string GetDotNetApplicationLocation() {return Assembly.GetEntryAssembly().Location;}

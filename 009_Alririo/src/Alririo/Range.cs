@@ -7,7 +7,7 @@ namespace Alririo
 {
   /// <summary>
   /// An immutable set of integers kept as sorted, disjoint, non-adjacent closed intervals.
-  /// Text form (Parse/ToString): "*" = everything, "n" = one value, "a.." = from a on, "..b" = below b,
+  /// Text form (TryParse/ToString): "*" = everything, "n" = one value, "a.." = from a on, "..b" = below b,
   /// "a..b" = from a to below b (b excluded), several parts joined by ",", "()" = empty.
   /// </summary>
   public sealed class Range : IRange
@@ -64,16 +64,6 @@ namespace Alririo
     public static string ToStringSafe(IRange range)
     {
       return range == null ? "null" : range.ToString();
-    }
-
-    public static IRange Parse(string text)
-    {
-      IRange range;
-      if (!TryParse(text, out range))
-      {
-        throw new FormatException(string.Format("Invalid range \"{0}\"", text));
-      }
-      return range;
     }
 
     /// <summary>
@@ -198,8 +188,6 @@ namespace Alririo
 
     public int Begin { get { return lows.Length == 0 ? 0 : lows[0]; } }
 
-    public int End { get { return highs.Length == 0 ? -1 : highs[highs.Length - 1]; } }
-
     public bool Contains(int value)
     {
       for (int i = 0; i < lows.Length; i++)
@@ -244,11 +232,6 @@ namespace Alririo
     public IRange Subtract(IRange other)
     {
       return Intersect(Of(other).Complement());
-    }
-
-    public IRange Union(IRange other)
-    {
-      return Normalize(Intervals().Concat(Of(other).Intervals()));
     }
 
     Range Complement()

@@ -1,19 +1,7 @@
-using System.Globalization;
-
 namespace Alririo
 {
   public static class StringExtensions
-  {
-    /// <summary>
-    /// <see cref="string.Format(System.IFormatProvider, string, object[])"/> with the invariant
-    /// culture, written on the format: <c>"{0}.Ping".FormatUsing(self)</c>.
-    /// </summary>
-    public static string FormatUsing(this string format, params object[] args)
-    {
-      return string.Format(CultureInfo.InvariantCulture, format, args ?? new object[] { null });
-    }
-
-    /// <summary>
+  {    /// <summary>
     /// "012" gives "12"; a string of zeros keeps one: "000" gives "0".
     /// </summary>
     public static string TrimLeadingZeros(this string self)

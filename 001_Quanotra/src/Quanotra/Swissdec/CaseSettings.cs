@@ -35,11 +35,6 @@ namespace Quanotra.Swissdec
 		);
 
 		/// <summary>
-		/// CaseSettings for Elm Debug at the current Elm version
-		/// </summary>
-		public static CaseSettings ElmDebug => new(Configuration.Debug, default(decimal?));
-
-		/// <summary>
 		/// CaseSettings for Elm Release at the current Elm version
 		/// </summary>
 		public static CaseSettings ElmRelease => new(Configuration.Release, default(decimal?));

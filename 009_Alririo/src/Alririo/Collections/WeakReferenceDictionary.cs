@@ -42,15 +42,6 @@ namespace Alririo.Collections
       }
     }
 
-    public bool TryGetValue(TKey key, out TValue value)
-    {
-      lock (entries)
-      {
-        value = null;
-        return entries.TryGetValue(key, out var reference) && reference.TryGetTarget(out value);
-      }
-    }
-
     public void Clear()
     {
       lock (entries)

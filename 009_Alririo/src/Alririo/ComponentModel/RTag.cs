@@ -82,12 +82,6 @@ namespace Alririo.ComponentModel
       return Name(ToEnum(tag), revision);
     }
 
-    public static RTagName Name<TEnum>(TEnum tag, IRange revision)
-      where TEnum : struct
-    {
-      return Name(ToEnum(tag), revision);
-    }
-
     public static bool HasRevision(Enum tag, int revision)
     {
       return Names(tag, Range.Create(revision)).Any();

@@ -6,7 +6,7 @@ namespace Alririo.ComponentModel
   /// <summary>
   /// Tags an enum (or its members) with names that depend on a revision. The spec holds entries
   /// split by ';', each "range:value" or a bare "value" (wildcard: every revision no other entry
-  /// names). Ranges follow <see cref="Range.Parse"/>: "1", "4..", "..3" (below 3), "4..5".
+  /// names). Ranges follow <see cref="Range.TryParse"/>: "1", "4..", "..3" (below 3), "4..5".
   /// A "(-)" value marks revisions where the tag does not exist; "::" in a value is a literal ':'
   /// (e.g. "3:http:://host/path").
   /// </summary>

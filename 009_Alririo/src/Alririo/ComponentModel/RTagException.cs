@@ -12,10 +12,5 @@ namespace Alririo.ComponentModel
       : base(message)
     {
     }
-
-    public RTagException(string message, Exception innerException)
-      : base(message, innerException)
-    {
-    }
   }
 }

@@ -12,10 +12,5 @@ namespace Alririo.ComponentModel
     {
       return new RTagName(Range.Infinity, localName, null);
     }
-
-    public static RTagName Get(string localName, string namespaceName)
-    {
-      return new RTagName(Range.Infinity, localName, namespaceName);
-    }
   }
 }

@@ -30,15 +30,5 @@ namespace Alririo.Json
     {
       return JsonConvert.DeserializeObject<object>(json, SerializerSettings);
     }
-
-    public T Deserialize<T>(string json)
-    {
-      return JsonConvert.DeserializeObject<T>(json, SerializerSettings);
-    }
-
-    public object Deserialize(string json, Type type)
-    {
-      return JsonConvert.DeserializeObject(json, type, SerializerSettings);
-    }
   }
 }

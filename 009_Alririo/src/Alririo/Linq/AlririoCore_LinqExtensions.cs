@@ -47,11 +47,6 @@ namespace Alririo.Linq
       return self.Where(item => item != null);
     }
 
-    public static IEnumerable<T> NonNull<T>(this IEnumerable<T?> self) where T : struct
-    {
-      return self.Where(item => item.HasValue).Select(item => item.Value);
-    }
-
     /// <summary>
     /// The elements of the inner sequences, one sequence after the other.
     /// </summary>

@@ -25,9 +25,6 @@ namespace Alririo.Win32
     [Flags]
     public enum SendMessageTimeoutFlags : uint
     {
-      SMTO_NORMAL = 0x0000,
-      SMTO_BLOCK = 0x0001,
-      SMTO_ABORTIFHUNG = 0x0002,
       SMTO_NOTIMEOUTIFNOTHUNG = 0x0008,
       SMTO_ERRORONEXIT = 0x0020,
     }

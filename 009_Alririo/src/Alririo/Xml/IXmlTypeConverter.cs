@@ -1,6 +1,4 @@
-using System.Xml;
 using System.Xml.Linq;
-using System.Xml.Serialization;
 
 namespace Alririo.Xml
 {
@@ -10,25 +8,8 @@ namespace Alririo.Xml
     /// </summary>
     public interface IXmlTypeConverter
     {
-        IXmlTypeSerializer Serializer { get; }
-
-        IXmlTypeResolver Resolver { get; }
-
-        object Deserialize(XmlReader reader);
-
         object Deserialize(XDocument document);
 
-        T Deserialize<T>(XmlReader reader);
-
-        T Deserialize<T>(XDocument document);
-
-        /// <summary>
-        /// Reads the document at <paramref name="uri"/> (a file path or a URI).
-        /// </summary>
-        T Deserialize<T>(string uri);
-
         XDocument ToXDocument(object value);
-
-        XDocument ToXDocument(object value, XmlSerializerNamespaces namespaces, bool omitXmlDeclaration);
     }
 }

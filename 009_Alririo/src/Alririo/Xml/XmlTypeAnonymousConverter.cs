@@ -25,11 +25,6 @@ namespace Alririo.Xml
 
         public IXmlTypeResolver Resolver { get; }
 
-        public object Deserialize(XmlReader reader)
-        {
-            return this.Deserialize<object>(reader);
-        }
-
         public object Deserialize(XDocument document)
         {
             return this.Deserialize<object>(document);

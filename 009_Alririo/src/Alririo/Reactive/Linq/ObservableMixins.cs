@@ -123,18 +123,6 @@ namespace Alririo.Reactive.Linq
         }
 
         /// <summary>
-        /// Subscribes <paramref name="source"/> while <paramref name="condition"/> last said true,
-        /// and unsubscribes it while condition says false.
-        /// </summary>
-        public static IObservable<T> SubscribeWhile<T>(this IObservable<T> source, IObservable<bool> condition)
-        {
-            return condition
-                .DistinctUntilChanged()
-                .Select(on => on ? source : Observable.Empty<T>())
-                .Switch();
-        }
-
-        /// <summary>
         /// Drops the null values (for a value type: the default value, such as an empty key/value
         /// pair).
         /// </summary>

@@ -10,8 +10,6 @@ namespace Alririo.Runtime.Remoting.Services.Wipc
     {
         IntPtr TargetWindowHandle { get; }
 
-        WipcListener Listener { get; }
-
         IObservable<WipcBundle<TIn, TOut>> Send<TIn, TOut>(TIn message, Func<TIn, string> inputSelector, Func<string, TOut> outputSelector, Func<TIn, TOut, bool> bundlePredicate, TimeSpan? timeout = null);
     }
 }

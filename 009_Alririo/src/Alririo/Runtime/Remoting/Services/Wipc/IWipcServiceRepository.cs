@@ -8,8 +8,5 @@ namespace Alririo.Runtime.Remoting.Services.Wipc
     /// </summary>
     public interface IWipcServiceRepository : IEnumerable<IWipcService>, IDisposable
     {
-        IWipcService Get(IntPtr targetWindowHandle);
-
-        void Release(IWipcService service);
     }
 }
