@@ -20,7 +20,7 @@ namespace Quanotra.Swissdec
 
 		/// <summary>
 		/// The names the cabinets and services give their consumer: every one of them is the
-		/// program's own consumer, Crésus Salaires.
+		/// program's own consumer, <c>Salaires</c>.
 		/// </summary>
 		Default = Salaires,
 		Elm = Salaires,

@@ -20,7 +20,7 @@ namespace Quanotra.Swissdec
         Cresus = 1,
 
         /// <summary>
-        /// The transmitter's own client (no WIPC window): the settings of Crésus Salaires.
+        /// The transmitter's own client settings (no WIPC window).
         /// </summary>
         Internal = ClientKind.Cresus,
     }
