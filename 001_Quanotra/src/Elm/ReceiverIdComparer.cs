@@ -25,14 +25,13 @@ namespace Elm
 				}
 
 				// An empty instance hashes by domain alone. Loose-equal receivers with and without
-				// an instance then only collide when the instance hash is zero.
+				// an instance must collide, so a named instance hashes by domain alone as well.
 				if (string.IsNullOrEmpty (source.InstanceName))
 				{
 					return source.DomainId.GetHashCode ();
 				}
 
-				return source.DomainId.GetHashCode () ^
-					StringComparer.InvariantCultureIgnoreCase.GetHashCode (source.InstanceName);
+				return source.DomainId.GetHashCode ();
 			}
 
 			public bool Equals(ReceiverId x, ReceiverId y)
@@ -99,11 +98,11 @@ namespace Elm
 
 				int diff = x.DomainId.CompareTo(y.DomainId);
 
-				// When either instance name is empty, only the domain decides the order, so "D"
-				// and "D[x]" compare as 0.
-				if (diff == 0 && !string.IsNullOrEmpty(x.InstanceName) && !string.IsNullOrEmpty(y.InstanceName))
+				// Within a domain, the ids order by instance name, with an empty name first, so the
+				// order stays transitive.
+				if (diff == 0)
 				{
-					return StringComparer.InvariantCultureIgnoreCase.Compare(x.InstanceName, y.InstanceName);
+					return StringComparer.InvariantCultureIgnoreCase.Compare(x.InstanceName ?? string.Empty, y.InstanceName ?? string.Empty);
 				}
 
 				return diff;
