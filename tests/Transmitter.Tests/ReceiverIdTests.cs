@@ -1,3 +1,4 @@
+using System.Linq;
 using Quanotra.Swissdec;
 using Xunit;
 
@@ -33,6 +34,11 @@ namespace Transmitter.Tests
             // Without an instance the id stands for every instance of its domain.
             Assert.Equal(new ReceiverId(DomainId.AhvAvs), id);
             Assert.NotEqual(ReceiverId.Parse("AVS[#AK2]"), id);
+
+            // Loosely equal ids hash alike; within a domain the ids sort by instance, the bare id first.
+            Assert.Equal(ReceiverIdComparer.Loose.GetHashCode(new ReceiverId(DomainId.AhvAvs)), ReceiverIdComparer.Loose.GetHashCode(id));
+            Assert.Equal(new[] { "AVS", "AVS[#AK1]", "AVS[#AK2]" },
+                new[] { ReceiverId.Parse("AVS[#AK2]"), new ReceiverId(DomainId.AhvAvs), id }.OrderBy(x => x).Select(x => x.DisplayName));
 
             Assert.Null(ReceiverId.TryParse("Nobody[1]"));
             Assert.Null(ReceiverId.TryParse("AVS[]"));

@@ -31,8 +31,8 @@ namespace Quanotra.Swissdec
                     {
                         return source.DomainId.GetHashCode();
                     }
-                    //.. if an instance name can be found, the domain ID hash code is joined to be the instance name hash code
-                    return source.DomainId.GetHashCode() ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(source.InstanceName);
+                    //.. if an instance name can be found, only the domain ID hash code is used as well, since an empty instance name matches any instance of the domain
+                    return source.DomainId.GetHashCode();
                 }
                 return 0;
             }
@@ -76,11 +76,11 @@ namespace Quanotra.Swissdec
                     return 1;
                 }
                 var cmp = x.DomainId.CompareTo(y.DomainId);
-                // When either instance name is empty, the ids order by domain alone, which matches
-                // the loose equality above.
-                if (cmp == 0 && !string.IsNullOrEmpty(x.InstanceName) && !string.IsNullOrEmpty(y.InstanceName))
+                // Within a domain, the ids order by instance name, with an empty name first, so the
+                // order stays transitive.
+                if (cmp == 0)
                 {
-                    return StringComparer.InvariantCultureIgnoreCase.Compare(x.InstanceName, y.InstanceName);
+                    return StringComparer.InvariantCultureIgnoreCase.Compare(x.InstanceName ?? string.Empty, y.InstanceName ?? string.Empty);
                 }
                 return cmp;
             }
