@@ -650,7 +650,7 @@ namespace Quanotra.Swissdec.Data
                 var element = data.Root;
                 // An XDocument cannot take an element that already has a parent, so only a
                 // detached root is accepted.
-                if (element.Parent != null)
+                if (element.Parent != null || element.Document != null)
                 {
                     throw new InvalidOperationException("Cannot convert non root element to XDocument");
                 }
@@ -674,7 +674,7 @@ namespace Quanotra.Swissdec.Data
             /// </summary>
             public void Dispose()
             {
-                data.Root.Remove();
+                document.Root?.Remove();
             }
         }
     }
