@@ -52,7 +52,7 @@ namespace Quanotra.Swissdec.Model
                     .Merge(completionReceivers)
                     .ToImmutableDictionary(receiver => receiver.CaseReferenceId,
                                            (previous, current) => current.IsAheadOf(previous),
-                                           CaseReceiverIdComparer.Get(services.InstantiateCantonsOfTaxation))
+                                           CaseReceiverIdComparer.Get(instantiateCantonsOfTaxation))
                     .Select(dic => dic.Values);
             });
         }
