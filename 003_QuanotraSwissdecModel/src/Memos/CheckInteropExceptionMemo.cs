@@ -15,11 +15,18 @@ namespace Quanotra.Swissdec.Model.Memos
     [JsonObject(MemberSerialization.OptIn)]
     public class CheckInteropExceptionMemo
     {
+        /// <summary>
+        /// The formatted messages of the exception and its inner exceptions
+        /// </summary>
+        [JsonProperty]
+        public string[] Messages { get; private set; }
+
         public CheckInteropExceptionMemo(Exception exception)
         {
-            exception
+            Messages = exception
                 .FlattenEx()
-                .Select(inner => inner.FormatMessage());
+                .Select(inner => inner.FormatMessage())
+                .ToArray();
         }
 
         /// <summary>

@@ -9,14 +9,17 @@ namespace Quanotra.Swissdec.Services
     public class CheckInteropExceptionMemo
     {
         /// <summary>
-        /// The formatted messages are computed into a local only and never stored, so this memo
-        /// serializes with no members.
+        /// The formatted messages of the exception and its inner exceptions
         /// </summary>
+        [JsonProperty]
+        public string[] Messages { get; private set; }
+
         public CheckInteropExceptionMemo(Exception exception)
         {
-            var inners = exception
+            Messages = exception
                 .FlattenEx()
-                .Select(inner => inner.FormatMessage());
+                .Select(inner => inner.FormatMessage())
+                .ToArray();
         }
 
         [JsonConstructor]
