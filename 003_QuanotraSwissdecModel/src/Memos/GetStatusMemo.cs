@@ -137,7 +137,7 @@ namespace Quanotra.Swissdec.Model.Memos
 			this.FileName     = document.Id.Name;
 
 			// Kept in a field only to serve UserAgent and DeclarationId; it is not serialised, so
-			// those two throw on a memo read back from JSON.
+			// on a memo read back from JSON UserAgent is null and DeclarationId throws.
 			this.response = responseBundle.Response as GetStatusResponse;
 			var context = this.response.ResponseContext;
 			this.ResponseId   = context.ResponseId;
@@ -213,7 +213,7 @@ namespace Quanotra.Swissdec.Model.Memos
 
 		public UserAgent UserAgent
 		{
-			get { return this.response.ResponseContext.UserAgent; }
+			get { return this.response?.ResponseContext.UserAgent; }
 		}
 
 		public string DeclarationId
@@ -258,8 +258,8 @@ namespace Quanotra.Swissdec.Model.Memos
 
 		public UserAgent UserAgent
 		{
-			// Not null-guarded, and the response memo's source object is not restored from JSON,
-			// so this throws on a memo read back.
+			// Not null-guarded; the response memo's source object is not restored from JSON,
+			// so this is null on a memo read back.
 			get { return this.Response.UserAgent; }
 		}
 

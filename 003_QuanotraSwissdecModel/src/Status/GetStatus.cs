@@ -110,8 +110,8 @@ namespace Quanotra.Swissdec.Model.Status
     public class GetStatusResponseMemo
     {
         /// <summary>
-        /// Not serialized, so after deserialization this stays null and UserAgent and DeclarationId
-        /// throw; they work only on instances built from a live response.
+        /// Not serialized, so after deserialization this stays null, UserAgent is null and
+        /// DeclarationId throws; they work only on instances built from a live response.
         /// </summary>
         private readonly GetStatusResponse response;
 
@@ -209,7 +209,7 @@ namespace Quanotra.Swissdec.Model.Status
         {
             get
             {
-                return this.response.ResponseContext.UserAgent;
+                return this.response?.ResponseContext.UserAgent;
             }
         }
 
