@@ -64,11 +64,10 @@ namespace Quanotra.Swissdec.Model.Memos
                 }
             }
             // The case fault is the fallback when no receiver supplied a fault or declaration;
-            // this reads the manifest even when there was no store case, so that path needs a
-            // store case.
+            // without a store case there is no manifest, so the fault stays null.
             if (this.Fault == null && this.Declaration == null)
             {
-                this.Fault = caseManifest.Data.Fault;
+                this.Fault = caseManifest?.Data.Fault;
             }
         }
 
