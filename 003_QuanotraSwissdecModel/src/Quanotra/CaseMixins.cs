@@ -79,6 +79,7 @@ namespace Quanotra
 		public static IObservable<IEnumerable<IStoreCase>> CurrentStoreCaseFrame(this IEnumerable<Case> self)
 		{
 			return
+				Observable.Defer(() =>
 				self
 				.Select(c => c.CurrentStoreCase())
 				.Merge()
@@ -89,7 +90,7 @@ namespace Quanotra
 						acc.Add(storeCase);
 
 						return acc;
-					});
+					}));
 		}
 
 		/// <summary>
@@ -123,6 +124,7 @@ namespace Quanotra
 		public static IObservable<IEnumerable<CaseReceiver>> CurrentReceiverFrame(this IEnumerable<Case> self, Func<CaseReceiver, bool> receiverPredicate = default(Func<CaseReceiver, bool>))
 		{
 			return
+				Observable.Defer(() =>
 				self
 				.Select(c => c.CurrentReceiverFrame(receiverPredicate))
 				.Merge()
@@ -133,7 +135,7 @@ namespace Quanotra
 						acc.AddRange(receiverFrame);
 
 						return acc;
-					});
+					}));
 		}
 
 		/// <summary>
