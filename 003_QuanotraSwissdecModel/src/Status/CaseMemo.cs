@@ -80,9 +80,9 @@ namespace Quanotra.Swissdec.Model.Status
 				this.Declaration = new DeclarationMemo (status);
 			}
 
-			// Fallback to the case's own fault. This dereferences manifest, which is null when no
-			// stored case exists.
-			if (this.Fault == null && this.Declaration == null)
+			// Fallback to the case's own fault. Skipped when no stored case exists, as manifest is
+			// then null.
+			if (this.Fault == null && this.Declaration == null && manifest != null)
 			{
 				this.Fault = manifest.Data.Fault;
 			}
