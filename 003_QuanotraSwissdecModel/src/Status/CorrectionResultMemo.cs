@@ -474,9 +474,14 @@ namespace Quanotra.Swissdec.Model.Status
 	[JsonObject (MemberSerialization.OptIn)]
 	public class UvgLaaGenericTotalMemo
 	{
+		[JsonConstructor]
+		public UvgLaaGenericTotalMemo()
+		{
+		}
+
 		/// <summary>
-		/// This type has no parameterless constructor, so reloading from JSON relies on Json.NET
-		/// matching this constructor's parameter names to the stored properties.
+		/// Builds the memo from the receiver totals; reloading from JSON uses the parameterless
+		/// constructor instead.
 		/// </summary>
 		public UvgLaaGenericTotalMemo(UvgLaaGenericTotal total)
 		{
