@@ -22,8 +22,16 @@ namespace Quanotra.Swissdec.Model.Status
 	public class DeclarationCategoryEntryMemo
 	{
 		/// <summary>
-		/// No parameterless constructor exists, so Json.NET must bind this one by matching
-		/// parameter names to properties when reading.
+		/// Used by Json.NET when reading; the properties are then set from the JSON.
+		/// </summary>
+		[JsonConstructor]
+		private DeclarationCategoryEntryMemo()
+		{
+		}
+
+		/// <summary>
+		/// Creates the memo from the given entry. Json.NET uses the private parameterless
+		/// constructor when reading.
 		/// </summary>
 		public DeclarationCategoryEntryMemo(DeclarationCategoryDetailEntry entry)
 		{
