@@ -22,8 +22,15 @@ namespace Quanotra.Swissdec.Model.Status
 	public class DeclarationCategoryMutationMemo
 	{
 		/// <summary>
-		/// No parameterless constructor exists, so Json.NET binds this one by parameter names when
-		/// reading.
+		/// Used by Json.NET when reading; the properties are then set from the JSON.
+		/// </summary>
+		[JsonConstructor]
+		private DeclarationCategoryMutationMemo()
+		{
+		}
+
+		/// <summary>
+		/// Creates the memo from a declaration category detail mutation.
 		/// </summary>
 		public DeclarationCategoryMutationMemo(DeclarationCategoryDetailMutation entry)
 		{
