@@ -22,8 +22,7 @@ namespace Quanotra.Swissdec.Model.Status
 	public class DeclarationCategoryWithdrawalMemo
 	{
 		/// <summary>
-		/// No parameterless constructor exists, so Json.NET binds this one by parameter names when
-		/// reading.
+		/// Json.NET uses the private parameterless constructor below when reading.
 		/// </summary>
 		public DeclarationCategoryWithdrawalMemo(DeclarationCategoryDetailWithdrawal entry)
 		{
@@ -34,6 +33,11 @@ namespace Quanotra.Swissdec.Model.Status
 			if (local.HasValue) {
 				this.Reason = local;
 			}
+		}
+
+		[JsonConstructor]
+		private DeclarationCategoryWithdrawalMemo()
+		{
 		}
 
 		/// <summary>
