@@ -11,7 +11,7 @@ namespace Quanotra.Swissdec.Model.Status
 	public class SendResponseMemo
 	{
 		/// <summary>
-		/// Not serialized, so the accessors below fail on a memo loaded from JSON.
+		/// Not serialized; the values read from it are kept in the properties below.
 		/// </summary>
 		private readonly SendResponse response;
 
@@ -31,6 +31,9 @@ namespace Quanotra.Swissdec.Model.Status
 
 			this.ResponseId = responseContext.ResponseId;
 			this.ResponseDate = responseContext.TransmissionDate;
+			this.UserAgent = responseContext.UserAgent;
+			this.DeclarationId = responseContext.DeclarationId;
+			this.JobKey = this.response.JobKey;
 
 			var responseMessage = dataBundle.GetMessage (MessageKind.Response);
 			var responseDocument = responseMessage.GetDocument (DocumentKind.Xml);
@@ -48,28 +51,12 @@ namespace Quanotra.Swissdec.Model.Status
 		public DateTimeOffset	ResponseDate { get; private set; }
 
 		[JsonIgnore]
-		public UserAgent UserAgent
-		{
-			get
-			{
-				return this.response.ResponseContext.UserAgent;
-			}
-		}
+		public UserAgent UserAgent { get; private set; }
 
-		public string DeclarationId
-		{
-			get
-			{
-				return this.response.ResponseContext.DeclarationId;
-			}
-		}
+		[JsonProperty]
+		public string DeclarationId { get; private set; }
 
-		public string JobKey
-		{
-			get
-			{
-				return this.response.JobKey;
-			}
-		}
+		[JsonProperty]
+		public string JobKey { get; private set; }
 	}
 }
