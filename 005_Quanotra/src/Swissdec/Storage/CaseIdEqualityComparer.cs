@@ -52,8 +52,13 @@ namespace Quanotra.Swissdec.Storage
 				// Same Guid is required first; the drawer must then also be equal.
 				if (object.Equals(x, y))
 				{
-					// When both are null, object.Equals is true before this line, so DrawerId is
-					// only read on non-null instances.
+					// When both are null, object.Equals is true; that case returns here before
+					// DrawerId is read, so DrawerId is only read on non-null instances.
+					if (object.ReferenceEquals(x, null))
+					{
+						return true;
+					}
+
 					return object.Equals(x.DrawerId, y.DrawerId);
 				}
 
