@@ -53,10 +53,10 @@ namespace Quanotra.Swissdec.Storage
 				if (patterns.Length > 1)
 				{
 					var receiverPattern = patterns[1];
-					// A receiver part with a null ReceiverId calls BestMatches on null.
-					var receiverIdMatches = this.ReceiverId.BestMatches(receiverPattern);
+					// A receiver part with a null ReceiverId matches nothing.
+					var receiverIdMatches = this.ReceiverId?.BestMatches(receiverPattern);
 
-					if (receiverIdMatches.Any())
+					if (receiverIdMatches != null && receiverIdMatches.Any())
 					{
 						return caseMatches.SelectMany(caseIdMatch => receiverIdMatches.Select(receiverIdMatch => $"{caseIdMatch}:{receiverIdMatch}"));
 					}
