@@ -124,11 +124,11 @@ namespace Quanotra.Swissdec.Storage.Files
 			// index; a missing index sorts as 0.
 			this.bundles = steps.Values.SelectMany(x => x).OrderBy(x => x.Id.RequestKind).ThenBy(x => x.Id.SpecificReceiverId).ThenBy(x => (x.Id.Index ?? 0)).ToArray();
 
-			// Groups are ordered by ascending count, so the first key is the scheme used by the
-			// fewest documents, not the most; with no documents the default scheme is used.
+			// Groups are ordered by descending count, so the first key is the scheme used by the
+			// most documents; with no documents the default scheme is used.
 			var schemeCounts = this.DocumentStates
 				.GroupBy(document => document.Info.Scheme)
-				.OrderBy(schemeGroup => schemeGroup.Count())
+				.OrderByDescending(schemeGroup => schemeGroup.Count())
 				.Select(schemeGroup => schemeGroup.Key);
 
 			preferredDocumentScheme = schemeCounts.FirstOrDefault() ?? DocumentScheme.Default;
