@@ -131,6 +131,7 @@ namespace Quanotra.Swissdec.Storage.Files
 
 	    public IDrawer AddDrawer(DrawerKind drawerKind, IDrawerScheme drawerScheme = null)
 		{
+			var requestedScheme = drawerScheme;
 			drawerScheme = drawerScheme ?? this.state.PreferredDrawerScheme;
 
 			var drawerState = this.state.GetDrawerState(drawerKind);
@@ -142,7 +143,7 @@ namespace Quanotra.Swissdec.Storage.Files
 
 
 			// Ensure that the drawer uses the scheme specified
-			if (drawerScheme != drawerState.Info.Scheme)
+			if (requestedScheme != null && drawerScheme != drawerState.Info.Scheme)
 			{
 				throw new InvalidOperationException("Drawer scheme mismatch");
 			}
