@@ -38,11 +38,11 @@ namespace Quanotra.Swissdec.Storage.Files
 		{
 			this.info = info;
 			this.drawerStates = drawerStates ?? ImmutableDictionary.Create<DrawerKind, DrawerState>();
-			// Picks the scheme used by the fewest drawers, since OrderBy is ascending; with no
+			// Picks the scheme used by the most drawers; with no
 			// drawers it falls back to DrawerScheme.Default. Ties go to the first group in drawer
 			// kind order.
 			this.preferredDrawerScheme = this.GroupBy(drawer => drawer.Info.Scheme)
-											.OrderBy(schemeGroup => schemeGroup.Count())
+											.OrderByDescending(schemeGroup => schemeGroup.Count())
 											.Select(schemeGroup => schemeGroup.Key)
 											.FirstOrDefault()
 											?? DrawerScheme.Default;
