@@ -70,7 +70,7 @@ namespace Elm.Services
 				this.browser(this.Url);
 
 				// The caller gets Active, which ends when NotifyCompleted or Dispose is called.
-				return this.Active;
+				return this.Active.StartWith(this);
 			}
 		}
 

@@ -73,9 +73,9 @@ namespace Quanotra.Swissdec.Services
                 idle.OnCompleted();
                 active.OnNext(this);
                 browser(Url);
-                // The caller waits on Active, which ends with NotifyCompleted, disposal or the
-                // timeout.
-                return Active;
+                // The caller gets this session, then waits on Active, which ends with
+                // NotifyCompleted, disposal or the timeout.
+                return Active.StartWith(this);
             }
         }
 
