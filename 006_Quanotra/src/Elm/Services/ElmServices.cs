@@ -36,6 +36,8 @@ namespace Elm.Services
 			this.eivServiceFactory = id => repositories.EivServiceRepository.Get(id);
 
 			this.eivServices = new WeakReferenceDictionary<ConfigurationId, IEivService>();
+
+			this.InstantiateCantonsOfTaxation = instantiateCantonsOfTaxation;
 		}
 
 
