@@ -78,13 +78,19 @@ namespace Elm.Services
 
         /// <summary>
         /// Looks up the exact id first, then the same id without its receiver, so a resume on a
-        /// receiver-specific id also reaches a case-wide strategy. This lookup does not take the
+        /// receiver-specific id also reaches a case-wide strategy. This lookup is taken under the
         /// lock.
         /// </summary>
         public void Resume(Storage.CaseReceiverId id)
         {
-            if (strategies.TryGetValue(id, out var strategy) ||
-                strategies.TryGetValue(id.WithoutReceiverId(), out strategy))
+            PollingStrategy strategy;
+            bool found;
+            lock (strategies)
+            {
+                found = strategies.TryGetValue(id, out strategy) ||
+                    strategies.TryGetValue(id.WithoutReceiverId(), out strategy);
+            }
+            if (found)
             {
                 // Pushing Immediate ends any pending delay at once, since a scheduled resume races
                 // its delay against this trigger.
