@@ -189,7 +189,7 @@ namespace Kle.Services
 						}
 					)
 					.SubscribeOn(TaskPoolScheduler.Default)
-					.Subscribe();
+					.Subscribe(_ => { }, e => TraceMT.WriteLine(e.FormatTree()));
 		}
 
 

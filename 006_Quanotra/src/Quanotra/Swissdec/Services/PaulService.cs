@@ -213,7 +213,7 @@ namespace Quanotra.Swissdec.Services
         }
         /// <summary>
         /// After a first failure the handler is restarted once; a failure of the restarted sequence
-        /// is not caught again.
+        /// is traced and ends the handler.
         /// </summary>
         private IDisposable RunRequestsHandler()
         {
@@ -229,7 +229,7 @@ namespace Quanotra.Swissdec.Services
                         return this.HandleRequests (confId, TaskPoolScheduler.Default);
                     })
                     .SubscribeOn (TaskPoolScheduler.Default)
-                    .Subscribe ();
+                    .Subscribe (_ => { }, e => TraceMT.WriteLine (e.FormatTree ()));
             return disposable;
         }
         /// <summary>
