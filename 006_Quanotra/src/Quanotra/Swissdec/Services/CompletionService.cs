@@ -217,6 +217,7 @@ namespace Quanotra.Swissdec.Services
                     .Select
                     (
                         session => Observable.Defer(() => session.RunAsync())
+                            .Catch(Observable.Empty<ICompletionSession>())
                     )
                     .Concat()
                     .Trace("CompletionService.runningSession")
@@ -229,6 +230,7 @@ namespace Quanotra.Swissdec.Services
                 .Select
                 (
                     session => session.RunAsync()
+                        .Catch(Observable.Empty<ICompletionSession>())
                 )
                 .Trace("CompletionService.runningSession")
                 .Merge()
