@@ -61,7 +61,7 @@ namespace Quanotra.Swissdec.Services
             var found = false;
 
             (
-                from _e in this.Clear ()
+                from _e in this.Clear ().ToArray ()
                 select _e
             )
             .ForEach (ex =>
