@@ -97,14 +97,19 @@ namespace Quanotra.Swissdec.Services
         }
 
         /// <summary>
-        /// Reads the dictionary without the lock, and falls back to the entry registered without a
+        /// Reads the dictionary under the lock, and falls back to the entry registered without a
         /// receiver id.
         /// </summary>
         public void Resume(CaseReceiverId id)
         {
             PollingStrategy strategy;
-            if (this.strategies.TryGetValue (id, out strategy) ||
-                this.strategies.TryGetValue (id.WithoutReceiverId (), out strategy))
+            bool found;
+            lock (this.strategies)
+            {
+                found = this.strategies.TryGetValue (id, out strategy) ||
+                    this.strategies.TryGetValue (id.WithoutReceiverId (), out strategy);
+            }
+            if (found)
             {
                 strategy.ExternalTrigger.OnNext (
                     PollingState.Immediate);
