@@ -263,9 +263,9 @@ namespace Quanotra.Swissdec.Services
 
 		private static int Square(int count)
 		{
-			// The shift is capped at 31 so it cannot go past the sign bit. The result is capped at
+			// The shift is capped at 30 so it cannot reach the sign bit. The result is capped at
 			// 18000 cycles. A count of 0 would shift by -1, which C# masks to 31.
-			return Math.Min (18000, 1 << (Math.Min (count, 32) - 1));
+			return Math.Min (18000, 1 << (Math.Min (count, 31) - 1));
 		}
 
 		private static TimeSpan MaxDurationFastDefault(PollingContext context)
