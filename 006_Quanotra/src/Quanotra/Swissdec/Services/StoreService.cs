@@ -29,9 +29,10 @@ namespace Quanotra.Swissdec.Services
 			{
 				this.disposable.Add (Disposable.Create (() =>
 				{
-					// Blocks until a store has been published. Because stowing happens inside
-					// disposal, disposing before any store exists would wait.
-					var store = this.CurrentStore.ToTask ().Result;
+					// Takes the latest published store, if any, without waiting. Because stowing
+					// happens inside disposal, disposing before any store exists stows nothing.
+					IStore store = null;
+					this.CurrentStore.Subscribe (s => store = s).Dispose ();
 					if (store == null)
 					{
 						return;
