@@ -58,8 +58,8 @@ namespace Quanotra.Swissdec.Transmitter
 
 			return commandBus
 				.Where (command => command.TargetEntityId == target.EntityId)
+				.ObserveOn (commandScheduler)
 				.Do (command => command.Execute (target))
-				.SubscribeOn (commandScheduler)
 				.Subscribe ();
 		}
 
