@@ -51,7 +51,7 @@ namespace Quanotra.Swissdec.Transmitter
 
             // The completion subscription is added before Connect so that a source finishing at
             // once still raises Completed.
-            Disposable.Add(observable.Subscribe(Actions.Nop, () => RaiseCompleted(target)));
+            Disposable.Add(observable.Subscribe(Actions.Nop, ex => RaiseError(target, ex), () => RaiseCompleted(target)));
             Disposable.Add(observable.Connect());
         }
 

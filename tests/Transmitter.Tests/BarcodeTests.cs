@@ -62,6 +62,14 @@ namespace Transmitter.Tests
                 var person = Decode(second.Select(Read).ToArray()).Descendants(Sal + "Person").Single();
                 Assert.Equal("2", person.Element(Sal + "Particulars").Element(Sal + "EmployeeNumber").Value);
                 Assert.NotNull(person.Element(Sal + "TaxSalaries"));
+
+                // Where a file stands in for the barcodes folder, the command fails and the server goes on.
+                Directory.Delete(folder, true);
+                File.WriteAllText(folder, "");
+                var failed = sd.Run("barcode", "--cab=c1", "-f", "png", "--wait");
+                Assert.NotEqual(0, failed.ExitCode);
+                Assert.Contains("barcode -- ERROR", failed.Output);
+                Assert.Equal(0, sd.Run("status", "--cab=c1").ExitCode);
             }
         }
 
