@@ -55,7 +55,7 @@ namespace Quanotra.Swissdec.Transmitter.Client
 						executions
 						   .Merge(pings)
 						   .Trace("Client.Proxy.RunCommand")
-						   .Subscribe(e => OnError(e, released), () => released.Set());
+						   .Subscribe(_ => { }, e => OnError(e, released), () => released.Set());
 				}
 			}
 		}
