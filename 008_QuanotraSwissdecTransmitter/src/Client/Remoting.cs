@@ -5,6 +5,7 @@ using System.Reactive.Subjects;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Serialization.Formatters;
+using System.Security.Principal;
 using Quanotra.Runtime.Remoting.Channels;
 using Quanotra.Swissdec.Transmitter.Interfaces;
 
@@ -19,7 +20,7 @@ namespace Quanotra.Swissdec.Transmitter.Client
 
 			BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full };
 			var clientProvider = new BinaryClientFormatterSinkProvider { };
-			IDictionary properties = new Hashtable { ["portName"] = Guid.NewGuid().ToString(), ["typeFilterLevel"] = TypeFilterLevel.Full };
+			IDictionary properties = new Hashtable { ["portName"] = Guid.NewGuid().ToString(), ["typeFilterLevel"] = TypeFilterLevel.Full, ["authorizedGroup"] = WindowsIdentity.GetCurrent().Name };
 			var channel = new IpcChannel(properties, clientProvider, serverProvider);
 
 			ChannelServices.RegisterChannel(channel, ensureSecurity: false);
