@@ -73,7 +73,7 @@ namespace Alririo.ComponentModel
 
     public bool Equals(RString other)
     {
-      return Value.Equals(other.Value) && Equals(Revision, other.Revision);
+      return string.Equals(Value, other.Value) && Equals(Revision, other.Revision);
     }
   }
 
