@@ -73,9 +73,9 @@ namespace Alririo.Runtime.Remoting.Channels.Wipc
     {
       protected override string Marshal(Win32Native.COPYDATASTRUCT cds)
       {
-        // cbData counts bytes; the sender includes the terminating zero, so PtrToStringAnsi with
-        // this length may keep that zero as a trailing character.
-        var length = (int)cds.cbData;
+        // cbData counts bytes; the sender includes the terminating zero, so that byte is left out
+        // of the length passed to PtrToStringAnsi.
+        var length = (int)cds.cbData - 1;
         if (length <= 0 || cds.lpData == IntPtr.Zero)
         {
           return string.Empty;
