@@ -26,9 +26,8 @@ namespace Alririo.Runtime.Remoting.Channels.Wipc
         v =>
         {
           var ptr = Marshal.StringToHGlobalAnsi(v);
-          // Size is bytes plus the zero terminator; ASCII byte count equals the ANSI count only
-          // for single-byte characters.
-          return Tuple.Create((Encoding.ASCII.GetByteCount(v) + 1), ptr);
+          // Size is bytes in the system ANSI code page plus the zero terminator.
+          return Tuple.Create((Encoding.Default.GetByteCount(v) + 1), ptr);
         });
     }
 
