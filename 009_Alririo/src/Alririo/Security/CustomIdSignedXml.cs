@@ -4,8 +4,8 @@ using System.Xml;
 namespace Alririo.Security
 {
   /// <summary>
-  /// Resolves signature references by a plain "Id" attribute in any namespace when the base lookup
-  /// finds nothing.
+  /// Resolves signature references by an "Id" attribute in any namespace as well as by the base
+  /// lookup; an id that more than one element carries resolves to nothing.
   /// </summary>
   class CustomIdSignedXml : System.Security.Cryptography.Xml.SignedXml
   {
@@ -19,19 +19,18 @@ namespace Alririo.Security
     public override XmlElement GetIdElement(XmlDocument doc, string id)
     {
       var element = base.GetIdElement(doc, id);
-      if (element != null)
-        return element;
 
       foreach (var attr in idAttrs)
       {
-        // Matches by local name, so prefixed attributes such as wsu:Id also count; the first match
-        // in document order wins.
+        // Matches by local name, so prefixed attributes such as wsu:Id also count; an id carried by
+        // more than one element resolves to nothing.
         foreach (XmlElement candidate in doc.SelectNodes("//*[@*[local-name()='" + attr + "']]"))
         {
           if (candidate.Attributes.Cast<XmlAttribute>().Any(a => a.LocalName == attr && a.Value == id))
           {
+            if (element != null && element != candidate)
+              return null;
             element = candidate;
-            break;
           }
         }
         if (element != null)
