@@ -13,6 +13,11 @@ namespace Quanotra.Swissdec.Model.Status
     [JsonObject (MemberSerialization.OptIn)]
     public class CompanyMemo
     {
+        [JsonConstructor]
+        private CompanyMemo()
+        {
+        }
+
         public CompanyMemo(Swissdec.Data.CompanyName company)
         {
             this.Name = company.HrRcName;

@@ -12,6 +12,11 @@ namespace Quanotra.Swissdec.Model.Status
 	[JsonObject (MemberSerialization.OptOut)]
 	public class UserAgentMemo
 	{
+		[JsonConstructor]
+		private UserAgentMemo()
+		{
+		}
+
 		public UserAgentMemo(UserAgent userAgent)
 		{
 			this.Producer	= userAgent.Producer;
