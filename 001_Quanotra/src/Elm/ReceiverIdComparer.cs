@@ -24,13 +24,8 @@ namespace Elm
 					return 0;
 				}
 
-				// An empty instance hashes by domain alone. Loose-equal receivers with and without
-				// an instance must collide, so a named instance hashes by domain alone as well.
-				if (string.IsNullOrEmpty (source.InstanceName))
-				{
-					return source.DomainId.GetHashCode ();
-				}
-
+				// Loose-equal receivers with and without an instance must collide, so every id
+				// hashes by domain alone.
 				return source.DomainId.GetHashCode ();
 			}
 

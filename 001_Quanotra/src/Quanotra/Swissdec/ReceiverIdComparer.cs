@@ -26,12 +26,7 @@ namespace Quanotra.Swissdec
             {
                 if (source != null)
                 {
-                    //.. if no instance name can be found, only the domain ID hash code is used
-                    if (string.IsNullOrEmpty(source.InstanceName))
-                    {
-                        return source.DomainId.GetHashCode();
-                    }
-                    //.. if an instance name can be found, only the domain ID hash code is used as well, since an empty instance name matches any instance of the domain
+                    //.. only the domain ID hash code is used, since an empty instance name matches any instance of the domain
                     return source.DomainId.GetHashCode();
                 }
                 return 0;
