@@ -147,8 +147,8 @@ namespace Quanotra.Swissdec.Storage
 					)
 				);
 
-				// The same receiver can yield several steps, one per document. The dictionary
-				// builder accepts a repeated key only when its value is equal.
+				// The same receiver can yield several steps, one per document. A later step for
+				// a receiver replaces the earlier one.
 				return receiversSteps.ToImmutableDictionary();
 			}
 			else if (sendRequest != null)
