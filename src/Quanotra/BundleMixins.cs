@@ -353,10 +353,11 @@ namespace Quanotra
         {
             var newSteps = self.ToTransmissionSteps ();
 
-            // Only update if steps are different
-            if (!currentSteps.SequenceEquivalent (newSteps))
+            // Only update if steps are different; compared under the lock, since other branches
+            // clear and refill the same list
+            lock (currentSteps)
             {
-                lock (currentSteps)
+                if (!currentSteps.SequenceEquivalent (newSteps))
                 {
                     // Merging old and new steps through Latest keeps one step per receiver,
                     // holding the highest request kind seen; for example, an existing Send step

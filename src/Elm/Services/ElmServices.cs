@@ -37,6 +37,14 @@ namespace Elm.Services
 
 			this.eivServices = new WeakReferenceDictionary<ConfigurationId, IEivService>();
 
+			// The shared services come from the repositories, with the default kinds, and Dispose
+			// releases them there.
+			this.PollingService = new PollingService();
+			this.CompletionService = repositories.CompletionServiceRepository.Get(CompletionKind.Manual);
+			this.ResultIntegrationService = repositories.ResultIntegrationServiceRepository.Get(ResultIntegrationServiceKind.Auto);
+			this.ErrorMonitor = repositories.ErrorMonitorRepository.Get();
+			this.StoreService = repositories.StoreServiceRepository.Get(storeLocation, defaultCaseSetting, stowOnDisposal);
+
 			this.InstantiateCantonsOfTaxation = instantiateCantonsOfTaxation;
 		}
 

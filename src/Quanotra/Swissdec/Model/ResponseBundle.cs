@@ -196,8 +196,11 @@ namespace Quanotra.Swissdec.Model
     private IEnumerable<ServiceBundle> SelfAndPreviousServiceBundles
       => this.SelfAndPreviousResponseBundles.Select(step => new ServiceBundle(step.Request, step.Response));
 
+    // Read under the lock that BundleMixins takes while it clears and refills the shared steps.
     private IEnumerable<ServiceRequestFactory> GetNextRequestFactories(IEnumerable<ReceiverTransmissionStep> currentSteps)
-      => this.Response.NextRequestFactories(this.SelfAndPreviousServiceBundles, currentSteps).ToArraySlim();
+    {
+      lock (currentSteps) return this.Response.NextRequestFactories(this.SelfAndPreviousServiceBundles, currentSteps).ToArraySlim();
+    }
 
     private bool IsWaiting([CanBeNull] ReceiverId referenceId = null)
     {

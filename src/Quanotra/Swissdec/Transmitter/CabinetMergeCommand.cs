@@ -30,8 +30,8 @@ namespace Quanotra.Swissdec.Transmitter
 				throw new CommandLineException(this.Options, "Invalid number of arguments");
 			}
 
-			// Resolved against the process directory rather than the options' working directory.
-			var storePath = Path.GetFullPath(options.Arguments.First());
+			// Resolved against the client's working directory, like the other commands.
+			var storePath = Alririo.IO.PathEx.GetFullPath(options.Arguments.First(), this.Options.CurrentWorkingDirectory);
 			if (!Directory.Exists(storePath))
 			{
 				throw new CommandLineException(this.Options, "Swissdec folder not found: '" + options.Arguments.First() + "'");
